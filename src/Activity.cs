@@ -633,10 +633,10 @@ public class Activity
             {
                 if (otherpt.ID != pt.ID && evt.HostedBy != otherpt.ID)
                 {
-                    // A Casual character whose spareID equals another participant's SpeciesID
+                    // A Bigotry character whose spareID equals another participant's SpeciesID
                     // loses 5 strength with that person. Only the player's relationship uses the
                     // default AdjustStrength overload. NPC pairs pass false.
-                    if (pt.fixedAttribute.Attrib == Character.FixedAttribIndex.Casual && pt.fixedAttribute.spareID == (otherpt.SpeciesID))
+                    if (pt.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry && pt.fixedAttribute.spareID == (otherpt.SpeciesID))
                     {
                         // Negative Interaction
                         string scrMsg = pt.GetFullName() + "  EXPRESSES DISDAIN AT HAVING TO SOCIALIZE WITH SOMEONE LIKE " + otherpt.GetFullName().ToUpper();

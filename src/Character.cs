@@ -34,6 +34,27 @@ public class Character
 		Inspiration,
 		VAR_ATTR_COUNT
 	}
+	/// <summary>
+	/// Species IDs in species.xml order: Human 0, Tigerfolk 1 (Asrion), Horsefolk 2 (Geldar),
+	/// Mouseman 3 (Xx'th'xx), Snow 4 (Emoid), Cat 5 (Gelatinoid), Mimic 6 (Pesces) and
+	/// Succubus 7 (Krongian).
+	/// </summary>
+	public enum SpeciesType{
+		Human,
+		Tigerfolk,
+		Horsefolk,
+		Mouseman,
+		Snow,
+		Cat,
+		Mimic,
+		Succubus
+	}
+	/// <summary>
+	/// Skill IDs as in skills.xml.
+	/// </summary>
+	public enum SkillIndex{
+		Delusions_of_Heroism = 14
+	}
 	
 	[System.Xml.Serialization.XmlAttributeAttribute("ID")]
 	public int ID;
@@ -651,6 +672,10 @@ public class Character
 		}
 	}
 	
+	public void AdjustVariableAttribute(VariableAttribIndex id, int val, string reason){
+		AdjustVariableAttribute((int)id, val, reason);
+	}
+	
 	public void AdjustVariableAttribute(int id, int val, string reason){
 		// Convert.ToInt32 rounds half to even, so 3 becomes 4.5 and then 4, while 5 becomes 7.5
 		// and then 8. The setters then clamp the result to -100..100.
@@ -1228,7 +1253,7 @@ public class Character
 		return null;
 	}
 		
-	public bool CheckKarmaCredsPurchase(int amount, bool showdialog){
+	public bool CheckKarmaCredsPurchase(int amount, bool showdialog = true){
 		// Spending exactly the whole balance is allowed.
 		if(WealthKarmaCreds - amount >= 0){
 			return true;	

@@ -836,7 +836,7 @@ public class GUIAwayMissionScreen : MonoBehaviour
 			Debug.Log("Sent a post-away mission new friend request from: " + keepFriend.ID + keepFriend.GetFullName());
 		}
 		GameMain.Instance.aspirationsMgr.RefreshDisplay();
-		GameMain.Instance.DoPlayerAction((int) PlayerActions.GeneralSpacebook, true);
+		GameMain.Instance.DoPlayerAction(1, true);
 		GameMain.Instance.storyWatcher.Check();
 		GameMain.Instance.starfield.ScrollBackground();
 		GameMain.Instance.theSpacebookGUI.list.Reposition();

@@ -171,7 +171,7 @@ public class GUICareerButton : MonoBehaviour {
 			detailsButton.enabled = false;
 			detailsButton.isEnabled = false;
 		} else {
-			if(GameMain.Instance.CheckPlayerAction(PlayerAction.ACTION_APPLY_PROMOTION, false)) {
+			if(GameMain.Instance.CheckPlayerAction(1, false)) {
 				UIEventListener.Get(detailsButton.gameObject).onClick = GameMain.Instance.playerActions.ApplyForPromotionDelegate;
 				// The promotion handler gets the target job from this attached ID, not from the
 				// button itself.

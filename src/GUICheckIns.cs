@@ -30,7 +30,7 @@ public class GUICheckIns : MonoBehaviour
 	{
 		//add to page list so we can push the back button
 		sb.pressedBackCount = 0;
-		sb.AddVisitedPage((int)Page.CheckIns, 0);
+		sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.CheckIns, 0);
 		
 		ShowPanelDisplay();
 	}

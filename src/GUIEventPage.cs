@@ -38,7 +38,7 @@ public class GUIEventPage : MonoBehaviour
 		{
 			// Visiting a new page resets the back counter before the page is recorded.
 			sb.pressedBackCount = 0;
-			sb.AddVisitedPage((int)Page.EventAttendees, ID);
+			sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.EventPastPage, ID);
 		}
 		
 		// get event and location

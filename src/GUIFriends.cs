@@ -38,7 +38,7 @@ public class GUIFriends : MonoBehaviour
 		if(pressedBack == false)
 		{
 			sb.pressedBackCount = 0;
-			sb.AddVisitedPage((int)Page.Friends, 0);
+			sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.FriendsPage, 0);
 		}
 		
 		GameObject prefab = (GameObject)Resources.Load("Spacebook/FriendsPage") as GameObject;

@@ -651,7 +651,7 @@ public class GUIMessagesAndNotifications : MonoBehaviour
     {
         // Opening the compose page needs an available Spacebook action. The action is only spent
         // later, by DoPlayerAction after a send.
-        if(GameMain.Instance.CheckPlayerAction(Common.ActionTypes.Spacebook, false))
+        if(GameMain.Instance.CheckPlayerAction(1, false))
         {
             sb.CloseSpacebookPages();
             sb.showMessages = true;

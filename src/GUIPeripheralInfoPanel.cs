@@ -113,12 +113,12 @@ public class GUIPeripheralInfoPanel : MonoBehaviour
         // Attributes other than happiness and health change nothing here.
         switch (attrID)
         {
-            case (int)Character.VariableAttribIndex.happiness:
+            case (int)Character.VariableAttribIndex.Happiness:
                 changeHappiness = true;
                 HappinessLabel.text = temp;
                 break;
 
-            case (int)Character.VariableAttribIndex.health:
+            case (int)Character.VariableAttribIndex.Health:
                 changeHealth = true;
                 PhysicalLabel.text = temp;
                 break;

@@ -31,7 +31,7 @@ public class GUIProfilePicture : MonoBehaviour
 		return nameLabel;
 	}
 	
-	public GameObject DrawProfilePicture(picSizes t, bool showRelationship)
+	public GameObject DrawProfilePicture(picSizes t, bool showRelationship = true)
 	{
 		return DrawProfilePicture(t, showRelationship, false);
 	}

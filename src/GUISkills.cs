@@ -352,7 +352,7 @@ public class GUISkills : GUIWindowsPanels
 
         foreach (CharacterInterest ci in GameMain.Instance.thePlayer.myInterests)
         {
-            CharInterestsTotal = CharInterestsTotal + ci.Value;
+            CharInterestsTotal = CharInterestsTotal + (float)ci.Value;
         }
 
         #endregion
@@ -379,7 +379,7 @@ public class GUISkills : GUIWindowsPanels
             {
                 if (ci.InterestID == theInterest.interestID)
                 {
-                    theInterestXPTop = ci.Value;
+                    theInterestXPTop = (float)ci.Value;
                     // If the total is zero, this float division gives NaN rather than throwing,
                     // and the label then shows it instead of a number.
                     theInterestXPPercent = theInterestXPTop / theInterestXPBottom;
@@ -479,7 +479,7 @@ public class GUISkills : GUIWindowsPanels
 
         foreach (CharacterInterest ci in GameMain.Instance.thePlayer.myInterests)
         {
-            CharInterestsTotal = CharInterestsTotal + ci.Value;
+            CharInterestsTotal = CharInterestsTotal + (float)ci.Value;
         }
 
         //find this interest's share of the character's interest xp
@@ -491,7 +491,7 @@ public class GUISkills : GUIWindowsPanels
         {
             if (ci.InterestID == theInterest.interestID)
             {
-                theInterestXPTop = ci.Value;
+                theInterestXPTop = (float)ci.Value;
                 xpPercentValue = theInterestXPTop / theInterestXPBottom;
             }
         }

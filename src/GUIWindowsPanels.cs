@@ -55,13 +55,13 @@ public class GUIWindowsPanels : MonoBehaviour
     }
 	
 	// Adds a dialog window with an accept and reject button that attaches a closing/hide function to them
-	public UIPanel CreateOverlayPopup(string titleText, string contentText, bool hasReject)
+	public UIPanel CreateOverlayPopup(string titleText, string contentText, bool hasReject = false)
 	{
 		return CreateOverlayPopup("PopupWindow", titleText, contentText, hasReject);
 	}
 	
 	// Adds a dialog window with an accept and reject button that attaches a closing/hide function to them
-	public UIPanel CreateOverlayPopup(string windowName, string titleText, string contentText, bool hasReject)
+	public UIPanel CreateOverlayPopup(string windowName, string titleText, string contentText, bool hasReject = false)
 	{
 		return CreateOverlayPopup(windowName, titleText, contentText, hasReject, null);
 	}

@@ -1,4 +1,3 @@
-using MiniJSON;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using ThreeEyedGames;
 using UnityEngine;
 
 
@@ -838,7 +836,7 @@ public class GameMain : MonoBehaviour
         return CheckPlayerAction(1, true);
     }
 
-    public bool CheckPlayerAction(int cost, bool show)
+    public bool CheckPlayerAction(int cost, bool show = false)
     {
         // Spending is allowed when it would leave exactly zero; for example 1 action left with
         // cost 1 passes, cost 2 fails.

@@ -251,7 +251,7 @@ public class GeldarAvatarCreation : GeldarAvatarBehaviour
 	public void ShowNextClothing (GameObject go)
 	{
 		int newClothingId = (int)_CurrentBody + 1;
-		if (newClothingId >= (int)AvatarParts.Body.CLOTHING_COUNT) {
+		if (newClothingId >= (int)AvatarParts.Body.BODY_COUNT) {
 			newClothingId = 0;
 		}
 		_CurrentBody = (AvatarParts.Body)newClothingId;
@@ -263,7 +263,7 @@ public class GeldarAvatarCreation : GeldarAvatarBehaviour
 	{
 		int newClothingId = (int)_CurrentBody - 1;
 		if (newClothingId < 0) {
-			newClothingId = (int)AvatarParts.Body.CLOTHING_COUNT - 1;
+			newClothingId = (int)AvatarParts.Body.BODY_COUNT - 1;
 		}
 		_CurrentBody = (AvatarParts.Body)newClothingId;
 		BuildAvatar ();
@@ -296,10 +296,10 @@ public class GeldarAvatarCreation : GeldarAvatarBehaviour
 	/// </summary>
 	public void RandomizeAppearance ()
 	{
-		_CurrentBody = (AvatarParts.Body)Random.Range (0, (int)AvatarParts.Body.CLOTHING_COUNT);
+		_CurrentBody = (AvatarParts.Body)Random.Range (0, (int)AvatarParts.Body.BODY_COUNT);
 		_CurrentFace = (AvatarParts.Face)Random.Range (0, (int)AvatarParts.Face.FACE_COUNT);
 		_CurrentFacialTech = (AvatarParts.FacialTech)Random.Range (0, (int)AvatarParts.FacialTech.TECH_COUNT);
-		_CurrentHeldObject = (AvatarParts.HeldObject)Random.Range (0, (int)AvatarParts.HeldObject.OBJECT_COUNT);
+		_CurrentHeldObject = (AvatarParts.HeldObject)Random.Range (0, (int)AvatarParts.HeldObject.OBJ_COUNT);
 		_CurrentMood = AvatarParts.Mood.MOOD_HAPPY;
 		Color myC = skinPalette.GetPixel (Random.Range (0, skinPalette.width), Random.Range (0, skinPalette.height));
 		Color mainC = mainPalette.GetPixel (Random.Range (0, mainPalette.width), Random.Range (0, mainPalette.height));

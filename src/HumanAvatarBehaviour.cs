@@ -253,7 +253,7 @@ public class HumanAvatarBehaviour : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Steps the held object forward or back, wrapping at both ends within [0, OBJECT_COUNT).
+	/// Steps the held object forward or back, wrapping at both ends within [0, OBJ_COUNT).
 	/// </summary>
 	public void ChangeHeldObject (bool next)
 	{
@@ -262,14 +262,14 @@ public class HumanAvatarBehaviour : MonoBehaviour
 		if (next) {
 			newHeldObjectId = (int)_CurrentHeldObject + 1;
 			
-			if (newHeldObjectId >= (int)AvatarParts.HeldObject.OBJECT_COUNT) {
+			if (newHeldObjectId >= (int)AvatarParts.HeldObject.OBJ_COUNT) {
 				newHeldObjectId = 0;
 			}
 		} else {
 			newHeldObjectId = (int)_CurrentHeldObject - 1;
 			
 			if (newHeldObjectId < 0) {
-				newHeldObjectId = (int)AvatarParts.HeldObject.OBJECT_COUNT - 1;
+				newHeldObjectId = (int)AvatarParts.HeldObject.OBJ_COUNT - 1;
 			}
 		}
 		

@@ -19,6 +19,26 @@ public class NPC : Character
 
     public bool isAmbassador;
 
+    /// <summary>
+    /// Passed as the id of AdjustVariableAttribute. Happy is Happiness (0). Cash and Horny lie past
+    /// VAR_ATTR_COUNT, so AdjustVariableAttribute ignores them and they change nothing.
+    /// </summary>
+    public enum NPCVariable
+    {
+        Happy = 0,
+        Cash = 6,
+        Horny = 7
+    }
+
+    /// <summary>
+    /// Location IDs as in locations.xml.
+    /// </summary>
+    public enum Locations
+    {
+        MainStreet = 1,
+        Douglas = 2
+    }
+
 	public NPC()
 	{
 		//have to be blank
@@ -276,7 +296,7 @@ public class NPC : Character
 			int attribPicker = UnityEngine.Random.Range(1, 5);
 			fixedAttribute.Attrib = (Character.FixedAttribIndex)attribPicker;
 			fixedAttribute.profileIndex = UnityEngine.Random.Range(0, 5);
-			if (fixedAttribute.Attrib == Character.FixedAttribIndex.Hates) 
+			if (fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry) 
 			{
 				// 0 to 7 covers exactly the species IDs produced above; the loop excludes the
 				// NPC's own species.

@@ -105,9 +105,9 @@ public class ProfilePicHuman : ProfilePicBase
 		_thisHair = (Hair)UnityEngine.Random.Range((int)Hair.HAIR_0, (int)Hair.HAIR_COUNT);
 		_thisPose = (Pose)UnityEngine.Random.Range((int)Pose.POSE_DEFAULT, (int)Pose.POSE_COUNT);
 		_thisUniform = (Uniform)UnityEngine.Random.Range((int)Uniform.UNIFORM_0, (int)Uniform.UNIFORM_COUNT);
-		// Random.Range with ints excludes the upper bound, so BG.SPACE itself is never picked,
-		// only the values from CHAFFEE up to the one before SPACE.
-		_thisBG = (BG)UnityEngine.Random.Range((int)BG.CHAFFEE, (int)BG.SPACE);
+		// Random.Range with ints excludes the upper bound, so BG.BG_COUNT itself is never picked,
+		// only the values from BG_0 up to the one before BG_COUNT.
+		_thisBG = (BG)UnityEngine.Random.Range((int)BG.BG_0, (int)BG.BG_COUNT);
 		_thisFacialTech = (FacialTech)UnityEngine.Random.Range((int)FacialTech.TECH_NONE, (int)FacialTech.TECH_COUNT);
 
 		// And now let's load them.
@@ -151,7 +151,7 @@ public class ProfilePicHuman : ProfilePicBase
 		_thisHair = (Hair)UnityEngine.Random.Range((int)Hair.HAIR_0, (int)Hair.HAIR_COUNT);
 		_thisPose = (Pose)UnityEngine.Random.Range((int)Pose.POSE_DEFAULT, (int)Pose.POSE_COUNT);
 		_thisUniform = (Uniform)UnityEngine.Random.Range((int)Uniform.UNIFORM_0, (int)Uniform.UNIFORM_COUNT);
-		_thisBG = (BG)UnityEngine.Random.Range((int)BG.CHAFFEE, (int)BG.SPACE);
+		_thisBG = (BG)UnityEngine.Random.Range((int)BG.BG_0, (int)BG.BG_COUNT);
 
 		// And now let's load them.
 		LoadBaseParts();

@@ -42,7 +42,7 @@ public class ProfilePicPesces : ProfilePicBase
 		// Let's randomly generate our parts.
 		_thisFace = (Face)UnityEngine.Random.Range((int)Face.FACE_0, (int)Face.FACE_COUNT);
 		_thisPose = (Pose)UnityEngine.Random.Range((int)Pose.POSE_0, (int)Pose.POSE_COUNT);
-		_thisBG = (BG)UnityEngine.Random.Range((int)BG.CHAFFEE, (int)BG.SPACE);
+		_thisBG = (BG)UnityEngine.Random.Range((int)BG.BG_0, (int)BG.BG_COUNT);
 
 		// And now let's load them.
 		bgTexture = (Texture2D)Resources.Load("ProfilePictures/BACKGROUNDS/" + _thisBG);

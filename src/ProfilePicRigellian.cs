@@ -82,7 +82,7 @@ public class ProfilePicRigellian : ProfilePicBase
 		_thisFace = (Face)UnityEngine.Random.Range((int)Face.FACE_0, (int)Face.FACE_COUNT);
 		_thisHair = (Hair)UnityEngine.Random.Range((int)Hair.HAIR_0, (int)Hair.HAIR_COUNT);
 		_thisPose = (Pose)UnityEngine.Random.Range((int)Pose.POSE_DEFAULT, (int)Pose.POSE_COUNT);
-		_thisBG = (BG)UnityEngine.Random.Range((int)BG.CHAFFEE, (int)BG.SPACE);
+		_thisBG = (BG)UnityEngine.Random.Range((int)BG.BG_0, (int)BG.BG_COUNT);
 		_thisFacialTech = (FacialTech)UnityEngine.Random.Range((int)FacialTech.TECH_NONE, (int)FacialTech.TECH_COUNT);
 
 		// And now let's load them.

@@ -103,7 +103,7 @@ public class Relationship
 		return null;
 	}
 
-	public string AdjustStrength(double s, string msg, int initiatorID, bool showInNotifications)
+	public string AdjustStrength(double s, string msg, int initiatorID = 0, bool showInNotifications = true)
 	{
 		return AdjustStrength(s, msg, initiatorID, false, showInNotifications);
 	}
@@ -186,11 +186,11 @@ public class Relationship
 		}
 		// Positive gains shrink to a quarter for each side whose species attribute matches the
 		// other's species; both together give 1/16.
-		if (initiator.fixedAttribute.Attrib == Character.FixedAttribIndex.Species && initiator.fixedAttribute.spareID == target.SpeciesID && s > 0.0)
+		if (initiator.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry && initiator.fixedAttribute.spareID == target.SpeciesID && s > 0.0)
 		{
 			s *= 0.25;
 		}
-		if (target.fixedAttribute.Attrib == Character.FixedAttribIndex.Species && target.fixedAttribute.spareID == initiator.SpeciesID && s > 0.0)
+		if (target.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry && target.fixedAttribute.spareID == initiator.SpeciesID && s > 0.0)
 		{
 			s *= 0.25;
 		}

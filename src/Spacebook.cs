@@ -321,7 +321,7 @@ public class Spacebook
     }
 
     /// <param name="statusorwallpost">0 if it's a status, 1 if it's a wallpost</param>
-    public SpacebookEntry AddStatusOrWallPost(int creatorID, int statusorwallpost, int templateItemID, statusCategories templateCategory, string targetType, int nonNPCTargetID, List<int> NPCs, int eventID)
+    public SpacebookEntry AddStatusOrWallPost(int creatorID, int statusorwallpost, int templateItemID, statusCategories templateCategory, string targetType = null, int nonNPCTargetID = -1, List<int> NPCs = null, int eventID = -1)
     {
         int entryID;
         if (StatusesAndWallPosts != null)

@@ -213,7 +213,7 @@ public class SpacebookEntry
                         {
                             for (int t = 0; t < this.TargetNPCIDs.Count; t++)
                             {
-                                if (GameMain.Instance.GetCharacter(likerID).RelationshipStatus == (int)CONST.RSTATUS_INRELATIONSHIP)
+                                if (GameMain.Instance.GetCharacter(likerID).RelationshipStatus == (int)RelationshipType.dating)
                                 {
                                     if (CreatorID != GameMain.Instance.GetCharacter(likerID).RelationshipWith)
                                     {

@@ -205,7 +205,7 @@ public class SpacebookMessages
         GameMain.Instance.thePlayer.MessageThreads.Add(cSBMT);
     }
 
-    public SpacebookMessageEntry SendMessage(int SenderID, int ReceiverID, int[] TemplateLineIDs, bool isStoryMsg, int StoryMsgID)
+    public SpacebookMessageEntry SendMessage(int SenderID, int ReceiverID, int[] TemplateLineIDs, bool isStoryMsg = false, int StoryMsgID = -1)
     {
         Character fromReceiver = GameMain.Instance.GetCharacter(ReceiverID);
         Character fromSender = GameMain.Instance.GetCharacter(SenderID);
@@ -291,12 +291,12 @@ public class SpacebookMessages
             }
             // display a message
             MessageManager.Instance().DisplayMessage(GameMain.Instance.npcs.GetNPC(SenderID), " HAS SENT YOU A MESSAGE.");
-            // Range(0, 2) yields 0 or 1, picking one of the two voice files that follow
-            // VO_PHONE_NEW_MESSAGE_SounderSmooth in the enum.
+            // Range(0, 2) yields 0 or 1, picking one of the two voice files
+            // messageReceived1 and messageReceived2, which are adjacent in the enum.
             int msgSoundNo = UnityEngine.Random.Range(0, 2);
             // The audio objects are looked up by the enum value's name, so the scene must contain
             // objects named exactly that way.
-            AudioSource source = GameObject.Find(((VOManager.VOFiles)((int)VOManager.VOFiles.VO_PHONE_NEW_MESSAGE_SounderSmooth + msgSoundNo)).ToString()).GetComponent<AudioSource>();
+            AudioSource source = GameObject.Find(((VOManager.VOFiles)((int)VOManager.VOFiles.messageReceived1 + msgSoundNo)).ToString()).GetComponent<AudioSource>();
             GameMain.Instance.guiController.windows.CreateNoticePopup("NEW MESSAGE FROM " + GameMain.Instance.npcs.GetNPC(SenderID).GetFullName().ToUpper() + "!", source);
 
             // Enhancement: Sound for a message.

@@ -241,9 +241,9 @@ public class SBProfileAttributes
                 // index is not range-checked; an index beyond AttributeStrings throws.
                 string retVal = Attributes[i].AttributeStrings[index];
 
-                // Only Species sentences have a [TARGET] placeholder filled, using spareID as the
+                // Only Bigotry sentences have a [TARGET] placeholder filled, using spareID as the
                 // species lookup key.
-                if (attrib == Character.FixedAttribIndex.Species)
+                if (attrib == Character.FixedAttribIndex.Bigotry)
                 {
                     //We've got some text to replace since it's not quite generic
                     retVal = retVal.Replace("[TARGET]", GameMain.Instance.speciesList.getSpecies(spareID).SpeciesName); //is this way because we're using NPCID

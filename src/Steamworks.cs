@@ -125,9 +125,14 @@ public class Steamworks  : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Unlocks the named achievement. Does nothing when Steam is not connected.
+    /// </summary>
     public static void DoAchievement(string name)
     {
-
+        if (SteamInterface == null)
+            return;
+        SteamInterface.UnlockAchievement(name);
     }
 
     string status;
@@ -135,10 +140,25 @@ public class Steamworks  : MonoBehaviour {
     public GameMasterInfo completionInfo;
 
     /// <summary>
-    /// No list yet. Initialize fills this one, and Load returns a replacement.
+    /// Connects to Steam, which leaves SteamInterface null when Steam is unavailable. The endings
+    /// record is game-wide, so it lives in the Saved Games folder, outside every save: Load returns
+    /// the stored record, and without a file Initialize fills this one and writes it.
     /// </summary>
     void Start() {
+        SteamInterface = Steam.Initialize();
+
+        string documentsPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "Saved Games");
+        string completionInfoPath = Path.Combine(documentsPath, "gamemasterinfo.xml");
         completionInfo = new GameMasterInfo();
+        if (File.Exists(completionInfoPath))
+        {
+            completionInfo = completionInfo.Load(completionInfoPath);
+        }
+        else
+        {
+            Directory.CreateDirectory(documentsPath);
+            completionInfo = completionInfo.Initialize(completionInfoPath);
+        }
     }
 
 }

@@ -117,7 +117,7 @@ public class StoryWatcher : MonoBehaviour
         relationship.isDating = true;
         if (GameMain.Instance.theStation.isStoryMode)
         {
-          GameMain.Instance.spacebookMessages.SendMessage(npc1.ID, 0, (NetMail) null, true, 18);
+          GameMain.Instance.spacebookMessages.SendMessage(npc1.ID, 0, null, true, 18);
           PlayerStoryHint playerStoryHint = new PlayerStoryHint();
           playerStoryHint.hintID = 7;
           playerStoryHint.targetID = npc1.ID;
@@ -311,7 +311,7 @@ public class StoryWatcher : MonoBehaviour
     GameMain.Instance.guiController.SetAlertColour(Color.yellow);
     // Falls back to the boss of the player's job when the player has no Spacebook friend.
     NPC character = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
-    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, (NetMail) null, true, 0);
+    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, null, true, 0);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 0;
     playerStoryHint.targetID = character.ID;
@@ -344,7 +344,7 @@ public class StoryWatcher : MonoBehaviour
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
     NPC character = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
-    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, (NetMail) null, true, 1);
+    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, null, true, 1);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 1;
     playerStoryHint.targetID = character.ID;
@@ -362,7 +362,7 @@ public class StoryWatcher : MonoBehaviour
     Relationship relationship = GameMain.Instance.relationships.AddRelationship(specificNpc2.ID, specificNpc1.ID, true, true);
     relationship.AdjustStrength(100.0, string.Empty, specificNpc2.ID, false);
     relationship.isDating = true;
-    GameMain.Instance.spacebookMessages.SendMessage(specificNpc2.ID, 0, (NetMail) null, true, 4);
+    GameMain.Instance.spacebookMessages.SendMessage(specificNpc2.ID, 0, null, true, 4);
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
@@ -378,7 +378,7 @@ public class StoryWatcher : MonoBehaviour
     NPC specificNpc = GameMain.Instance.npcUtilities.CreateSpecificNPC("T'arg", 0f, 2, 0);
     // The special shop opens in every mode, not only story mode.
     GameMain.Instance.theStation.SpecialSHOPEnabled = true;
-    GameMain.Instance.spacebookMessages.SendMessage(specificNpc.ID, 0, (NetMail) null, true, 2);
+    GameMain.Instance.spacebookMessages.SendMessage(specificNpc.ID, 0, null, true, 2);
     Debug.Log((object) "Sent Spacebook message from T'arg and triggered money.");
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
@@ -395,7 +395,7 @@ public class StoryWatcher : MonoBehaviour
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
     NPC character = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
-    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, (NetMail) null, true, 3);
+    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, null, true, 3);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 3;
     playerStoryHint.targetID = character.ID;
@@ -410,7 +410,7 @@ public class StoryWatcher : MonoBehaviour
       return;
     NPC specificNpc = GameMain.Instance.npcUtilities.CreateSpecificNPC("P'arg", 0f, 7, 0);
     GameMain.Instance.theStation.flagCreateTed = true;
-    GameMain.Instance.spacebookMessages.SendMessage(specificNpc.ID, 0, (NetMail) null, true, 5);
+    GameMain.Instance.spacebookMessages.SendMessage(specificNpc.ID, 0, null, true, 5);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 5;
     playerStoryHint.targetID = specificNpc.ID;
