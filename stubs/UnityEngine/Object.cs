@@ -81,10 +81,15 @@ namespace UnityEngine
 		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 		public Component AddComponent(Type type)
 		{
+			Component c = Attach(type);
+			Engine.Awake(c);
+			return c;
+		}
+		internal Component Attach(Type type)
+		{
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);
-			Engine.Awake(c);
 			return c;
 		}
 
