@@ -83,6 +83,9 @@ public static class Stage
 		Scene.Add<CursorManager>(new GameObject("CursorManager"));
 		Scene.Add<Steamworks>(new GameObject("SteamObject"));
 		Scene.Add<ScreenWipe>(new GameObject("WizardController"));
+		// The Spacebook window's parts sit beside it on one object.
+		Scene.Add(new GameObject("Spacebook Panel"), typeof(GUISpacebook), typeof(GUIProfile), typeof(GUIMessagesAndNotifications),
+			typeof(GUICheckIns), typeof(GUIActivities), typeof(GUIFriends), typeof(GUIEventPage), typeof(GUILikeManager));
 		return Scene.Add<GameMain>(new GameObject("TheStationComputer"));
 	}
 }

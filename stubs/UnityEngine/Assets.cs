@@ -115,7 +115,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-		static readonly Regex prefab = new Regex(@"^(Panels/|Spacebook/|Audios$|Avatars/CharacterCreator/|Avatars/\w+Avatar$|AwayMissions/Tree)");
+		static readonly Regex prefab = new Regex(@"^(Panels/|Spacebook/|Audios$|Avatars/CharacterCreator/|Avatars/\w+Avatar$|Avatars/AvatarColors/ColourPickerPanel$|AwayMissions/Tree)");
 
 		public static Object Load(string path)
 		{

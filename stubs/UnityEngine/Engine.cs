@@ -24,6 +24,7 @@ namespace UnityEngine
 		/// <summary>Clears the scene and the clock, as a new scene would.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in objects.ToList()) DestroyNow(go);
 			objects.Clear();
 			coroutines.Clear();
 			destroyQueue.Clear();

@@ -1,7 +1,7 @@
 // Stand-in for the game engine's scene loading: not the engine. The scenes are not in the
 // repository, so a host puts a script on stage the way a loaded scene would hand it over: every
-// public field that holds an engine, widget or script object gets a blank one (one object per
-// type, shared, as a scene's references are), and only then does Awake run.
+// public field that holds an engine or widget object gets a blank one of its own, every field
+// that holds a script gets that script's one object in the scene, and only then does Awake run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,12 +14,16 @@ namespace UnityEngine
 		/// <summary>Adds T to go with its inspector fields filled, then runs Awake.</summary>
 		public static T Add<T>(GameObject go) where T : Component
 		{
-			List<Component> created = new List<Component>();
-			Component c = go.Attach(typeof(T));
-			created.Add(c);
-			Fill(c, created);
+			return (T)Add(go, typeof(T))[0];
+		}
+
+		/// <summary>Adds the scripts side by side to go, fills their fields, then runs their Awake.</summary>
+		public static Component[] Add(GameObject go, params Type[] types)
+		{
+			List<Component> created = types.Select(go.Attach).ToList();
+			foreach (Component c in created.ToList()) Fill(c, created);
 			foreach (Component each in created) Engine.Awake(each);
-			return (T)c;
+			return created.Take(types.Length).ToArray();
 		}
 
 		static void Fill(Component target, List<Component> created)
@@ -44,8 +48,9 @@ namespace UnityEngine
 			if (type == typeof(Transform)) return new GameObject(name).transform;
 			if (typeof(Component).IsAssignableFrom(type))
 			{
+				bool script = type.Assembly != typeof(Scene).Assembly;
 				Component existing = created.FirstOrDefault(type.IsInstanceOfType) ?? Engine.AllComponents(type).FirstOrDefault();
-				if (existing != null) return existing;
+				if (script && existing != null) return existing;
 				Component c = new GameObject(name).Attach(type);
 				created.Add(c);
 				Fill(c, created);
