@@ -81,6 +81,7 @@ public static class Stage
 		Audios();
 		new GameObject("NPCParent");
 		Scene.Add<CursorManager>(new GameObject("CursorManager"));
+		Scene.Add<MessageManager>(new GameObject("MessageManager"));
 		Scene.Add<Steamworks>(new GameObject("SteamObject"));
 		Scene.Add<ScreenWipe>(new GameObject("WizardController"));
 		// The Spacebook window's parts sit beside it on one object.

@@ -617,7 +617,6 @@ public class Character
 		
 		if(!accepted){
 			tmpjob.TimesRejected++;
-			tmpjob.IsCurrentJob = true;
 		} else if(accepted){
 			for(int i=0;i<myJobs.Count; i++){
 				myJobs[i].IsCurrentJob = false;

@@ -10,7 +10,7 @@ public class CharacterSpacebook
   /// <summary>
   /// Index of the last status or wall post read; -1 means none yet.
   /// </summary>
-  public int LastStatusRead;
+  public int LastStatusRead = -1;
 
   public List<int> UnreadMessages;
 

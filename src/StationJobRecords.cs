@@ -35,6 +35,8 @@ public class StationJobRecords  {
         stationJobRecords = new List<NPCStationJobRecord>();
         npcList = new List<NPC>();
         InitialPlayerCoworkers = new List<NPC>();
+        List<string> allFemale = new List<string>(nameseedsFemale ?? new List<string>());
+        List<string> allMale = new List<string>(nameseedsMale ?? new List<string>());
 
         // Starts at 1 so the first NPC takes the male branch, and the sexes then alternate for the
         // whole run across both passes.
@@ -114,10 +116,8 @@ public class StationJobRecords  {
                             }
                         }
                         nameseedsFemale.RemoveAt(randomNumber);
-                        // Records the index within the list as it stood at removal time, not an
-                        // index into the original list, since each RemoveAt shifts the later
-                        // entries.
-                        namesUsedFemale.Add(randomNumber);
+                        // Records the name's index in the whole list, which is what NPC.Generate checks later.
+                        namesUsedFemale.Add(allFemale.IndexOf(FName));
                     }
                     else
                     {
@@ -151,7 +151,7 @@ public class StationJobRecords  {
                             }
                         }
                         nameseedsMale.RemoveAt(randomNumber);
-                        namesUsedMale.Add(randomNumber);
+                        namesUsedMale.Add(allMale.IndexOf(FName));
                     }
                     else
                     {
@@ -232,7 +232,7 @@ public class StationJobRecords  {
                                 }
                             }
                             nameseedsFemale.RemoveAt(randomNumber);
-                            namesUsedFemale.Add(randomNumber);
+                            namesUsedFemale.Add(allFemale.IndexOf(FName));
                         }
                         else
                         {
@@ -263,7 +263,7 @@ public class StationJobRecords  {
                                 }
                             }
                             nameseedsMale.RemoveAt(randomNumber);
-                            namesUsedMale.Add(randomNumber);
+                            namesUsedMale.Add(allMale.IndexOf(FName));
                         }
                         else
                         {

@@ -112,7 +112,7 @@ public class StoryWatcher : MonoBehaviour
         GameMain.Instance.theStation.sentRelationshipStoryMessage = true;
         NPC npc1 = GameMain.Instance.npcUtilities.CreateCrewNPC("Raker");
         NPC npc2 = GameMain.Instance.npcUtilities.CreateCrewNPC("Droi");
-        Relationship relationship = GameMain.Instance.relationships.AddRelationship(npc1.ID, npc2.ID, true, true);
+        Relationship relationship = GameMain.Instance.relationships.AddRelationship(npc1.ID, npc2.ID, true, !GameMain.Instance.relationships.hasRelationship(npc1.ID, npc2.ID));
         relationship.AdjustStrength(100.0, string.Empty, npc1.ID, false);
         relationship.isDating = true;
         if (GameMain.Instance.theStation.isStoryMode)
