@@ -1,22 +1,9 @@
-using System;
-using System.Collections;
 using System.Linq;
 using Xunit;
 
 public class AspirationTests
 {
 	const int Likes = 1, RaiseAttribute = 5, OwnItem = 6, Hyperspanner = 5;
-
-	/// <summary>Runs a step inside a frame, as a click does: the aspiration alert is a blank prefab here and throws, which the engine only logs.</summary>
-	static void InFrame(Action step)
-	{
-		GameMain.Instance.StartCoroutine(Run());
-		IEnumerator Run()
-		{
-			step();
-			yield break;
-		}
-	}
 
 	[Fact]
 	public void OwningTheItemAnAspirationAsksForCompletesItOnTheNextActionOnce()
@@ -33,14 +20,14 @@ public class AspirationTests
 
 		player.WealthKarmaCreds = 200;
 		player.BuyItem(Hyperspanner);
-		InFrame(main.DoPlayerAction);
+		Play.InFrame(main.DoPlayerAction);
 
 		Assert.True(wish.Achieved);
 		Assert.Equal(charisma + 15, player.CharismaXP);
 		Assert.Equal(happiness + 10, player.Happiness);
 		Assert.Equal(3, player.UnachievedAspirations());
 
-		InFrame(main.DoPlayerAction);
+		Play.InFrame(main.DoPlayerAction);
 		Assert.Equal(charisma + 15, player.CharismaXP);
 	}
 
@@ -50,7 +37,7 @@ public class AspirationTests
 		GameMain main = Play.Load();
 		Player player = main.thePlayer;
 
-		InFrame(player.CheckAspirations);
+		Play.InFrame(player.CheckAspirations);
 
 		Assert.Equal(3, player.UnachievedAspirations());
 		Assert.Equal(3, player.myAspirations.Select(a => a.ID).Distinct().Count());
@@ -74,7 +61,7 @@ public class AspirationTests
 		Assert.False(wish.Achieved);
 
 		status.LikedBy.Add(needed + 1);
-		InFrame(player.CheckAspirations);
+		Play.InFrame(player.CheckAspirations);
 		Assert.True(wish.Achieved);
 	}
 

@@ -1,22 +1,9 @@
-using System;
-using System.Collections;
 using System.Linq;
 using Xunit;
 
 public class CareerTests
 {
 	const int Junior = 1, Senior = 2, ShiftLead = 5, CulturalAttache = 35;
-
-	/// <summary>Runs a step inside a frame, as a click does: the player's relationship notices are blank prefabs here and throw, which the engine only logs.</summary>
-	static void InFrame(Action step)
-	{
-		GameMain.Instance.StartCoroutine(Run());
-		IEnumerator Run()
-		{
-			step();
-			yield break;
-		}
-	}
 
 	/// <summary>Sets how the applicant and the manager who hires for Senior and ShiftLead get on.</summary>
 	static void Regard(GameMain main, Character applicant, double strength)
@@ -46,7 +33,7 @@ public class CareerTests
 		player.myJob.isMaster = true;
 		int happiness = player.Happiness;
 
-		InFrame(() => player.ApplyForPromotion(Senior));
+		Play.InFrame(() => player.ApplyForPromotion(Senior));
 
 		Assert.Equal(Senior, player.myJob.JobID);
 		Assert.Equal(main.jobs.getJob(Senior).Rank, player.CareerRank);
@@ -143,7 +130,7 @@ public class CareerTests
 
 		work.Value = 1;
 		player.DoRewards(new[] { work }.ToList(), "Work");
-		InFrame(player.CheckJobsProgress);
+		Play.InFrame(player.CheckJobsProgress);
 		Assert.True(player.myJob.isMaster);
 		Assert.True(player.MasterOfRankJob(0));
 	}

@@ -1,5 +1,7 @@
 // Test helper: one game created once through the creation scene, and a fresh copy of its save
 // loaded into the main scene for each test. HOME points at a temporary folder.
+using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -47,5 +49,24 @@ public static class Play
 	public static string SaveFile(string file)
 	{
 		return Path.Combine(SaveRoot, PlayerPrefs.GetString("CurrentGame"), file);
+	}
+
+	/// <summary>Runs a step inside a frame, as a click does: a view built from a blank prefab throws there, which the engine only logs.</summary>
+	public static void InFrame(Action step)
+	{
+		GameMain.Instance.StartCoroutine(Run());
+		IEnumerator Run()
+		{
+			step();
+			yield break;
+		}
+	}
+
+	/// <summary>A crew member made the player's Spacebook friend, neither fickle nor bigoted.</summary>
+	public static NPC Friend(GameMain main)
+	{
+		NPC npc = main.npcs.NPCs.First(n => n.fixedAttribute.Attrib != Character.FixedAttribIndex.Fickleness && n.fixedAttribute.Attrib != Character.FixedAttribIndex.Bigotry);
+		main.relationships.GetRelationship(0, npc.ID).isSpacebookFriends = true;
+		return npc;
 	}
 }

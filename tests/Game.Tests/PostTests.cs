@@ -7,17 +7,10 @@ public class PostTests
 {
 	readonly GameMain main = Play.Load();
 
-	NPC Friend()
-	{
-		NPC npc = main.npcs.NPCs.First(n => n.fixedAttribute.Attrib != Character.FixedAttribIndex.Fickleness && n.fixedAttribute.Attrib != Character.FixedAttribIndex.Bigotry);
-		main.relationships.GetRelationship(0, npc.ID).isSpacebookFriends = true;
-		return npc;
-	}
-
 	[Fact]
 	public void StatusUpdateGoesOnTheFeedWithItsTemplateTextAndMood()
 	{
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 		SBInputTemplateItem template = main.statusUpdateTemplates.getItems(Spacebook.statusCategories.work_positive, string.Empty, main.thePlayer)[0];
 		int happiness = main.thePlayer.Happiness;
 
@@ -32,7 +25,7 @@ public class PostTests
 	[Fact]
 	public void WallPostOnAFriendsTimelineShowsOnTheirPageWithWallPostText()
 	{
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 		SBInputTemplateItem template = main.wallPostTemplates.getItems(Spacebook.statusCategories.wallpost_general, string.Empty, main.thePlayer)[0];
 
 		SpacebookEntry entry = main.spacebook.AddStatusOrWallPost(0, 1, template.ID, Spacebook.statusCategories.wallpost_general, "NPC", -1, new List<int> { friend.ID }, -1);
@@ -44,7 +37,7 @@ public class PostTests
 	[Fact]
 	public void FlirtTagPleasesThePlayerFromAFriendAndUpsetsThemFromAStranger()
 	{
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 		NPC stranger = main.npcs.NPCs.First(n => !main.relationships.GetSpacebookFriendIDsFor(0).Contains(n.ID));
 		SBInputTemplateItem flirt = main.statusUpdateTemplates.getItems(Spacebook.statusCategories.people_flirts, string.Empty, null)[0];
 		Relationship withFriend = main.relationships.GetRelationship(0, friend.ID);
@@ -62,7 +55,7 @@ public class PostTests
 	public void TaggedFriendReadsThePlayersPostOnlyAfterTheirSpacebookDelay()
 	{
 		Engine.Run(2f);
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 		int template = main.statusUpdateTemplates.getItems(Spacebook.statusCategories.people_general, string.Empty, main.thePlayer)[0].ID;
 		SpacebookEntry entry = main.spacebook.AddStatusOrWallPost(0, 0, template, Spacebook.statusCategories.people_general, "NPC", -1, new List<int> { friend.ID }, -1);
 		Relationship relationship = main.relationships.GetRelationship(0, friend.ID);

@@ -7,13 +7,6 @@ public class RomanceTests
 {
 	readonly GameMain main = Play.Load();
 
-	NPC Friend()
-	{
-		NPC npc = main.npcs.NPCs.First(n => n.fixedAttribute.Attrib != Character.FixedAttribIndex.Fickleness && n.fixedAttribute.Attrib != Character.FixedAttribIndex.Bigotry);
-		main.relationships.GetRelationship(0, npc.ID).isSpacebookFriends = true;
-		return npc;
-	}
-
 	NPC Dating(NPC partner)
 	{
 		main.spacebook.SendRelationshipRequest(0, partner.ID);
@@ -24,7 +17,7 @@ public class RomanceTests
 	[Fact]
 	public void FriendAcceptingThePlayersRequestStartsTheirRelationship()
 	{
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 
 		Assert.True(main.spacebook.SendRelationshipRequest(0, friend.ID));
 		Assert.Contains(0, friend.pendingRelationshipReqs);
@@ -43,7 +36,7 @@ public class RomanceTests
 	[Fact]
 	public void RequestGoesOnlyToAnUnattachedFriendAndOnlyOnce()
 	{
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 		NPC stranger = main.npcs.NPCs.First(n => !main.relationships.GetSpacebookFriendIDsFor(0).Contains(n.ID));
 
 		Assert.False(main.spacebook.SendRelationshipRequest(0, stranger.ID));
@@ -61,7 +54,7 @@ public class RomanceTests
 	[Fact]
 	public void RejectedRequestCostsTheAskerAndLeavesBothSingle()
 	{
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 		main.spacebook.SendRelationshipRequest(0, friend.ID);
 
 		Assert.True(main.relationships.RejectRelationshipRequest(0, friend.ID));
@@ -103,7 +96,7 @@ public class RomanceTests
 	[Fact]
 	public void PartnerNotSeenTodayGrowsJealousAndTheRelationshipSuffers()
 	{
-		NPC partner = Dating(Friend());
+		NPC partner = Dating(Play.Friend(main));
 		Relationship relationship = main.relationships.GetRelationship(0, partner.ID);
 		double strength = relationship.Strength;
 
@@ -121,7 +114,7 @@ public class RomanceTests
 	[Fact]
 	public void FriendsJealousyCostsStandingFromFifteenAndContactClearsIt()
 	{
-		NPC friend = Friend();
+		NPC friend = Play.Friend(main);
 		Relationship relationship = main.relationships.GetRelationship(0, friend.ID);
 
 		for (int day = 1; day <= 7; day++)

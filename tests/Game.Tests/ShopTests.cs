@@ -1,22 +1,9 @@
-using System;
-using System.Collections;
 using System.Linq;
 using Xunit;
 
 public class ShopTests
 {
 	const int Hyperspanner = 5, SnackPack = 1, ShuttleTicket = 36;
-
-	/// <summary>Runs a step inside a frame, as a click does: the notice it opens is a blank prefab here and throws, which the engine only logs.</summary>
-	static void InFrame(Action step)
-	{
-		GameMain.Instance.StartCoroutine(Run());
-		IEnumerator Run()
-		{
-			step();
-			yield break;
-		}
-	}
 
 	static int SkillXP(Character c, int skill)
 	{
@@ -67,7 +54,7 @@ public class ShopTests
 		player.TodayActions = 0;
 		player.WealthKarmaCreds = player.ExtraActionCost * 4 - 1;
 
-		InFrame(() => main.playerActions.Buy4Actions(null));
+		Play.InFrame(() => main.playerActions.Buy4Actions(null));
 
 		Assert.Equal(0, player.TodayActions);
 		Assert.Equal(player.ExtraActionCost * 4 - 1, player.WealthKarmaCreds);
