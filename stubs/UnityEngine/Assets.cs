@@ -105,12 +105,11 @@ namespace UnityEngine
 
 	public class Mesh : Object { }
 
+	public class AnimationCurve { }
+
 	public class AudioClip : Object { }
 
-	public class AnimationCurve
-	{
-		public float Evaluate(float time) { return time; }
-	}
+
 
 	public static class Resources
 	{

@@ -120,12 +120,6 @@ namespace UnityEngine
 				if (name == null || c.name.Contains("<" + name + ">")) c.done = true;
 		}
 
-		internal static IEnumerator Delayed(MonoBehaviour owner, string method, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Call(owner, method);
-		}
-
 		static void Advance(Coroutine c)
 		{
 			while (!c.done)
@@ -239,6 +233,5 @@ namespace UnityEngine
 		public static float deltaTime = 0.02f;
 		public static float time { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float realtimeSinceStartup { get { return time; } }
 	}
 }

@@ -30,9 +30,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { prefs[key] = value; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteAll() { prefs.Clear(); }
-		public static void Save() { }
 	}
 
 	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, IPhonePlayer }
@@ -46,7 +43,6 @@ namespace UnityEngine
 		public static string requestedLevel { get; private set; }
 		public static void LoadLevel(string name) { requestedLevel = name; Debug.Log("LoadLevel " + name); }
 		public static void CaptureScreenshot(string filename) { File.WriteAllBytes(filename, new Texture2D(Screen.width, Screen.height).EncodeToPNG()); }
-		public static void Quit() { }
 	}
 
 	public enum KeyCode { None, Escape, F1, F12, SysReq, LeftArrow, RightArrow, Return, Space }
@@ -101,15 +97,11 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1f;
 		public float time;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; time = 0f; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class Collider : Component
