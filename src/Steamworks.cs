@@ -138,6 +138,7 @@ public class Steamworks  : MonoBehaviour {
     string status;
 
     public GameMasterInfo completionInfo;
+    public string completionInfoPath;
 
     /// <summary>
     /// Connects to Steam, which leaves SteamInterface null when Steam is unavailable. The endings
@@ -148,7 +149,7 @@ public class Steamworks  : MonoBehaviour {
         SteamInterface = Steam.Initialize();
 
         string documentsPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "Saved Games");
-        string completionInfoPath = Path.Combine(documentsPath, "gamemasterinfo.xml");
+        completionInfoPath = Path.Combine(documentsPath, "gamemasterinfo.xml");
         completionInfo = new GameMasterInfo();
         if (File.Exists(completionInfoPath))
         {

@@ -512,7 +512,8 @@ public class StoryWatcher : MonoBehaviour
 
   /// <summary>
   /// Two achievements key off exact station settings, -80 and 2. A completion-count achievement
-  /// needs at least 2 completed items, and the "all" achievement needs exactly 5.
+  /// needs at least 2 completed items, and the "all" achievement needs exactly 5. The endings
+  /// record is written back first, so the next game counts this ending.
   /// </summary>
   private void WinAchievements()
   {
@@ -530,6 +531,7 @@ public class StoryWatcher : MonoBehaviour
       Steamworks.DoAchievement("ACH_COMPLETE_AWAYMISSIONS");
     if (GameObject.Find("SteamObject") == null)
       return;
+    Steamworks.Instance.completionInfo.Save(Steamworks.Instance.completionInfoPath);
     int num = 0;
     foreach (InfoItem infoItem in GameObject.Find("SteamObject").GetComponent<Steamworks>().completionInfo.infoItems)
     {

@@ -70,20 +70,31 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void LeavingWithATicketRecordsTheMoneyEndingAndCountsCompletedEndings()
+	public void LeavingWithATicketRecordsTheMoneyEndingForLaterGamesAndCountsCompletedEndings()
 	{
 		GameMain main = Play.Load();
-		main.theStation.SickbayThreshold = -80;
-		Steamworks.Instance.completionInfo.GetItem("Career").completed = true;
-		MethodInfo leave = typeof(StoryWatcher).GetMethod("DefinitelyLeaveStationTicket", BindingFlags.NonPublic | BindingFlags.Instance);
+		byte[] original = File.ReadAllBytes(RecordFile());
+		try
+		{
+			main.theStation.SickbayThreshold = -80;
+			Steamworks.Instance.completionInfo.GetItem("Career").completed = true;
+			MethodInfo leave = typeof(StoryWatcher).GetMethod("DefinitelyLeaveStationTicket", BindingFlags.NonPublic | BindingFlags.Instance);
 
-		leave.Invoke(main.storyWatcher, new object[] { null });
-		Assert.True(main.theStation.wonGame);
-		Assert.True(Steamworks.Instance.completionInfo.GetItem("Money").completed);
-		Assert.False(Steamworks.Instance.completionInfo.GetItem("Bribery").completed);
-		Assert.True(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_WIN_MONEY"));
-		Assert.True(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_COMPLETE_DOCTOR"));
-		Assert.True(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_GAME_TWO"));
-		Assert.False(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_GAME_ALL"));
+			leave.Invoke(main.storyWatcher, new object[] { null });
+			Assert.True(main.theStation.wonGame);
+			Assert.True(Steamworks.Instance.completionInfo.GetItem("Money").completed);
+			Assert.False(Steamworks.Instance.completionInfo.GetItem("Bribery").completed);
+			Assert.True(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_WIN_MONEY"));
+			Assert.True(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_COMPLETE_DOCTOR"));
+			Assert.True(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_GAME_TWO"));
+			Assert.False(Steamworks.SteamInterface.IsAchievementUnlocked("ACH_GAME_ALL"));
+
+			Play.Load();
+			Assert.True(Steamworks.Instance.completionInfo.GetItem("Money").completed);
+		}
+		finally
+		{
+			File.WriteAllBytes(RecordFile(), original);
+		}
 	}
 }
