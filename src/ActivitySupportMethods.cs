@@ -322,6 +322,9 @@ public class ActivitySupportMethods : MonoBehaviour
 	{
 		// With no top interests, no panel is shown and the activity moves straight on.
 		List<CharacterInterest> topInterests = GameMain.Instance.thePlayer.GetTopInterests (); 
+		likeInterest1 = false;
+		likeInterest2 = false;
+		likeInterest3 = false;
        
 		if (topInterests.Count > 0) {
 			foreach (int charID in evt.otherAttendees) {
@@ -332,8 +335,8 @@ public class ActivitySupportMethods : MonoBehaviour
 						if (currEvent.Accepted) {
 							if (topInterests.Count > 0 && GameMain.Instance.GetCharacter(charID).IsTopInterest (topInterests [0].InterestID)) {
 								// These flags are fields, so the choice handler can read them
-								// after the panel closes. Only true is ever assigned to them in
-								// this code.
+								// after the panel closes. They are cleared at the start of each
+								// talk-interests activity.
 								likeInterest1 = true;
 							}
 							if (topInterests.Count > 1 && GameMain.Instance.GetCharacter(charID).IsTopInterest (topInterests [1].InterestID)) {
@@ -457,6 +460,7 @@ public class ActivitySupportMethods : MonoBehaviour
 		// The date partner is always the first entry in otherAttendees, so the event must have at
 		// least one other attendee.
 		NPC tempnpc = GameMain.Instance.npcs.GetNPC (evt.otherAttendees[0]);
+		sharedInterests = false;
 		if (CharacterSupportMethods.MatchInterests (tempnpc.GetTopInterests (), GameMain.Instance.thePlayer.GetTopInterests ())) {
 			// This is stored in a field so that Button 1's label and its handler agree on whether
 			// shared interests exist.
