@@ -9,7 +9,7 @@ public class CharacterSkill
     public int SkillID;
 
     /// <summary>
-    /// XPNeeded is not saved, so it is reset only when level changes.
+    /// XPNeeded is not saved, so it is recomputed from the level before it is used.
     /// </summary>
     public int SkillLevel;  //level is from 1-10
     public int SkillXP;
@@ -33,6 +33,7 @@ public class CharacterSkill
     {
         if (this.SkillLevel < 10)
         {
+            SetXPNeeded();
             if (this.SkillXP >= this.XPNeeded)
             {
                 this.SkillLevel = this.SkillLevel + 1;
