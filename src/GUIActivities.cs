@@ -11,6 +11,7 @@ public class GUIActivities : MonoBehaviour
 	private int activityRank;
 	private int currentlyDisplayingID = 0;
 	private int totalItems = 0;
+	private bool rebuildingForID = false;
 	private List<GroupActivity> possibleGroup;
 	private List<HolodeckProgram> possibleHolo;
 	private List<Restaurant> possibleRestaurant;
@@ -230,8 +231,8 @@ public class GUIActivities : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Type strings must match Activity.Type exactly. Rare has no case here, so paging rare items
-	/// shows nothing new.
+	/// Type strings must match Activity.Type exactly. Rare pages through the unfiltered exclusive
+	/// list.
 	/// </summary>
 	public void DisplayActivityItemByIndex(int index, string type)
 	{
@@ -257,6 +258,11 @@ public class GUIActivities : MonoBehaviour
                     this.DisplayActivityItem(possibleRestaurant[index], index, possibleRestaurant.Count, possibleRestaurant[index].Style);
                     break;
                 }
+            case "Rare":
+                {
+                    this.DisplayActivityItem(possibleRare[index], index, possibleRare.Count, string.Empty);
+                    break;
+                }
         }
         return;
 	}
@@ -279,6 +285,7 @@ public class GUIActivities : MonoBehaviour
         }
         NGUITools.SetActive(sb.spacebookObject, true);
         GameMain.Instance.windowXMgr.CloseAllXPanels();
+        this.rebuildingForID = pressedBack;
 
         switch (type)
         {
@@ -343,12 +350,13 @@ public class GUIActivities : MonoBehaviour
                     break;
                 }
         }
+        this.rebuildingForID = false;
         return;
 	}
 
 	void DisplayActivityItem(Activity activity, int itemIndex, int totalItems, string str1)
 	{
-        this.DisplayActivityItem(activity, itemIndex, totalItems, str1, false);
+        this.DisplayActivityItem(activity, itemIndex, totalItems, str1, this.rebuildingForID);
         return;
 	}
 
@@ -859,9 +867,9 @@ public class GUIActivities : MonoBehaviour
                 List<NPC> nonSocialRelationships = GameMain.Instance.relationships.GetNonSpacebookFriendsFor(0);
 				List<Character> socialRelationships = GameMain.Instance.relationships.GetSpacebookFriendsFor(0);
 				
-                // Friends and non-friends together must reach MinAttendees. When they don't, no
-                // checkboxes are built and the Next button is never wired.
-                if ((nonSocialRelationships.Count + socialRelationships.Count) < activity.MinAttendees)
+                // Friends and non-friends together, plus the player, must reach MinAttendees. When
+                // they don't, no checkboxes are built and the Next button is never wired.
+                if ((nonSocialRelationships.Count + socialRelationships.Count + 1) < activity.MinAttendees)
                 {
                     this.inviteText.text = "Sorry, you need at least " + activity.MinAttendees + " participants for this activity. You don't know enough people!";
                 }
@@ -1257,8 +1265,8 @@ public class GUIActivities : MonoBehaviour
 	
 	/// <summary>
 	/// Polls once per frame until as many responses are counted as there are attendee IDs, then
-	/// triggers the event. The count is not reset between frames, so a response seen on several
-	/// frames is counted each time. An ID of 0 counts as an immediate response on every pass.
+	/// triggers the event. The count restarts on each frame, so each response is counted once per
+	/// pass. An ID of 0 counts as an immediate response on every pass.
 	/// </summary>
 	IEnumerator CheckResponses(SocialEvent evt)
 	{
@@ -1270,6 +1278,7 @@ public class GUIActivities : MonoBehaviour
 			// Waiting before the first check gives the invited NPCs at least one frame to record a
 			// response.
 			yield return new WaitForEndOfFrame();
+			responded_count = 0;
 			foreach(int npcID in evt.otherAttendees)
 			{
 				if (npcID != 0)
