@@ -13,10 +13,10 @@ public class GUIActivityInput : MonoBehaviour
 	{
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		// Input.GetAxis returns zero when the wheel has not moved, so at most one page step is
-		// taken per physics tick.
+		// taken per frame.
 		if(Input.GetAxis("Mouse ScrollWheel") > 0 )
 		{
 			// Paging is blocked while the invite window is open so the list does not change under
