@@ -157,6 +157,7 @@ public class GUIActivityScreen : MonoBehaviour
         StartCoroutine(GameMain.Instance.PlayClipFadeBackgroundMusic(this.stationSocialSounds));
 
         this.inprogress = true;
+        this.goneWell = false;
         this.currentEvt = evt;
         this.actionPoints = actionPoints;
 
@@ -258,6 +259,7 @@ public class GUIActivityScreen : MonoBehaviour
                     this.LeftText.text += "EVERYONE YOU INVITED TURNED UP. SKILL: SCHMOOZING: +" + valueOfInc;
 
                     Steamworks.DoAchievement("ACH_NEWB_EVENT_SUCCESS");
+                    this.goneWell = true;
                 }
 
             }
