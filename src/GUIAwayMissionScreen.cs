@@ -482,6 +482,7 @@ public class GUIAwayMissionScreen : MonoBehaviour
 			// from team 2.
 			team1DeathCount = 3;
 			team2DeathCount = 0;
+			chooseDeath = false;
 		}
 
 		gonnaDieRealChars = new List<Character>();
@@ -523,7 +524,7 @@ public class GUIAwayMissionScreen : MonoBehaviour
 			team2indices.Add(i);
 		}
 		
-		for(int i = 0; i < team2DeathCount; i++)
+		for(int i = 0; i < team2DeathCount && !chooseDeath; i++)
 		{
 			chosenIndex = UnityEngine.Random.Range(0, team2indices.Count);
 			Character gonnaDie = mission.team2[team2indices[chosenIndex]];
