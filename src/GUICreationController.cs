@@ -655,7 +655,7 @@ public class GUICreationController : MonoBehaviour
 		yield return StartCoroutine(GetComponent<GameCreator>().CreateGame(savegamename));
 		inprogress = false;
 		teletype.Stop();
-		Destroy(UICreationRoot);
+		Destroy(UICreationRoot.gameObject);
 
 		Application.LoadLevel("main");		
 		yield return null;
