@@ -131,9 +131,9 @@ public class GUIDayEndScreen : MonoBehaviour
 			StoryText.text = string.Empty;
 			StoryTextDays.text = string.Empty;
 		}
-		// showedEndDayStoryMessage must already be true to play endOfDay, and setting it to true
-		// again changes nothing. While it is false, timeForSleep plays.
-		if (GameMain.Instance.theStation.isStoryMode && GameMain.Instance.theStation.triggeredStory && GameMain.Instance.theStation.showedEndDayStoryMessage)
+		// endOfDay plays once, while showedEndDayStoryMessage is still false, and then sets it to
+		// true. Once it is true, timeForSleep plays.
+		if (GameMain.Instance.theStation.isStoryMode && GameMain.Instance.theStation.triggeredStory && !GameMain.Instance.theStation.showedEndDayStoryMessage)
 		{
 			GameMain.Instance.VOMgr.PlayVO(VOManager.VOFiles.endOfDay);
 			GameMain.Instance.theStation.showedEndDayStoryMessage = true;
