@@ -294,12 +294,12 @@ public class GUIDisplayAspirations : GUIWindowsPanels
 			int currentID = asp.ID;
 			GameMain.Instance.thePlayer.myAspirations.Remove(asp);
 			int newID = 0;
-			// Picks a random ID other than the one just removed. Random.Range with ints excludes
-			// the maximum, so the range is 1 to Count-1. If that range contains only the current
-			// ID, the loop never ends.
+			// Picks a random ID other than the one just removed or any still held. Random.Range with
+			// ints excludes the maximum, so the range is 1 to Count-1. If that range contains only
+			// the current or held IDs, the loop never ends.
 			do {
 				newID = Random.Range(1, GameMain.Instance.aspirations.Aspirations.Count);
-			} while (newID == currentID);
+			} while (newID == currentID || GameMain.Instance.thePlayer.GetAspirationByID(newID) != null);
 			
 			
 			//Get the new ID, prepare it for display
