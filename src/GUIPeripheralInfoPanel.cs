@@ -83,8 +83,8 @@ public class GUIPeripheralInfoPanel : MonoBehaviour
         int ID = go.GetComponent<GUIAttachID>().ID;
 
         string txt = "Attribute: " + CharacterSupportMethods.GetAttributeName(ID) + " ( " + GameMain.Instance.thePlayer.getAttributeValue(ID) + " / 100 )";
-        // The description is always computed from Happiness, whichever bar is hovered.
-        txt += "\n[FFFFFF]YOU ARE " + CharacterSupportMethods.GetAttributeDescriptionText((Character.VariableAttribIndex)ID, GameMain.Instance.thePlayer.Happiness);
+        // The description is computed from the value of the hovered bar's attribute.
+        txt += "\n[FFFFFF]YOU ARE " + CharacterSupportMethods.GetAttributeDescriptionText((Character.VariableAttribIndex)ID, GameMain.Instance.thePlayer.getAttributeValue(ID));
         UITooltip.ShowText(show ? txt : null);
     }
     /// <summary>
@@ -132,8 +132,8 @@ public class GUIPeripheralInfoPanel : MonoBehaviour
             deltaTime += Time.deltaTime;
             UpdateAttributeBarColour(HappinessBar.foreground, HappinessLabel);
             // If health changes while happiness is highlighting, the health highlight waits and
-            // then starts with the timer already at about 8 s, so it ends almost at once.
-            if (deltaTime >= TimeForTransition) changeHappiness = false;
+            // then starts with the timer reset, so it runs its full length.
+            if (deltaTime >= TimeForTransition) { changeHappiness = false; deltaTime = 0.0f; }
         }
         else if (changeHealth)
         {
@@ -143,7 +143,7 @@ public class GUIPeripheralInfoPanel : MonoBehaviour
         }
         else
         {
-            // The timer resets only when neither highlight is running.
+            // The timer also resets when neither highlight is running.
             deltaTime = 0.0f;
         }
     }
