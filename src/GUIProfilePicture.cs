@@ -219,7 +219,7 @@ public class GUIProfilePicture : MonoBehaviour
 			{
 				tooltipString += "\n[008000]This is your coworker.";
 			}
-			else if (character.myJob.BossID() == character.ID)
+			else if (character.myJob != null && character.myJob.BossID() == character.ID)
 			{
 				tooltipString += "\n[008000]This is a hiring manager for " + GameMain.Instance.jobs.getJob(character.myJob.JobID).Name;
 			}
@@ -285,7 +285,7 @@ public class GUIProfilePicture : MonoBehaviour
 			{
 				tooltipString += "\n[FFFF00]This is your coworker.";
 			}
-			else if (character.myJob.BossID() == character.ID)
+			else if (character.myJob != null && character.myJob.BossID() == character.ID)
 			{
 				tooltipString += "\n[FFFF00]This is a hiring manager for " + GameMain.Instance.jobs.getJob(character.myJob.JobID).Name;
 			}
