@@ -138,7 +138,7 @@ public class GUISkills : GUIWindowsPanels
             }
 
             //set slider values
-            progressSlider.sliderValue = theSkillXP / theSkillXPNeeded;
+            progressSlider.sliderValue = theSkillXPNeeded > 0 ? theSkillXP / theSkillXPNeeded : 0f;
         }
 
 
@@ -256,7 +256,7 @@ public class GUISkills : GUIWindowsPanels
             }
         }
 
-        theSkillSlider.sliderValue = theSkillXP / theSkillXPNeeded;
+        theSkillSlider.sliderValue = theSkillXPNeeded > 0 ? theSkillXP / theSkillXPNeeded : 0f;
         
         infoTable = infoWindow.GetComponentInChildren<UITable>();
 
