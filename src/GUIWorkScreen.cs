@@ -466,17 +466,18 @@ public class GUIWorkScreen : MonoBehaviour {
 
     /// <summary>
     /// BackToMain is started before ResetScreen, so the wipe captures the screen while it still has
-    /// its content. goneWell is read below after ResetScreen has set it to false.
+    /// its content. goneWell is copied before ResetScreen sets it to false.
     /// </summary>
     private void CloseScreen(GameObject go) {
         this.StartCoroutine(this.BackToMain());
+        bool wentWell = this.goneWell;
         this.ResetScreen();
         GameMain.Instance.aspirationsMgr.RefreshDisplay();
         GameMain.Instance.DoPlayerAction(0, true);
         GameMain.Instance.starfield.ScrollBackground();
         GameMain.Instance.theSpacebookGUI.list.Reposition();
         AudioSource currentSound;
-        if (this.goneWell == true) {
+        if (wentWell == true) {
             currentSound = GameObject.Find("EndWorkGood").GetComponent<AudioSource>();
         } else {
             currentSound = GameObject.Find("EndWorkBad").GetComponent<AudioSource>();
