@@ -15,7 +15,7 @@ public class Job {
     public int Rank;
     public string Name;
     public string Description;
-    public List<string> CompletedDescription;
+    public List<string> CompletedDescription = new List<string>();
     [XmlArrayItemAttribute(typeof(JobOutcome), ElementName = "JobOutcome")]
     [XmlArrayAttribute("OutcomesPositive")]
     public List<JobOutcome> OutcomesPositive;
