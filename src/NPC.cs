@@ -103,7 +103,7 @@ public class NPC : Character
                             seedName = seedNames[gend];
                             // Records the index, not the name, so uniqueness holds only for the
                             // same list file.
-                            GameMain.Instance.theStation.femaleNamesUsed.Add(gend);
+                            if (GameMain.Instance != null) GameMain.Instance.theStation.femaleNamesUsed.Add(gend);
                         }
                         else
                         {
@@ -146,7 +146,7 @@ public class NPC : Character
                         if (proceed)
                         {
                             seedName = seedNames[gend];
-                            GameMain.Instance.theStation.maleNamesUsed.Add(gend);
+                            if (GameMain.Instance != null) GameMain.Instance.theStation.maleNamesUsed.Add(gend);
                         }
                         else
                         {
