@@ -1004,7 +1004,7 @@ public class NPCBehaviour : MonoBehaviour
 					int skillLevel = GameMain.Instance.thePlayer.GetSkillLevel(12);
 					if (skillLevel >= 2)
 					{
-						if (thisNPC.CareerRank > GameMain.Instance.thePlayer.TotalRank + 1 + (skillLevel - 1))
+						if (thisNPC.CareerRank <= GameMain.Instance.thePlayer.TotalRank + 1 + (skillLevel - 1))
 						{
 							flag = false;
 						}
