@@ -113,11 +113,11 @@ public class PlayerAvatar
                 XxthxxAvatarBehaviour xthavbeh = GameObject.Find("Avatar").GetComponent<XxthxxAvatarBehaviour>();
                 xthavbeh.SetMoodHappy();
                 break;
-            // In this overload species 4 gets the neutral mood rather than happy, while the
-            // GameObject overload below calls SetMoodHappy for the same species.
+            // In this overload species 4 gets the happy mood, as does the
+            // GameObject overload below for the same species.
             case 4:
                 EmoidAvatarBehaviour emcavbeh = GameObject.Find("Avatar").GetComponent<EmoidAvatarBehaviour>();
-                emcavbeh.SetMoodNeutral();
+                emcavbeh.SetMoodHappy();
                 break;
         }
 
@@ -159,7 +159,7 @@ public class PlayerAvatar
     }
 
     /// <summary>
-    /// Species 4 does get SetMoodHappy here, unlike the "Avatar" overload above.
+    /// Species 4 gets SetMoodHappy here, as in the "Avatar" overload above.
     /// </summary>
     public void SetHappy(int speciesID, GameObject go)
     {
