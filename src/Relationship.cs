@@ -196,7 +196,7 @@ public class Relationship
 		}
 		// Without Spacebook friendship, Strength is capped at 50 when the initiator outranks the
 		// target and at 20 otherwise. Example: Strength 15, s 10, cap 20 gives s = 5.
-		if (!isSpacebookFriends)
+		if (!isSpacebookFriends && s > 0.0)
 		{
 			if (initiator.TotalRank > target.TotalRank)
 			{
