@@ -92,10 +92,12 @@ public class RelationshipsContainer {
             npcIDs.Add(bossID);
             npcIDs.Remove(0);
             for (int i = 0; i < npcIDs.Count; i++) {
-                // Added without a lookup, so an NPC sharing a job with another gets a record from
-                // each side, and an NPC that is its own boss or listed among its coworkers gets
+                // Skipped when the pair already has a record, so an NPC sharing a job with another
+                // gets one record, and an NPC that is its own boss or listed among its coworkers gets
                 // nothing, because AddRelationship refuses equal IDs.
-                this.AddRelationship(e.ID, npcIDs[i], true, true);
+                if (!hasRelationship(e.ID, npcIDs[i])) {
+                    this.AddRelationship(e.ID, npcIDs[i], true, true);
+                }
             }
             // Two random extra links per NPC. Passing false only looks the pair up and never
             // creates it, so these calls add nothing new; they return an existing record or null.
