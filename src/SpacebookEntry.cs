@@ -49,14 +49,14 @@ public class SpacebookEntry
             if (StatusOrWallPost == 0)
             {
                 SBInputTemplateItem it = GameMain.Instance.statusUpdateTemplates.getItem(TemplateItemID, TemplateItemCategory);
-                // A missing template is only logged here, and the dereference below still runs on
-                // the null item.
+                // A missing template is logged here and the entry then gives no text.
                 if (it == null)
                 {
                     Debug.Log("Entry " + EntryID);
                     Debug.Log(" was looking for " + TemplateItemID);
                     Debug.Log(" from " + TemplateItemCategory);
                     Debug.Log(" target " + TargetType);
+                    return null;
                 }
                 return it.Text;
             }
@@ -69,6 +69,7 @@ public class SpacebookEntry
                     Debug.Log(" was looking for " + TemplateItemID);
                     Debug.Log(" from " + TemplateItemCategory);
                     Debug.Log(" target " + TargetType);
+                    return null;
                 }
                 return it.Text;
             }
@@ -224,8 +225,8 @@ public class SpacebookEntry
                         }
 
                         // subCatTemplate stays null when StatusOrWallPost is neither 0 nor 1 or
-                        // the template is missing, and this line would then throw.
-                        if (subCatTemplate.LikeIsDesirable)
+                        // the template is missing, and the template effects below are then skipped.
+                        if (subCatTemplate != null && subCatTemplate.LikeIsDesirable)
                         {
                             // --- Increase/Decrease Relationship with (poster)
                             //  +1 if you've already like something of theirs today, +5 if you haven't
@@ -358,7 +359,7 @@ public class SpacebookEntry
                                 }
                             }
                         }
-                        else
+                        else if (subCatTemplate != null)
                         {
                             // no desirable like - lower your relationship with the poster
                             GameMain.Instance.relationships.GetRelationship(likerID, CreatorID).AdjustStrength(-5, "Liked a status.", likerID);
