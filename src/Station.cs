@@ -134,7 +134,7 @@ public class Station
 	public void SetSickbayFreq(int freq)
 	{
 		//0: Slow, 1: Norm, 2: Fast
-		switch (AwayMissionFreq) {
+		switch (freq) {
 		case 0: 
 			SickbayThreshold = -100;
 			break;
