@@ -150,8 +150,8 @@ public class StoryWatcher : MonoBehaviour
           GameMain.Instance.theStation.StoryLastUpdateDate = GameMain.Instance.theStation.stationTime;
         }
         AudioSource audioSource = GameObject.Find(VOManager.VOFiles.yellowAlert.ToString()).GetComponent<AudioSource>();
-        // This popup reads storyUpdateById.Text even when the lookup above returned null.
-        UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("YELLOW ALERT", storyUpdateById.Text, false, audioSource);
+        // This popup shows empty text when the lookup above returned null.
+        UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("YELLOW ALERT", storyUpdateById != null ? storyUpdateById.Text : string.Empty, false, audioSource);
         GameMain.Instance.guiController.SetAlertColour(Color.yellow);
       }
     }
@@ -172,7 +172,7 @@ public class StoryWatcher : MonoBehaviour
         AudioSource component = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
         component.Play();
         AudioSource audioSource = GameObject.Find(VOManager.VOFiles.yellowAlert.ToString()).GetComponent<AudioSource>();
-        UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("RED ALERT", storyUpdateById.Text, false, audioSource);
+        UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("RED ALERT", storyUpdateById != null ? storyUpdateById.Text : string.Empty, false, audioSource);
         GameMain.Instance.guiController.SetAlertColour(Color.red);
       }
     }
