@@ -23,9 +23,11 @@ public class TheWatcher : MonoBehaviour
         if (GameMain.Instance.theStation.TurnsTaken > 10 + GameMain.Instance.theStation.Turn_InviteReceived)
         {
             //See if player has a lover or best friend
-            NPC invitee = GameMain.Instance.npcs.GetNPC(GameMain.Instance.relationships.GetPartnerOrBestFriendFor(0).ID);
+            Character partner = GameMain.Instance.relationships.GetPartnerOrBestFriendFor(0);
+            if (partner == null) return;
+            NPC invitee = GameMain.Instance.npcs.GetNPC(partner.ID);
             // The true argument is passed straight to the agent's group activity action; GetNPC
-            // and the relationship lookup are used without a null check.
+            // is used without a null check.
             invitee.agent.TickGroupActivityAction(true);
         }
     }
@@ -41,7 +43,9 @@ public class TheWatcher : MonoBehaviour
             if (seenToday == null)
             {
                 //No one seen today so send message to random spacebook friend
-                npc = GameMain.Instance.npcs.GetNPC(GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0).ID);
+                Character friend = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0);
+                if (friend == null) return;
+                npc = GameMain.Instance.npcs.GetNPC(friend.ID);
             }
             else
             {
@@ -62,7 +66,9 @@ public class TheWatcher : MonoBehaviour
             if (seenToday == null)
             {
                 //No one seen today so pick a random spacebook friend
-                npc = GameMain.Instance.npcs.GetNPC(GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0).ID);
+                Character friend = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0);
+                if (friend == null) return;
+                npc = GameMain.Instance.npcs.GetNPC(friend.ID);
             }
             else
             {
