@@ -52,11 +52,13 @@ public class FriendTests
 	{
 		NPC npc = Stranger();
 		Relationship relationship = main.relationships.GetRelationship(0, npc.ID);
+		npc.NPC_RomanticTendency = 0;
 
 		for (int times = 1; times <= 2; times++)
 		{
 			main.spacebook.SendFriendRequest(0, npc.ID);
 			main.relationships.ApproveSpacebookFriendRequest(0, npc.ID);
+			relationship.AdjustStrength(50, "Hung out.", 0);
 			double before = relationship.Strength;
 
 			Assert.True(main.relationships.RemoveSpacebookFriendship(0, npc.ID));
@@ -66,7 +68,7 @@ public class FriendTests
 	}
 
 	[Fact]
-	public void HigherRankedCrewTurnDownTheNewcomersRequest()
+	public void HigherRankedCrewTurnDownTheNewcomersRequestUnlessSchmoozingReachesThem()
 	{
 		Engine.Run(2f);
 		NPC senior = main.npcs.NPCs.First(n => n.CareerRank > main.thePlayer.TotalRank + 1 && n.fixedAttribute.Attrib != Character.FixedAttribIndex.Bigotry
@@ -79,5 +81,11 @@ public class FriendTests
 		Assert.Empty(senior.pendingFriendReqs);
 		Assert.Empty(main.thePlayer.sentFriendReqs);
 		Assert.True(main.relationships.GetRelationship(0, senior.ID).Strength < 0);
+
+		// Schmoozing (skill 12) reaches one rank further for each level above the first.
+		main.thePlayer.mySkills.Add(new CharacterSkill { SkillID = 12, SkillLevel = senior.CareerRank - main.thePlayer.TotalRank });
+		main.spacebook.SendFriendRequest(0, senior.ID);
+		senior.agent.TickFriendshipResponseAction();
+		Assert.Contains(senior.ID, main.relationships.GetSpacebookFriendIDsFor(0));
 	}
 }

@@ -28,6 +28,7 @@ public class SaveLoadTests
 		main.events.Events.Add(new SocialEvent { ID = 9, HostedBy = 2 });
 		main.stationJobRecords.GetJobNPC(5).JobID = 3;
 		main.playerTutorialProgress.preTutorialStep = 4;
+		main.thePlayer.mySkills.Add(new CharacterSkill { SkillID = 12, SkillLevel = 3, SkillXP = 30 });
 
 		Assert.True(main.SaveGame());
 		GameMain loaded = Reload();
@@ -41,6 +42,7 @@ public class SaveLoadTests
 		Assert.Equal(2, loaded.events.Events.Single().HostedBy);
 		Assert.Equal(3, loaded.stationJobRecords.GetJobNPC(5).JobID);
 		Assert.Equal(4, loaded.playerTutorialProgress.preTutorialStep);
+		Assert.False(loaded.thePlayer.mySkills.Single(s => s.SkillID == 12).HasLevelledUp());
 	}
 
 	[Fact]

@@ -78,6 +78,20 @@ public class SimulationTests
 	}
 
 	[Fact]
+	public void TheWatcherFindsNoOneToPromptAPlayerWithoutFriendsAndGoesOn()
+	{
+		GameMain main = Running();
+		foreach (Relationship r in main.relationships.Relationships)
+			r.isSpacebookFriends = false;
+		main.theStation.TurnsTaken = 200;
+		int messages = main.spacebookMessages.Messages.Count;
+
+		main.theWatcher.CheckWatcher();
+		Assert.Equal(messages, main.spacebookMessages.Messages.Count);
+		Assert.Equal(5, main.theStation.DaysTillNextAwayMission);
+	}
+
+	[Fact]
 	public void StoryUpdatesComeInOrderOnlyAfterDaysHavePassedAndStopAtTheThreadsEnd()
 	{
 		GameMain main = Running();
