@@ -264,14 +264,14 @@ public class Activity
                                     if (nonattendee.fixedAttribute.Attrib == Character.FixedAttribIndex.Vanity)
                                     {
                                         scr.AddNPCItem(nonattendee, nonattendee.GetFullName().ToUpper() + " WAS BUSY, BUT STILL FEELS NEGLECTED FOR NOT BEING INVITED.");
-                                        nonattendee.AdjustVariableAttribute(3, -20, "NEGLECTED");
-                                        nonattendee.AdjustVariableAttribute(0, -20, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Altruism, -20, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -20, "NEGLECTED");
                                     }
                                     else
                                     {
                                         scr.AddNPCItem(nonattendee, nonattendee.GetFullName().ToUpper() + " WASN'T INVITED, AND FEELS NEGLECTED.");
-                                        nonattendee.AdjustVariableAttribute(2, -15, "NEGLECTED");
-                                        nonattendee.AdjustVariableAttribute(0, -15, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, -15, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -15, "NEGLECTED");
                                     }
                                 }
                                 else
@@ -279,14 +279,14 @@ public class Activity
                                     if (nonattendee.fixedAttribute.Attrib == Character.FixedAttribIndex.Vanity)
                                     {
                                         scr.AddNPCItem(nonattendee, nonattendee.GetFullName().ToUpper() + " THINKS THEY WOULD HAVE LIKED TO HAVE BEEN INVITED, EVEN IF THEY WERE BUSY.");
-                                        nonattendee.AdjustVariableAttribute(3, -10, "NEGLECTED");
-                                        nonattendee.AdjustVariableAttribute(0, -10, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Altruism, -10, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -10, "NEGLECTED");
                                     }
                                     else
                                     {
                                         scr.AddNPCItem(nonattendee, nonattendee.GetFullName().ToUpper() + " WASN'T INVITED, AND BEGINS TO FEEL NEGLECTED.");
-                                        nonattendee.AdjustVariableAttribute(3, -5, "NEGLECTED");
-                                        nonattendee.AdjustVariableAttribute(0, -5, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Altruism, -5, "NEGLECTED");
+                                        nonattendee.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -5, "NEGLECTED");
                                     }
                                 }
                             }
@@ -302,11 +302,11 @@ public class Activity
                 {
                     GameMain.Instance.thePlayer.AddCharismaXP(5.0f * modifier, "Guests enjoyed your company at event.");
                     scr.AddTextItem("YOU IMPRESS THE OTHER GUESTS. YOU GAIN CHARISMA!");
-                    GameMain.Instance.thePlayer.AdjustVariableAttribute(0, 12, "You feel charismatic & happier after an event.");
+                    GameMain.Instance.thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 12, "You feel charismatic & happier after an event.");
                 }
                 else
                 {
-                    GameMain.Instance.thePlayer.AdjustVariableAttribute(0, 6, "You feel happier after an event.");
+                    GameMain.Instance.thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 6, "You feel happier after an event.");
                 }
             }
         }
@@ -318,7 +318,7 @@ public class Activity
             Character host = GameMain.Instance.GetCharacter(evt.HostedBy);
             if (!is_a_solo)
             {
-                host.AdjustVariableAttribute(0, -20, "Did Activity Alone");
+                host.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -20, "Did Activity Alone");
                 if (evt.HostedBy == 0)
                 {
                     // The -20 happiness loss applies to any host left alone, but the charisma
@@ -379,7 +379,7 @@ public class Activity
                     }
 
                     string scrMsg = seenrel.AdjustStrength(10, "HUNG OUT AT " + loc.Name.ToUpper(), host.ID);
-                    host.AdjustVariableAttribute(0, 5, "Serendipitously met someone.");
+                    host.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 5, "Serendipitously met someone.");
 
                     if (evt.HostedBy == 0)
                     {
@@ -443,10 +443,10 @@ public class Activity
                     
                     if (pt.ID > 0)
                     {
-                        pt.AdjustVariableAttribute(5, 10, "INTERESTING EVENT");
-                        pt.AdjustVariableAttribute(0, 10, "INTERESTING EVENT");
-                        pt.AdjustVariableAttribute(1, 10, "INTERESTING EVENT");
-                        pt.AdjustVariableAttribute(2, 10, "INTERESTING EVENT");
+                        pt.AdjustVariableAttribute(Character.VariableAttribIndex.Inspiration, 10, "INTERESTING EVENT");
+                        pt.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 10, "INTERESTING EVENT");
+                        pt.AdjustVariableAttribute(Character.VariableAttribIndex.Social, 10, "INTERESTING EVENT");
+                        pt.AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, 10, "INTERESTING EVENT");
                     }
 
                 }
@@ -534,7 +534,7 @@ public class Activity
                             // example 50 gives -40. Convert.ToInt32 rounds to even on .5 values.
                             int unhappinessToCheatedOn = Convert.ToInt32(other_in_date_partnership.Happiness * -0.8d);
 
-                            other_in_date_partnership.AdjustVariableAttribute(0, unhappinessToCheatedOn, pt.GetFullName() + ":  went on a date with someone else!");
+                            other_in_date_partnership.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, unhappinessToCheatedOn, pt.GetFullName() + ":  went on a date with someone else!");
 
                             string rel_messages_a = string.Empty;
                             string rel_messages_b = string.Empty;
@@ -791,7 +791,7 @@ public class Activity
                         scr.AddTextItem("ATTRIBUTE: +5 HAPPINESS (Serendipitously met friends)");
                     }
                     Character host = GameMain.Instance.GetCharacter(evt.HostedBy);
-                    host.AdjustVariableAttribute(0, 5, "Serendipitously met friends.");
+                    host.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 5, "Serendipitously met friends.");
                 }
             }
         }

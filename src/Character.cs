@@ -1400,7 +1400,7 @@ public class Character
 				// Jealousy penalty
 				List <int> tmpPromotees = new List<int>(GameMain.Instance.stationJobRecords.GetWorkersJob(myJob.JobID));
 				tmpPromotees.Remove(ID);
-				AdjustVariableAttribute(0,10,"Accepted Job Promotion");
+				AdjustVariableAttribute(VariableAttribIndex.Happiness,10,"Accepted Job Promotion");
 				AddUpdatePersonalJobRecord(JobID, true);
 				
 				foreach(int tmpID in tmpPromotees){	
@@ -1433,7 +1433,7 @@ public class Character
 				// Penalties grow with each rejection. On the second rejection TimesRejected is 2,
 				// so strength falls by 20 and happiness by 30.
 				r1.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",DirectSuperiorID,true);
-				AdjustVariableAttribute(0,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
+				AdjustVariableAttribute(VariableAttribIndex.Happiness,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
 				result = 0;
 				awarded = false;
 			} else if(r1.Strength >= Station.HiringMgrStrengthThreshold){
@@ -1449,7 +1449,7 @@ public class Character
 					List <int> tmpPromotees = new List<int>(GameMain.Instance.stationJobRecords.GetWorkersJob(myJob.JobID));
 					tmpPromotees.Remove(ID);
 					AddUpdatePersonalJobRecord(JobID, true);		
-					AdjustVariableAttribute(0,10,"Given Job Promotion");
+					AdjustVariableAttribute(VariableAttribIndex.Happiness,10,"Given Job Promotion");
 					
 					foreach(int tmpID in tmpPromotees){	
 						if(GameMain.Instance.relationships.GetRelationship(ID,tmpID) != null){
@@ -1466,7 +1466,7 @@ public class Character
 					CharacterJob tmpjob = AddUpdatePersonalJobRecord(JobID, false);
 					
 					r1.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",ID,true);
-					AdjustVariableAttribute(0,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
+					AdjustVariableAttribute(VariableAttribIndex.Happiness,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
 					awarded = false;
 					result = 6;	// Rejection for player:
 								// "Not ready for the position yet"
@@ -1477,7 +1477,7 @@ public class Character
 					// Jealousy penalty
 					List <int> tmpPromotees = new List<int>(GameMain.Instance.stationJobRecords.GetWorkersJob(myJob.JobID));
 					tmpPromotees.Remove(ID);
-					AdjustVariableAttribute(0,10,"Accepted Job Promotion");
+					AdjustVariableAttribute(VariableAttribIndex.Happiness,10,"Accepted Job Promotion");
 					AddUpdatePersonalJobRecord(JobID, true);
 					foreach(int tmpID in tmpPromotees){	
 						if(GameMain.Instance.relationships.GetRelationship(ID,tmpID) != null){
@@ -1490,7 +1490,7 @@ public class Character
 					CharacterJob tmpjob = AddUpdatePersonalJobRecord(JobID, false);
 					
 					r1.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",ID,true);
-					AdjustVariableAttribute(0,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
+					AdjustVariableAttribute(VariableAttribIndex.Happiness,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
 					awarded = false;
 					result = 2; 
 				}

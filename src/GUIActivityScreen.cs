@@ -240,7 +240,7 @@ public class GUIActivityScreen : MonoBehaviour
                     if (this.currentEvt.HostedBy == 0)
                     {
                         this.LeftText.text += "[ff0000][-10 HAPPINESS]\n[ffffff]";
-                        GameMain.Instance.thePlayer.AdjustVariableAttribute(0, -10, "Hurt that " + attendee.GetFullName() + " didn't show up.");
+                        GameMain.Instance.thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -10, "Hurt that " + attendee.GetFullName() + " didn't show up.");
                         rel.ResetJealousy();
                     }
 

@@ -1062,16 +1062,16 @@ public class GameMain : MonoBehaviour
 
         // Every day costs one point of attribute 4 and an extra one when happiness is below -80;
         // above 80 attribute 0 drops by 5, below -80 it rises by 5.
-        thePlayer.AdjustVariableAttribute(4, -1, "New Day");
+        thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Health, -1, "New Day");
 
         if (thePlayer.Happiness > 80)
         {
-            thePlayer.AdjustVariableAttribute(0, -5, "New Day");
+            thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -5, "New Day");
         }
         else if (thePlayer.Happiness < -80)
         {
-            thePlayer.AdjustVariableAttribute(4, -1, "Feeling unhappy.");
-            thePlayer.AdjustVariableAttribute(0, 5, "New Day");
+            thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Health, -1, "Feeling unhappy.");
+            thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 5, "New Day");
         }
 
         if (!thePlayer.HasEatenLately)
@@ -1082,7 +1082,7 @@ public class GameMain : MonoBehaviour
             if (thePlayer.DaysSinceLastEaten > 1 && theStation.DaysTillTheEnd > 1)
             {
                 int lostHealth = thePlayer.DaysSinceLastEaten * -5;
-                thePlayer.AdjustVariableAttribute(4, lostHealth, "Hasn't eaten lately.");
+                thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Health, lostHealth, "Hasn't eaten lately.");
                 guiController.windows.CreateOverlayPopup("WARNING: Nutrition Required", "WARNING: In the interests of optimal station operation, daily nutrition is recommended. Please order from the S.H.O.P. or arrange an event at one of our many fine food establishments. [Health: "+lostHealth+"]", false);
                 
                 if (playerTutorialProgress.displayContextualTutorial && !playerTutorialProgress.showHunger)
@@ -1106,7 +1106,7 @@ public class GameMain : MonoBehaviour
         else
         {
             thePlayer.ShouldIgnoreWork = true;
-            thePlayer.AdjustVariableAttribute(0, 10, "No work today!");
+            thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 10, "No work today!");
         }
 
         // The kill flag takes priority over sickbay, and either one skips the normal NPC tick,
@@ -1187,7 +1187,7 @@ public class GameMain : MonoBehaviour
 
                 relationshipToKill.isDating = false;
 
-                other.AdjustVariableAttribute(0, -60, "Relationship breakup due to partner death.");
+                other.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -60, "Relationship breakup due to partner death.");
 
                 if (died && other.ID == 0) {
                     Steamworks.DoAchievement("ACH_MISC_STAR_CROSSED");

@@ -304,7 +304,7 @@ public class Player : Character
 			
 			if(spenttimeWith)
 			{
-				AdjustVariableAttribute(0, 4, "Continued relationship with " + dater.FirstName);
+				AdjustVariableAttribute(VariableAttribIndex.Happiness, 4, "Continued relationship with " + dater.FirstName);
 				
 				infoString = infoString + "GAINED HAPPINESS FOR CONTINUING ROMANTIC RELATIONSHIP WITH " + dater.FirstName;
 			
@@ -319,7 +319,7 @@ public class Player : Character
 				
 			}else{
 				
-				AdjustVariableAttribute(0, 2, "Continued relationship with " + dater.FirstName);
+				AdjustVariableAttribute(VariableAttribIndex.Happiness, 2, "Continued relationship with " + dater.FirstName);
 				
 				infoString = infoString + "GAINED HAPPINESS FOR CONTINUING ROMANTIC RELATIONSHIP WITH " + dater.FirstName.ToUpper();
 				

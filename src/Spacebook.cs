@@ -421,21 +421,21 @@ public class Spacebook
                         {
                             foreach (Reward r in myTemplate.TargetInfluence)
                             {
-                                GameMain.Instance.thePlayer.AdjustVariableAttribute(0, r.Value, adjustmentMessage);
+                                GameMain.Instance.thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, r.Value, adjustmentMessage);
                             }
                         }
                         else if (thisRelationship.isSpacebookFriends && GameMain.Instance.thePlayer.CheckRomanticPreference(GameMain.Instance.GetCharacter(st.CreatorID)))
                         {
                             foreach (Reward r in myTemplate.TargetInfluence)
                             {
-                                GameMain.Instance.thePlayer.AdjustVariableAttribute(0, r.Value, adjustmentMessage);
+                                GameMain.Instance.thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, r.Value, adjustmentMessage);
                             }
                         }
                         else
                         {
                             foreach (Reward r in myTemplate.TargetInfluence)
                             {
-                                GameMain.Instance.thePlayer.AdjustVariableAttribute(0, -r.Value, adjustmentMessage);
+                                GameMain.Instance.thePlayer.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -r.Value, adjustmentMessage);
                             }
                         }
 
@@ -561,7 +561,7 @@ public class Spacebook
             }
 
             // This +10 applies on every repeat send, whatever the ranks.
-            target.AdjustVariableAttribute(0, 10, "Received a friend request from a superior.");
+            target.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 10, "Received a friend request from a superior.");
 
             if ((initID == 0 && GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.sentFriendRequest))
             {
@@ -635,8 +635,8 @@ public class Spacebook
                     {
                         Character lastPartner = GameMain.Instance.GetCharacter(init.RelationshipWith);
 
-                        init.AdjustVariableAttribute(0, 5, "Leaving for someone else!");
-                        lastPartner.AdjustVariableAttribute(0, -25, "Being left for someone else!");
+                        init.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 5, "Leaving for someone else!");
+                        lastPartner.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -25, "Being left for someone else!");
 
                         Relationship newRel = GameMain.Instance.relationships.GetRelationship(init.ID, init.RelationshipWith);
                         if (newRel != null)
@@ -694,7 +694,7 @@ public class Spacebook
                     }
                     // Every new request gives the target +20 on attribute 0, whether or not the
                     // target is the player.
-                    target.AdjustVariableAttribute(0, 20, "Received relationship request");
+                    target.AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 20, "Received relationship request");
 
                     if ((initID == 0 && GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.sentRelationshipRequest))
                     {

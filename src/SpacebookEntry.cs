@@ -238,8 +238,8 @@ public class SpacebookEntry
 								// player's own attributes are never touched here.
 								if(CreatorID > 0)
 								{
-									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(2, 10, "STATUS LIKED");
-									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(0, 10, "STATUS LIKED");
+									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, 10, "STATUS LIKED");
+									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, 10, "STATUS LIKED");
 								}
                             }
                             else
@@ -248,8 +248,8 @@ public class SpacebookEntry
                                 GameMain.Instance.GetCharacter(likerID).LikesGivenToday.Add(CreatorID);
 								if(CreatorID > 0)
 								{
-									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(3, -10, "STATUS LIKED");
-									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(0, -10, "STATUS LIKED");
+									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(Character.VariableAttribIndex.Altruism, -10, "STATUS LIKED");
+									GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(Character.VariableAttribIndex.Happiness, -10, "STATUS LIKED");
 								}
                             }
                             // The liker is skipped if tagged in the post. Insult categories cost
@@ -321,8 +321,8 @@ public class SpacebookEntry
                                             rel.AdjustStrength(rel.Strength * -0.1, "Unhappy with a status you liked.", likerID);
                                             if (friends[i].ID > 0)
                                             {
-                                                friends[i].AdjustVariableAttribute(3, -10, "STATUS LIKED");
-                                                friends[i].AdjustVariableAttribute(2, -10, "STATUS LIKED");
+                                                friends[i].AdjustVariableAttribute(Character.VariableAttribIndex.Altruism, -10, "STATUS LIKED");
+                                                friends[i].AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, -10, "STATUS LIKED");
                                             }
                                         }
                                     }
@@ -344,8 +344,8 @@ public class SpacebookEntry
                                             countBigots++;
                                             if (friends[i].ID > 0)
                                             {
-                                                friends[i].AdjustVariableAttribute(3, -10, "STATUS LIKED");
-                                                friends[i].AdjustVariableAttribute(2, 10, "STATUS LIKED");
+                                                friends[i].AdjustVariableAttribute(Character.VariableAttribIndex.Altruism, -10, "STATUS LIKED");
+                                                friends[i].AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, 10, "STATUS LIKED");
                                             }
                                         }
                                         // The check runs after the count goes up, so up to four
@@ -426,7 +426,7 @@ public class SpacebookEntry
             GameMain.Instance.relationships.GetRelationship(likerID, CreatorID).AdjustStrength(-10, "Unliked a status.", likerID);
 			if(CreatorID > 0)
 			{ 
-				GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(2, -10,"STATUS UNLIKED");
+				GameMain.Instance.GetCharacter(CreatorID).AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, -10,"STATUS UNLIKED");
 			}
         }
 
