@@ -53,10 +53,10 @@ public class NPCBehaviour : MonoBehaviour
 
 	private void Awake()
 	{
-		priorities = new int[18];
-		Timings = new float[18];
+		priorities = new int[(int)PriorityType.PRIORITY_COUNT];
+		Timings = new float[(int)PriorityType.PRIORITY_COUNT];
 		myUnreadStatuses = new List<SpacebookEntry>();
-		for (int i = 0; i < 18; i++)
+		for (int i = 0; i < (int)PriorityType.PRIORITY_COUNT; i++)
 		{
 			priorities[i] = 0;
 		}
@@ -88,7 +88,7 @@ public class NPCBehaviour : MonoBehaviour
 
 	private void Tick()
 	{
-		DateTime now = DateTime.Now;
+		DateTime startTime = DateTime.Now;
 		// The four monitors run every tick, before the weighted choice, so reading, replying and
 		// expiring requests happen whatever action wins.
 		TickStatusResponseAction();
@@ -154,8 +154,8 @@ public class NPCBehaviour : MonoBehaviour
 			break;
 		}
 		// Only the switch is timed, not the monitors above it.
-		DateTime now2 = DateTime.Now;
-		Timings[(int)priorityType] = (float)now2.Subtract(now).TotalMilliseconds;
+		DateTime endTime = DateTime.Now;
+		Timings[(int)priorityType] = (float)endTime.Subtract(startTime).TotalMilliseconds;
 	}
 
 	/// <summary>
@@ -185,23 +185,23 @@ public class NPCBehaviour : MonoBehaviour
 		priorities[17] = getPriority_NPCBigotedUpdate();
 		// The running best starts at 0, so a score of -1 (used to disable an action) can never be
 		// chosen. Scores of exactly 0 are candidates only when nothing scores above 0.
-		int num = 0;
-		List<int> list = new List<int>();
-		for (int i = 0; i < 18; i++)
+		int bestScore = 0;
+		List<int> bestSlots = new List<int>();
+		for (int i = 0; i < (int)PriorityType.PRIORITY_COUNT; i++)
 		{
-			if (priorities[i] > num)
+			if (priorities[i] > bestScore)
 			{
-				num = priorities[i];
-				list.Clear();
-				list.Add(i);
+				bestScore = priorities[i];
+				bestSlots.Clear();
+				bestSlots.Add(i);
 			}
-			else if (priorities[i] == num)
+			else if (priorities[i] == bestScore)
 			{
-				list.Add(i);
+				bestSlots.Add(i);
 			}
 		}
 		// Ties are broken uniformly. For example, two slots at 87 each win half the time.
-		return (PriorityType)list[UnityEngine.Random.Range(0, list.Count)];
+		return (PriorityType)bestSlots[UnityEngine.Random.Range(0, bestSlots.Count)];
 	}
 
 	/// <summary>
@@ -212,7 +212,7 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	private bool ProcessSocialEvent(CharacterEvent char_evt)
 	{
-		bool flag = false;
+		bool started = false;
 		SocialEvent socialEvent = GameMain.Instance.events.getEvent(char_evt.EventID);
 		if (socialEvent != null)
 		{
@@ -220,33 +220,33 @@ public class NPCBehaviour : MonoBehaviour
 			{
 				if (socialEvent.otherAttendees.Count > 0)
 				{
-					int num = 0;
+					int respondedCount = 0;
 					for (int i = 0; i < socialEvent.otherAttendees.Count; i++)
 					{
 						// An attendee who has not responded yet keeps the event waiting. No start
 						// is attempted again from this call.
 						if (GameMain.Instance.npcs.GetNPC(socialEvent.otherAttendees[i]).GetCharacterEvent(socialEvent.ID).Responded)
 						{
-							num++;
+							respondedCount++;
 						}
 					}
-					if (num == socialEvent.otherAttendees.Count)
+					if (respondedCount == socialEvent.otherAttendees.Count)
 					{
 						socialEvent.Started = true;
-						flag = true;
+						started = true;
 					}
 					else
 					{
-						flag = false;
+						started = false;
 					}
 				}
 				else
 				{
 					socialEvent.Started = true;
-					flag = true;
+					started = true;
 				}
 			}
-			if (flag)
+			if (started)
 			{
 				thisNPC.waitingForEventToEnd = true;
 				thisNPC.socialEventInstance = socialEvent;
@@ -290,36 +290,36 @@ public class NPCBehaviour : MonoBehaviour
 		for (int i = 0; i < thisNPC.sentFriendReqs.Count; i++)
 		{
 			SentFriendRelationshipRequest sentFriendRelationshipRequest = thisNPC.sentFriendReqs[i];
-			Character character = GameMain.Instance.GetCharacter(sentFriendRelationshipRequest.SeekingFriendID);
+			Character soughtFriend = GameMain.Instance.GetCharacter(sentFriendRelationshipRequest.SeekingFriendID);
 			// Requests to dead characters are dropped from both sides without any penalty.
-			if (character.isDead)
+			if (soughtFriend.isDead)
 			{
 				thisNPC.sentFriendReqs.Remove(sentFriendRelationshipRequest);
-				if (character.pendingFriendReqs.Contains(thisNPC_ID))
+				if (soughtFriend.pendingFriendReqs.Contains(thisNPC_ID))
 				{
-					character.pendingFriendReqs.Remove(thisNPC_ID);
+					soughtFriend.pendingFriendReqs.Remove(thisNPC_ID);
 				}
 				continue;
 			}
 			Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, sentFriendRelationshipRequest.SeekingFriendID);
-			TimeSpan timeSpan = GameMain.Instance.theStation.stationTime - sentFriendRelationshipRequest.SentDate;
-			double num = 0.0 - Math.Ceiling(timeSpan.TotalHours);
-			if (num < 0.0)
+			TimeSpan elapsed = GameMain.Instance.theStation.stationTime - sentFriendRelationshipRequest.SentDate;
+			double ignoredPenalty = 0.0 - Math.Ceiling(elapsed.TotalHours);
+			if (ignoredPenalty < 0.0)
 			{
-				relationship.AdjustStrength(num, "Ignored Friend Request.", thisNPC_ID);
+				relationship.AdjustStrength(ignoredPenalty, "Ignored Friend Request.", thisNPC_ID);
 			}
-			int num2;
+			int patienceDays;
 			// Patience is 1 day, or 1 to 4 days for residents with Social above 50. It is rolled
 			// again on every tick, so the deadline varies from tick to tick.
 			if (thisNPC.Social > 50)
 			{
-				num2 = UnityEngine.Random.Range(1, 5);
+				patienceDays = UnityEngine.Random.Range(1, 5);
 			}
 			else
 			{
-				num2 = 1;
+				patienceDays = 1;
 			}
-			if (!(timeSpan.TotalDays > (double)num2))
+			if (!(elapsed.TotalDays > (double)patienceDays))
 			{
 				continue;
 			}
@@ -357,17 +357,17 @@ public class NPCBehaviour : MonoBehaviour
 		for (int i = 0; i < thisNPC.mySpacebook.SentMessages.Count; i++)
 		{
 			SpacebookMessageEntry message = GameMain.Instance.spacebookMessages.GetMessage(thisNPC.mySpacebook.SentMessages[i]);
-			TimeSpan timeSpan = GameMain.Instance.theStation.stationTime - message.Timestamp;
-			int num;
+			TimeSpan elapsed = GameMain.Instance.theStation.stationTime - message.Timestamp;
+			int patienceDays;
 			if (thisNPC.Social > 50)
 			{
-				num = UnityEngine.Random.Range(1, 4);
+				patienceDays = UnityEngine.Random.Range(1, 4);
 			}
 			else
 			{
-				num = 1;
+				patienceDays = 1;
 			}
-			if (timeSpan.TotalDays > (double)num)
+			if (elapsed.TotalDays > (double)patienceDays)
 			{
 				Relationship relationship = GameMain.Instance.relationships.GetRelationship(message.SenderID, thisNPC_ID);
 				if (relationship != null)
@@ -390,13 +390,13 @@ public class NPCBehaviour : MonoBehaviour
 	{
 		if (UnityEngine.Random.Range(1, 100) < 10)
 		{
-			int num = 0;
+			int targetID = 0;
 			if (UnityEngine.Random.Range(0, 50) > 25 || thisNPC.IsSpacebookFriendsWith(0) || thisNPC.pendingFriendReqs.Contains(0) || thisNPC.GetSentFriendRequest(0) != null)
 			{
 				int randomNPCID = GameMain.Instance.npcs.GetRandomNPCID();
 				if (!thisNPC.IsSpacebookFriendsWith(randomNPCID))
 				{
-					num = randomNPCID;
+					targetID = randomNPCID;
 				}
 				else
 				{
@@ -405,7 +405,7 @@ public class NPCBehaviour : MonoBehaviour
 			}
 			else
 			{
-				num = 0;
+				targetID = 0;
 				if (thisNPC.CareerRank > GameMain.Instance.thePlayer.TotalRank + 1)
 				{
 					return true;
@@ -413,12 +413,12 @@ public class NPCBehaviour : MonoBehaviour
 			}
 			// A request is sent only on matching top interests and a positive existing
 			// relationship. A missing relationship sends nothing.
-			if (CharacterSupportMethods.MatchInterests(thisNPC.GetTopInterests(), GameMain.Instance.GetCharacter(num).GetTopInterests()))
+			if (CharacterSupportMethods.MatchInterests(thisNPC.GetTopInterests(), GameMain.Instance.GetCharacter(targetID).GetTopInterests()))
 			{
-				Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, num);
+				Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, targetID);
 				if (relationship != null && relationship.Strength > 0.0)
 				{
-					GameMain.Instance.spacebook.SendFriendRequest(thisNPC_ID, num);
+					GameMain.Instance.spacebook.SendFriendRequest(thisNPC_ID, targetID);
 				}
 			}
 		}
@@ -432,12 +432,12 @@ public class NPCBehaviour : MonoBehaviour
 		{
 			return TickLikeAction();
 		}
-		List<Job> list = GameMain.Instance.jobs.JobsAboveCurrentRank(thisNPC.CareerRank);
+		List<Job> higherJobs = GameMain.Instance.jobs.JobsAboveCurrentRank(thisNPC.CareerRank);
 		// A random job above the current career rank is chosen. Index 0 returns without applying.
-		int index = UnityEngine.Random.Range(0, list.Count);
+		int index = UnityEngine.Random.Range(0, higherJobs.Count);
 		if (index > 0)
 		{
-			thisNPC.ApplyForPromotion(list[index].JobID);
+			thisNPC.ApplyForPromotion(higherJobs[index].JobID);
 		}
 		else
 		{
@@ -453,71 +453,71 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	public bool TickWallPostAction()
 	{
-		if (GameMain.Instance.thePlayer.SpeciesID == 1 && thisNPC.Gender < 0.5 && thisNPC.CheckRomanticPreference(1f) && ((int)thisNPC.fixedAttribute.Attrib == 0 || thisNPC.Confidence > 50) && UnityEngine.Random.Range(0, 100) > 25)
+		if (GameMain.Instance.thePlayer.SpeciesID == (int)Character.SpeciesType.Tigerfolk && thisNPC.Gender < 0.5 && thisNPC.CheckRomanticPreference(1f) && (thisNPC.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry || thisNPC.Confidence > 50) && UnityEngine.Random.Range(0, 100) > 25)
 		{
-			List<int> list = new List<int>();
-			list.Add(0);
-			Spacebook.statusCategories wallpost_flirts = Spacebook.statusCategories.wallpost_flirts;
-			int randomItem = GameMain.Instance.wallPostTemplates.getRandomItem(wallpost_flirts, string.Empty, thisNPC);
-			if (randomItem > 0)
+			List<int> targetIDs = new List<int>();
+			targetIDs.Add(0);
+			Spacebook.statusCategories category = Spacebook.statusCategories.wallpost_flirts;
+			int templateID = GameMain.Instance.wallPostTemplates.getRandomItem(category, string.Empty, thisNPC);
+			if (templateID > 0)
 			{
-				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 1, randomItem, wallpost_flirts, "NPC", -1, list);
+				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 1, templateID, category, "NPC", -1, targetIDs);
 				GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 				return true;
 			}
 		}
-		Character character;
+		Character wallOwner;
 		// Each side rolls from its own stat up to 99. Higher Quirkiness favours a random friend,
 		// and higher Social favours the partner or best friend.
 		if (UnityEngine.Random.Range(thisNPC.Quirkiness, 100) > UnityEngine.Random.Range(thisNPC.Social, 100))
 		{
-			character = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
+			wallOwner = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
 		}
 		else
 		{
-			character = GameMain.Instance.relationships.GetPartnerOrBestFriendFor(thisNPC_ID);
+			wallOwner = GameMain.Instance.relationships.GetPartnerOrBestFriendFor(thisNPC_ID);
 		}
-		if (character != null)
+		if (wallOwner != null)
 		{
-			List<int> list2 = new List<int>();
-			list2.Add(character.ID);
-			Spacebook.statusCategories statusCategories = Spacebook.statusCategories.wallpost_general;
+			List<int> targetIDs = new List<int>();
+			targetIDs.Add(wallOwner.ID);
+			Spacebook.statusCategories category = Spacebook.statusCategories.wallpost_general;
 			// The category comes from the relationship. A species-1 target with a matching
 			// preference always gets a flirt. Romantic interest gets flirts, except dating with
 			// strength at or below 0, which gets insults. Without interest, strength at or below
 			// -30 gets insults and anything above gets general posts.
-			if (character.SpeciesID == 1 && thisNPC.CheckRomanticPreference(1f))
+			if (wallOwner.SpeciesID == (int)Character.SpeciesType.Tigerfolk && thisNPC.CheckRomanticPreference(1f))
 			{
-				statusCategories = Spacebook.statusCategories.wallpost_flirts;
+				category = Spacebook.statusCategories.wallpost_flirts;
 			}
 			else
 			{
-				Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, list2[0]);
+				Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, targetIDs[0]);
 				if (relationship != null)
 				{
 					if (relationship.GetCharacterRecord(thisNPC_ID).isRomanticallyInterested)
 					{
 						if (relationship.isDating)
 						{
-							statusCategories = ((!(relationship.Strength > 0.0)) ? Spacebook.statusCategories.wallpost_insults : Spacebook.statusCategories.wallpost_flirts);
+							category = ((!(relationship.Strength > 0.0)) ? Spacebook.statusCategories.wallpost_insults : Spacebook.statusCategories.wallpost_flirts);
 						}
 						else
 						{
-							statusCategories = Spacebook.statusCategories.wallpost_flirts;
+							category = Spacebook.statusCategories.wallpost_flirts;
 						}
 					}
 					else
 					{
-						statusCategories = ((!(relationship.Strength > -30.0)) ? Spacebook.statusCategories.wallpost_insults : Spacebook.statusCategories.wallpost_general);
+						category = ((!(relationship.Strength > -30.0)) ? Spacebook.statusCategories.wallpost_insults : Spacebook.statusCategories.wallpost_general);
 					}
 				}
 			}
 			// A template ID of 0 or less means none was found, and the post is silently skipped.
-			int randomItem2 = GameMain.Instance.wallPostTemplates.getRandomItem(statusCategories, string.Empty, thisNPC);
-			if (randomItem2 > 0)
+			int templateID = GameMain.Instance.wallPostTemplates.getRandomItem(category, string.Empty, thisNPC);
+			if (templateID > 0)
 			{
-				SpacebookEntry sb2 = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 1, randomItem2, statusCategories, "NPC", -1, list2);
-				GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb2);
+				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 1, templateID, category, "NPC", -1, targetIDs);
+				GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 				return true;
 			}
 			return true;
@@ -538,78 +538,78 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	public bool TickPeopleUpdateAction(bool selectPlayer)
 	{
-		Character character = null;
+		Character taggedPerson = null;
 		if (selectPlayer)
 		{
-			character = GameMain.Instance.thePlayer;
+			taggedPerson = GameMain.Instance.thePlayer;
 		}
 		else if (!selectPlayer)
 		{
-			int num = UnityEngine.Random.Range(0, 100);
-			CharacterSeenToday characterSeenToday = thisNPC.GetCharacterSeenToday(0);
-			if (num > 80 && thisNPC.IsPlayerSpacebookFriend() && (characterSeenToday == null || characterSeenToday.mentionedTimes < 2))
+			int roll = UnityEngine.Random.Range(0, 100);
+			CharacterSeenToday playerSeenToday = thisNPC.GetCharacterSeenToday(0);
+			if (roll > 80 && thisNPC.IsPlayerSpacebookFriend() && (playerSeenToday == null || playerSeenToday.mentionedTimes < 2))
 			{
-				character = GameMain.Instance.thePlayer;
+				taggedPerson = GameMain.Instance.thePlayer;
 			}
 			else
 			{
 				CharacterSeenToday randomPersonFromToday = thisNPC.GetRandomPersonFromToday();
 				if (randomPersonFromToday != null)
 				{
-					character = GameMain.Instance.GetCharacter(randomPersonFromToday.ID);
+					taggedPerson = GameMain.Instance.GetCharacter(randomPersonFromToday.ID);
 				}
 				else
 				{
-					int num2 = UnityEngine.Random.Range(thisNPC.Inspiration, 100);
-					int num3 = UnityEngine.Random.Range(thisNPC.Social, 100);
-					if (num2 > num3)
+					int inspirationRoll = UnityEngine.Random.Range(thisNPC.Inspiration, 100);
+					int socialRoll = UnityEngine.Random.Range(thisNPC.Social, 100);
+					if (inspirationRoll > socialRoll)
 					{
-						character = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
+						taggedPerson = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
 					}
 					else
 					{
-						character = GameMain.Instance.relationships.GetPartnerOrBestFriendFor(thisNPC_ID);
+						taggedPerson = GameMain.Instance.relationships.GetPartnerOrBestFriendFor(thisNPC_ID);
 					}
 				}
 			}
 		}
-		if (character != null)
+		if (taggedPerson != null)
 		{
-			List<int> list = new List<int>();
-			list.Add(character.ID);
-			Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, list[0]);
+			List<int> targetIDs = new List<int>();
+			targetIDs.Add(taggedPerson.ID);
+			Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, targetIDs[0]);
 			// The category stays system when there is no relationship record. Romantic interest
 			// gives flirts above strength 10 and passive-aggressive posts at or below it. Someone
 			// dated before with strength under 10 gets passive-aggressive posts. Otherwise
 			// strength at or above 0 gives general posts and below 0 gives insults.
-			Spacebook.statusCategories statusCategories = Spacebook.statusCategories.system;
+			Spacebook.statusCategories category = Spacebook.statusCategories.system;
 			if (relationship != null)
 			{
 				if (relationship.GetCharacterRecord(thisNPC_ID).isRomanticallyInterested)
 				{
-					statusCategories = ((!(relationship.Strength > 10.0)) ? Spacebook.statusCategories.events_passiveaggressive : Spacebook.statusCategories.people_flirts);
+					category = ((!(relationship.Strength > 10.0)) ? Spacebook.statusCategories.events_passiveaggressive : Spacebook.statusCategories.people_flirts);
 				}
 				else if (relationship.timesDated > 0 && relationship.Strength < 10.0)
 				{
-					statusCategories = Spacebook.statusCategories.events_passiveaggressive;
+					category = Spacebook.statusCategories.events_passiveaggressive;
 				}
 				else if (relationship.Strength >= 0.0)
 				{
-					statusCategories = Spacebook.statusCategories.people_general;
+					category = Spacebook.statusCategories.people_general;
 				}
 				else if (relationship.Strength < 0.0)
 				{
-					statusCategories = Spacebook.statusCategories.people_insults;
+					category = Spacebook.statusCategories.people_insults;
 				}
 			}
-			int randomItem = GameMain.Instance.statusUpdateTemplates.getRandomItem(statusCategories, string.Empty, thisNPC);
-			if (randomItem > 0)
+			int templateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(category, string.Empty, thisNPC);
+			if (templateID > 0)
 			{
-				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem, statusCategories, "NPC", -1, list);
+				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, templateID, category, "NPC", -1, targetIDs);
 				GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 				// Counting the mention here is what feeds the twice-a-day limit on mentioning the
 				// player.
-				thisNPC.AddCharacterSeenToday(character.ID);
+				thisNPC.AddCharacterSeenToday(taggedPerson.ID);
 				return true;
 			}
 			// When no template fits, a group activity is tried instead. That can in turn fall back
@@ -623,24 +623,24 @@ public class NPCBehaviour : MonoBehaviour
 	{
 		// The roll splits into thirds: 0 to 32 gives feelings, 33 to 65 gives lyrics, and 66 to 99
 		// gives quotes.
-		int num = UnityEngine.Random.Range(0, 100);
-		Spacebook.statusCategories vaguebook_feelings = Spacebook.statusCategories.vaguebook_feelings;
-		if (num >= 66)
+		int roll = UnityEngine.Random.Range(0, 100);
+		Spacebook.statusCategories category = Spacebook.statusCategories.vaguebook_feelings;
+		if (roll >= 66)
 		{
-			vaguebook_feelings = Spacebook.statusCategories.vaguebook_quotes;
+			category = Spacebook.statusCategories.vaguebook_quotes;
 		}
-		else if (num >= 33 && num < 66)
+		else if (roll >= 33 && roll < 66)
 		{
-			vaguebook_feelings = Spacebook.statusCategories.vaguebook_lyrics;
+			category = Spacebook.statusCategories.vaguebook_lyrics;
 		}
-		else if (num < 33)
+		else if (roll < 33)
 		{
-			vaguebook_feelings = Spacebook.statusCategories.vaguebook_feelings;
+			category = Spacebook.statusCategories.vaguebook_feelings;
 		}
-		int randomItem = GameMain.Instance.statusUpdateTemplates.getRandomItem(vaguebook_feelings, string.Empty, thisNPC);
-		if (randomItem > 0)
+		int templateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(category, string.Empty, thisNPC);
+		if (templateID > 0)
 		{
-			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem, vaguebook_feelings);
+			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, templateID, category);
 			GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 			return true;
 		}
@@ -649,14 +649,14 @@ public class NPCBehaviour : MonoBehaviour
 
 	public bool TickWorkUpdateAction()
 	{
-		int num = UnityEngine.Random.Range(0, 100);
-		Spacebook.statusCategories work_positive = Spacebook.statusCategories.work_positive;
+		int roll = UnityEngine.Random.Range(0, 100);
+		Spacebook.statusCategories category = Spacebook.statusCategories.work_positive;
 		// A roll of 0 to 50 gives negative, so negative is slightly more likely (51 in 100).
-		work_positive = ((num <= 50) ? Spacebook.statusCategories.work_negative : Spacebook.statusCategories.work_positive);
-		int randomItem = GameMain.Instance.statusUpdateTemplates.getRandomItem(work_positive, string.Empty, thisNPC);
-		if (randomItem > 0)
+		category = ((roll <= 50) ? Spacebook.statusCategories.work_negative : Spacebook.statusCategories.work_positive);
+		int templateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(category, string.Empty, thisNPC);
+		if (templateID > 0)
 		{
-			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem, work_positive);
+			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, templateID, category);
 			GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 			return true;
 		}
@@ -667,26 +667,26 @@ public class NPCBehaviour : MonoBehaviour
 	{
 		// Residents with RelationshipStatus 2 announce their relationship 24% of the time and tag
 		// the partner. Otherwise they babble.
-		if (thisNPC.RelationshipStatus == 2 && UnityEngine.Random.Range(0, 100) > 75)
+		if (thisNPC.RelationshipStatus == (int)RelationshipType.dating && UnityEngine.Random.Range(0, 100) > 75)
 		{
-			Spacebook.statusCategories events_newrelationship = Spacebook.statusCategories.events_newrelationship;
-			int randomItem = GameMain.Instance.statusUpdateTemplates.getRandomItem(events_newrelationship, string.Empty, thisNPC);
-			List<int> list = new List<int>();
-			list.Add(thisNPC.RelationshipWith);
-			if (randomItem > 0)
+			Spacebook.statusCategories relationshipCategory = Spacebook.statusCategories.events_newrelationship;
+			int relationshipTemplateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(relationshipCategory, string.Empty, thisNPC);
+			List<int> targetIDs = new List<int>();
+			targetIDs.Add(thisNPC.RelationshipWith);
+			if (relationshipTemplateID > 0)
 			{
-				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem, events_newrelationship, "NPC", -1, list);
+				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, relationshipTemplateID, relationshipCategory, "NPC", -1, targetIDs);
 				GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 				return true;
 			}
 			return true;
 		}
-		Spacebook.statusCategories npcs_babble = Spacebook.statusCategories.npcs_babble;
-		int randomItem2 = GameMain.Instance.statusUpdateTemplates.getRandomItem(npcs_babble, string.Empty, thisNPC);
-		if (randomItem2 > 0)
+		Spacebook.statusCategories babbleCategory = Spacebook.statusCategories.npcs_babble;
+		int babbleTemplateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(babbleCategory, string.Empty, thisNPC);
+		if (babbleTemplateID > 0)
 		{
-			SpacebookEntry sb2 = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem2, npcs_babble);
-			GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb2);
+			SpacebookEntry babbleEntry = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, babbleTemplateID, babbleCategory);
+			GameMain.Instance.theSpacebookGUI.WriteToSpacebook(babbleEntry);
 			return true;
 		}
 		return true;
@@ -694,11 +694,11 @@ public class NPCBehaviour : MonoBehaviour
 
 	public bool TickBigotedUpdateAction()
 	{
-		Spacebook.statusCategories npcs_bigoted = Spacebook.statusCategories.npcs_bigoted;
-		int randomItem = GameMain.Instance.statusUpdateTemplates.getRandomItem(npcs_bigoted, string.Empty, thisNPC);
-		if (randomItem > 0)
+		Spacebook.statusCategories category = Spacebook.statusCategories.npcs_bigoted;
+		int templateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(category, string.Empty, thisNPC);
+		if (templateID > 0)
 		{
-			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem, npcs_bigoted);
+			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, templateID, category);
 			GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 			return true;
 		}
@@ -708,34 +708,34 @@ public class NPCBehaviour : MonoBehaviour
 	public bool TickInterestUpdateAction()
 	{
 		CharacterSeenToday randomPersonFromToday = thisNPC.GetRandomPersonFromToday();
-		Character character;
+		Character taggedPerson;
 		if (randomPersonFromToday != null)
 		{
-			character = GameMain.Instance.GetCharacter(randomPersonFromToday.ID);
+			taggedPerson = GameMain.Instance.GetCharacter(randomPersonFromToday.ID);
 		}
 		else if (UnityEngine.Random.Range(thisNPC.Inspiration, 100) > UnityEngine.Random.Range(thisNPC.Social, 100))
 		{
-			character = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
+			taggedPerson = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
 		}
 		else
 		{
-			character = GameMain.Instance.relationships.GetPartnerOrBestFriendFor(thisNPC_ID);
+			taggedPerson = GameMain.Instance.relationships.GetPartnerOrBestFriendFor(thisNPC_ID);
 		}
-		if (character != null)
+		if (taggedPerson != null)
 		{
-			List<int> list = new List<int>();
-			list.Add(character.ID);
-			Spacebook.statusCategories interests = Spacebook.statusCategories.interests;
+			List<int> targetIDs = new List<int>();
+			targetIDs.Add(taggedPerson.ID);
+			Spacebook.statusCategories category = Spacebook.statusCategories.interests;
 			// Picks a random top interest. The interest ID, as text, filters the templates.
 			List<CharacterInterest> topInterests = thisNPC.GetTopInterests();
 			int index = UnityEngine.Random.Range(0, topInterests.Count);
 			int interestID = topInterests[index].InterestID;
-			int randomItem = GameMain.Instance.statusUpdateTemplates.getRandomItem(interests, interestID.ToString(), thisNPC);
-			if (randomItem > 0)
+			int templateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(category, interestID.ToString(), thisNPC);
+			if (templateID > 0)
 			{
-				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem, interests, null, -1, list);
+				SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, templateID, category, null, -1, targetIDs);
 				GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
-				thisNPC.AddCharacterSeenToday(character.ID);
+				thisNPC.AddCharacterSeenToday(taggedPerson.ID);
 				return true;
 			}
 			return true;
@@ -745,11 +745,11 @@ public class NPCBehaviour : MonoBehaviour
 
 	public bool TickMusicListeningUpdateAction()
 	{
-		Spacebook.statusCategories system = Spacebook.statusCategories.system;
-		int randomItem = GameMain.Instance.statusUpdateTemplates.getRandomItem(system, "Music", thisNPC);
-		if (randomItem > 0)
+		Spacebook.statusCategories category = Spacebook.statusCategories.system;
+		int templateID = GameMain.Instance.statusUpdateTemplates.getRandomItem(category, "Music", thisNPC);
+		if (templateID > 0)
 		{
-			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, randomItem, system);
+			SpacebookEntry sb = GameMain.Instance.spacebook.AddStatusOrWallPost(thisNPC_ID, 0, templateID, category);
 			GameMain.Instance.theSpacebookGUI.WriteToSpacebook(sb);
 			return true;
 		}
@@ -779,37 +779,37 @@ public class NPCBehaviour : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hosts a group activity and decides whether to invite the player. flag marks a resident with
-	/// fixed attribute 0 whose spareID is the player's species, and such a resident never invites
-	/// the player.
+	/// Hosts a group activity and decides whether to invite the player. bigotedAgainstPlayer marks
+	/// a resident with fixed attribute 0 whose spareID is the player's species, and such a resident
+	/// never invites the player.
 	/// </summary>
 	public bool TickGroupActivityAction(bool invitePlayer)
 	{
 		int index = 0;
 		GroupActivity groupActivity = new GroupActivity();
-		bool flag = false;
-		if ((int)thisNPC.fixedAttribute.Attrib == 0 && thisNPC.fixedAttribute.spareID == GameMain.Instance.thePlayer.SpeciesID)
+		bool bigotedAgainstPlayer = false;
+		if (thisNPC.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry && thisNPC.fixedAttribute.spareID == GameMain.Instance.thePlayer.SpeciesID)
 		{
-			flag = true;
+			bigotedAgainstPlayer = true;
 		}
-		bool flag2 = true;
+		bool pickRegularActivity = true;
 		// Residents allowed in the Omega Bar pick a rare activity only on a roll of 99, which is
 		// 1%.
 		if (thisNPC.AllowedOmegaBar)
 		{
-			int num = UnityEngine.Random.Range(0, 100);
-			if (num > 98)
+			int roll = UnityEngine.Random.Range(0, 100);
+			if (roll > 98)
 			{
 				index = UnityEngine.Random.Range(1, GameMain.Instance.rareActivities.activities.Count);
 				groupActivity = GameMain.Instance.rareActivities.GetRareActivity(index);
-				flag2 = false;
+				pickRegularActivity = false;
 			}
 			else
 			{
-				flag2 = true;
+				pickRegularActivity = true;
 			}
 		}
-		if (flag2)
+		if (pickRegularActivity)
 		{
 			// NGUITools.RandomRange includes its maximum, so all three cases can be picked, each
 			// about a third of the time. The first entry of each list is never chosen.
@@ -833,16 +833,16 @@ public class NPCBehaviour : MonoBehaviour
 		// activity is swapped for one that fits the player's remaining actions today.
 		// activeInvites limits the player to one open invitation at a time, and no invite goes out
 		// before the pre-tutorial is finished.
-		if (invitePlayer && groupActivity.ActionPoints > GameMain.Instance.thePlayer.TodayActions && !flag)
+		if (invitePlayer && groupActivity.ActionPoints > GameMain.Instance.thePlayer.TodayActions && !bigotedAgainstPlayer)
 		{
-			List<GroupActivity> list = new List<GroupActivity>();
-			list.AddRange(GameMain.Instance.groupActivities.GetGroupActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
-			list.AddRange(GameMain.Instance.holodeckPrograms.GetHolodeckActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
-			list.AddRange(GameMain.Instance.restaurants.GetRestaurantWithinActions(GameMain.Instance.thePlayer.TodayActions));
-			if (list.Count > 0)
+			List<GroupActivity> affordableActivities = new List<GroupActivity>();
+			affordableActivities.AddRange(GameMain.Instance.groupActivities.GetGroupActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
+			affordableActivities.AddRange(GameMain.Instance.holodeckPrograms.GetHolodeckActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
+			affordableActivities.AddRange(GameMain.Instance.restaurants.GetRestaurantWithinActions(GameMain.Instance.thePlayer.TodayActions));
+			if (affordableActivities.Count > 0)
 			{
-				index = UnityEngine.Random.Range(0, list.Count);
-				groupActivity = list[index];
+				index = UnityEngine.Random.Range(0, affordableActivities.Count);
+				groupActivity = affordableActivities[index];
 				if (groupActivity == null)
 				{
 					index = UnityEngine.Random.Range(1, GameMain.Instance.groupActivities.activities.Count);
@@ -860,7 +860,7 @@ public class NPCBehaviour : MonoBehaviour
 		// invited if no invite is open. A non-friend is invited 10% of the time, only when Omega
 		// Bar schmoozing has been triggered. A friend who cannot afford it gets a 50% chance of an
 		// affordable substitute.
-		if (!invitePlayer && !flag)
+		if (!invitePlayer && !bigotedAgainstPlayer)
 		{
 			if (GameMain.Instance.CheckPlayerAction(groupActivity.ActionPoints))
 			{
@@ -902,14 +902,14 @@ public class NPCBehaviour : MonoBehaviour
 				}
 				else if (UnityEngine.Random.Range(0, 100) > 50)
 				{
-					List<GroupActivity> list2 = new List<GroupActivity>();
-					list2.AddRange(GameMain.Instance.groupActivities.GetGroupActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
-					list2.AddRange(GameMain.Instance.holodeckPrograms.GetHolodeckActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
-					list2.AddRange(GameMain.Instance.restaurants.GetRestaurantWithinActions(GameMain.Instance.thePlayer.TodayActions));
-					if (list2.Count > 0)
+					List<GroupActivity> affordableActivities = new List<GroupActivity>();
+					affordableActivities.AddRange(GameMain.Instance.groupActivities.GetGroupActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
+					affordableActivities.AddRange(GameMain.Instance.holodeckPrograms.GetHolodeckActivityWithinActions(GameMain.Instance.thePlayer.TodayActions));
+					affordableActivities.AddRange(GameMain.Instance.restaurants.GetRestaurantWithinActions(GameMain.Instance.thePlayer.TodayActions));
+					if (affordableActivities.Count > 0)
 					{
-						int index2 = UnityEngine.Random.Range(0, list2.Count);
-						groupActivity = list2[index2];
+						int affordableIndex = UnityEngine.Random.Range(0, affordableActivities.Count);
+						groupActivity = affordableActivities[affordableIndex];
 						if (groupActivity == null)
 						{
 							index = UnityEngine.Random.Range(1, GameMain.Instance.groupActivities.activities.Count);
@@ -965,31 +965,31 @@ public class NPCBehaviour : MonoBehaviour
 	{
 		// The loop runs over a copy, so approvals and rejections that change pendingFriendReqs
 		// don't disturb it. Duplicate requests are handled once.
-		HashSet<int> hashSet = new HashSet<int>(thisNPC.pendingFriendReqs);
-		foreach (int item in hashSet)
+		HashSet<int> requesterIDs = new HashSet<int>(thisNPC.pendingFriendReqs);
+		foreach (int requesterID in requesterIDs)
 		{
-			bool flag = false;
-			string value = string.Empty;
-			bool flag2 = true;
-			Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, item);
-			Character character = GameMain.Instance.GetCharacter(item);
+			bool reject = false;
+			string reason = string.Empty;
+			bool applyUsualRules = true;
+			Relationship relationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, requesterID);
+			Character requester = GameMain.Instance.GetCharacter(requesterID);
 			// A resident with fixed attribute 0 rejects requesters of its spareID species 79% of
 			// the time. In the other 21% of cases, the normal rules below apply.
-			if ((int)thisNPC.fixedAttribute.Attrib == 0 && thisNPC.fixedAttribute.spareID == character.SpeciesID)
+			if (thisNPC.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry && thisNPC.fixedAttribute.spareID == requester.SpeciesID)
 			{
 				if (UnityEngine.Random.Range(0, 100) > 20)
 				{
-					flag = true;
-					flag2 = false;
-					value = "Doesn't want to be friends with " + character.SpeciesLabel;
+					reject = true;
+					applyUsualRules = false;
+					reason = "Doesn't want to be friends with " + requester.SpeciesLabel;
 				}
 				else
 				{
-					flag = false;
-					flag2 = true;
+					reject = false;
+					applyUsualRules = true;
 				}
 			}
-			if (flag2)
+			if (applyUsualRules)
 			{
 				// Rules in order: strength 45 or above always accepts. A player whose rank is more
 				// than one below this resident's is then checked against skill 12. Next, matching
@@ -997,44 +997,44 @@ public class NPCBehaviour : MonoBehaviour
 				// 20, or strength is at or below -10. No shared interests rejects.
 				if (relationship.Strength >= 45.0)
 				{
-					flag = false;
+					reject = false;
 				}
-				else if (item == 0 && thisNPC.CareerRank > GameMain.Instance.thePlayer.TotalRank + 1)
+				else if (requesterID == 0 && thisNPC.CareerRank > GameMain.Instance.thePlayer.TotalRank + 1)
 				{
 					int skillLevel = GameMain.Instance.thePlayer.GetSkillLevel(12);
 					if (skillLevel >= 2)
 					{
 						if (thisNPC.CareerRank <= GameMain.Instance.thePlayer.TotalRank + 1 + (skillLevel - 1))
 						{
-							flag = false;
+							reject = false;
 						}
 						else
 						{
-							flag = true;
-							value = "Considers themselves too high-ranking for you.";
+							reject = true;
+							reason = "Considers themselves too high-ranking for you.";
 						}
 					}
 					else
 					{
-						flag = true;
-						value = "Considers themselves too high-ranking for you.";
+						reject = true;
+						reason = "Considers themselves too high-ranking for you.";
 					}
 				}
-				else if (CharacterSupportMethods.MatchInterests(thisNPC.GetTopInterests(), GameMain.Instance.GetCharacter(item).GetTopInterests()))
+				else if (CharacterSupportMethods.MatchInterests(thisNPC.GetTopInterests(), GameMain.Instance.GetCharacter(requesterID).GetTopInterests()))
 				{
 					if (relationship.timesFriended > 1)
 					{
 						if (relationship.Strength < 20.0)
 						{
-							flag = true;
-							value = "Doesn't like you enough at the moment.";
+							reject = true;
+							reason = "Doesn't like you enough at the moment.";
 						}
 					}
 					else if (relationship.Strength > -10.0)
 					{
-						// This branch approves right away and leaves flag false, so the approval
+						// This branch approves right away and leaves reject false, so the approval
 						// call below runs again for the same request.
-						if (GameMain.Instance.relationships.ApproveSpacebookFriendRequest(item, thisNPC_ID) && item == 0)
+						if (GameMain.Instance.relationships.ApproveSpacebookFriendRequest(requesterID, thisNPC_ID) && requesterID == 0)
 						{
 							MessageManager.Instance().DisplayMessage(thisNPC, "ACCEPTED YOUR FRIEND REQUEST");
 							GameMain.Instance.VOMgr.PlayVO(VOManager.VOFiles.friendRequestAccepted);
@@ -1042,27 +1042,27 @@ public class NPCBehaviour : MonoBehaviour
 					}
 					else
 					{
-						flag = true;
-						value = "Doesn't like you enough at the moment.";
+						reject = true;
+						reason = "Doesn't like you enough at the moment.";
 					}
 				}
 				else
 				{
-					flag = true;
-					value = "No common interests at the moment.";
+					reject = true;
+					reason = "No common interests at the moment.";
 				}
 			}
-			if (flag)
+			if (reject)
 			{
-				GameMain.Instance.relationships.RejectSpacebookFriendRequest(item, thisNPC_ID);
+				GameMain.Instance.relationships.RejectSpacebookFriendRequest(requesterID, thisNPC_ID);
 				// Only requests from the player produce on-screen messages and voice lines.
-				if (item == 0)
+				if (requesterID == 0)
 				{
 					GameMain.Instance.VOMgr.PlayVO(VOManager.VOFiles.friendRequestRejected);
-					MessageManager.Instance().DisplayMessage(thisNPC, "REJECTED YOUR FRIEND REQUEST: " + value);
+					MessageManager.Instance().DisplayMessage(thisNPC, "REJECTED YOUR FRIEND REQUEST: " + reason);
 				}
 			}
-			else if (GameMain.Instance.relationships.ApproveSpacebookFriendRequest(item, thisNPC_ID) && item == 0)
+			else if (GameMain.Instance.relationships.ApproveSpacebookFriendRequest(requesterID, thisNPC_ID) && requesterID == 0)
 			{
 				MessageManager.Instance().DisplayMessage(thisNPC, "ACCEPTED YOUR FRIEND REQUEST");
 				GameMain.Instance.VOMgr.PlayVO(VOManager.VOFiles.friendRequestAccepted);
@@ -1079,109 +1079,109 @@ public class NPCBehaviour : MonoBehaviour
 	{
 		for (int i = 0; i < thisNPC.pendingRelationshipReqs.Count; i++)
 		{
-			int num = thisNPC.pendingRelationshipReqs[i];
-			string value = string.Empty;
-			Character character = GameMain.Instance.GetCharacter(num);
-			bool flag = false;
-			Relationship relationship = GameMain.Instance.relationships.GetRelationship(num, thisNPC_ID);
+			int requesterID = thisNPC.pendingRelationshipReqs[i];
+			string reason = string.Empty;
+			Character requester = GameMain.Instance.GetCharacter(requesterID);
+			bool accept = false;
+			Relationship relationship = GameMain.Instance.relationships.GetRelationship(requesterID, thisNPC_ID);
 			if (relationship != null)
 			{
 				// A resident with fixed attribute 0 always refuses requesters of its spareID
 				// species.
-				if ((int)thisNPC.fixedAttribute.Attrib == 0 && thisNPC.fixedAttribute.spareID == character.SpeciesID)
+				if (thisNPC.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry && thisNPC.fixedAttribute.spareID == requester.SpeciesID)
 				{
-					value = "Doesn't want to date anyone of your species.";
+					reason = "Doesn't want to date anyone of your species.";
 				}
 				else
 				{
 					RelationshipIndividual characterRecord = relationship.GetCharacterRecord(thisNPC_ID);
 					if (characterRecord.isRomanticallyInterested)
 					{
-						flag = true;
+						accept = true;
 					}
 					else if (characterRecord.PlatonicStrength >= 50 * ((relationship.timesDated + 1) / 2))
 					{
-						if (thisNPC.CheckRomanticPreference(character))
+						if (thisNPC.CheckRomanticPreference(requester))
 						{
-							flag = true;
+							accept = true;
 						}
 						else if (UnityEngine.Random.Range(0f, 1f) > 0.98f)
 						{
-							flag = true;
+							accept = true;
 						}
 						else
 						{
-							value = "Different sexual orientation";
+							reason = "Different sexual orientation";
 						}
 					}
 					else
 					{
-						float num2 = UnityEngine.Random.Range(0f, 1f);
-						float num3;
-						int skillLevel = character.GetSkillLevel(13);
+						float roll = UnityEngine.Random.Range(0f, 1f);
+						float threshold;
+						int skillLevel = requester.GetSkillLevel(13);
 						// Acceptance needs a roll above 1 minus the romantic tendency, minus a
 						// tenth of the requester's skill 13 level. For example, tendency 0.3 and
 						// skill level 2 gives 0.5, which is about a 50% chance.
-						num3 = ((skillLevel <= 0) ? (1f - thisNPC.NPC_RomanticTendency) : (1f - thisNPC.NPC_RomanticTendency - (float)skillLevel / 10f));
-						if (num2 > num3)
+						threshold = ((skillLevel <= 0) ? (1f - thisNPC.NPC_RomanticTendency) : (1f - thisNPC.NPC_RomanticTendency - (float)skillLevel / 10f));
+						if (roll > threshold)
 						{
-							if (thisNPC.CheckRomanticPreference(character))
+							if (thisNPC.CheckRomanticPreference(requester))
 							{
-								flag = true;
+								accept = true;
 							}
 							else if ((double)UnityEngine.Random.Range(0f, 1f) > 0.98)
 							{
-								flag = true;
+								accept = true;
 							}
 							else
 							{
-								value = "Different sexual orientation";
+								reason = "Different sexual orientation";
 							}
 						}
 						else
 						{
-							value = "Just not interested";
+							reason = "Just not interested";
 						}
-						value = "Doesn't like you enough.";
+						reason = "Doesn't like you enough.";
 					}
 				}
-				if (flag)
+				if (accept)
 				{
-					if (GameMain.Instance.relationships.ApproveRelationshipRequest(num, thisNPC_ID))
+					if (GameMain.Instance.relationships.ApproveRelationshipRequest(requesterID, thisNPC_ID))
 					{
-						if (num == 0)
+						if (requesterID == 0)
 						{
 							MessageManager.Instance().DisplayMessage(thisNPC, "ACCEPTED YOUR RELATIONSHIP REQUEST");
-							GameObject gameObject = GameObject.Find(VOManager.VOFiles.relationshipRequestAccepted.ToString());
-							AudioSource vo = gameObject.GetComponent<AudioSource>();
+							GameObject voObject = GameObject.Find(VOManager.VOFiles.relationshipRequestAccepted.ToString());
+							AudioSource vo = voObject.GetComponent<AudioSource>();
 							GameMain.Instance.guiController.windows.CreateNoticePopup(thisNPC.GetFullName().ToUpper() + " ACCEPTED YOUR RELATIONSHIP REQUEST", vo);
-							GameObject gameObject2 = GameObject.Find("Triumph3");
-							AudioSource component = gameObject2.GetComponent<AudioSource>();
-							component.Play();
+							GameObject triumphObject = GameObject.Find("Triumph3");
+							AudioSource triumphSound = triumphObject.GetComponent<AudioSource>();
+							triumphSound.Play();
 						}
 						return true;
 					}
-					Debug.Log("DEBUG: Something went wrong approving relationship request for " + thisNPC.GetFullName() + " by " + character.GetFullName());
+					Debug.Log("DEBUG: Something went wrong approving relationship request for " + thisNPC.GetFullName() + " by " + requester.GetFullName());
 					continue;
 				}
 				// Every rejection costs the requester 20 confidence, before the rejection is
 				// recorded.
-				GameMain.Instance.GetCharacter(num).AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, -20, "REJECTED RELATIONSHIP REQUEST");
-				if (GameMain.Instance.relationships.RejectRelationshipRequest(num, thisNPC_ID))
+				GameMain.Instance.GetCharacter(requesterID).AdjustVariableAttribute(Character.VariableAttribIndex.Confidence, -20, "REJECTED RELATIONSHIP REQUEST");
+				if (GameMain.Instance.relationships.RejectRelationshipRequest(requesterID, thisNPC_ID))
 				{
-					if (num == 0)
+					if (requesterID == 0)
 					{
-						MessageManager.Instance().DisplayMessage(thisNPC, "REJECTED YOUR RELATIONSHIP REQUEST (" + value + ")");
-						GameObject gameObject3 = GameObject.Find(VOManager.VOFiles.relationshipRequestRejected.ToString());
-						AudioSource vo2 = gameObject3.GetComponent<AudioSource>();
-						GameMain.Instance.guiController.windows.CreateNoticePopup(thisNPC.GetFullName().ToUpper() + " REJECTED YOUR RELATIONSHIP REQUEST (" + value + ")", vo2);
-						GameObject gameObject4 = GameObject.Find("Triumph1");
-						AudioSource component2 = gameObject4.GetComponent<AudioSource>();
-						component2.Play();
+						MessageManager.Instance().DisplayMessage(thisNPC, "REJECTED YOUR RELATIONSHIP REQUEST (" + reason + ")");
+						GameObject voObject = GameObject.Find(VOManager.VOFiles.relationshipRequestRejected.ToString());
+						AudioSource vo = voObject.GetComponent<AudioSource>();
+						GameMain.Instance.guiController.windows.CreateNoticePopup(thisNPC.GetFullName().ToUpper() + " REJECTED YOUR RELATIONSHIP REQUEST (" + reason + ")", vo);
+						GameObject triumphObject = GameObject.Find("Triumph1");
+						AudioSource triumphSound = triumphObject.GetComponent<AudioSource>();
+						triumphSound.Play();
 					}
 					return true;
 				}
-				Debug.Log("DEBUG: Something went wrong rejecting relationship request for " + thisNPC.GetFullName() + " by " + character.GetFullName());
+				Debug.Log("DEBUG: Something went wrong rejecting relationship request for " + thisNPC.GetFullName() + " by " + requester.GetFullName());
 			}
 		}
 		return true;
@@ -1195,12 +1195,12 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	public bool TickStatusResponseAction()
 	{
-		int num = thisNPC.mySpacebook.LastStatusRead + 1;
-		int num2 = 0;
-		SpacebookEntry wallPostOrStatus = GameMain.Instance.spacebook.GetWallPostOrStatus(num);
+		int nextUnreadID = thisNPC.mySpacebook.LastStatusRead + 1;
+		int startIndex = 0;
+		SpacebookEntry wallPostOrStatus = GameMain.Instance.spacebook.GetWallPostOrStatus(nextUnreadID);
 		if (wallPostOrStatus != null)
 		{
-			num2 = wallPostOrStatus.EntryID;
+			startIndex = wallPostOrStatus.EntryID;
 		}
 		else
 		{
@@ -1210,7 +1210,7 @@ public class NPCBehaviour : MonoBehaviour
 		{
 			// The loop starts at the EntryID of the next unread post and treats that ID as the
 			// list index.
-			for (int i = num2; i < GameMain.Instance.spacebook.StatusesAndWallPosts.Count; i++)
+			for (int i = startIndex; i < GameMain.Instance.spacebook.StatusesAndWallPosts.Count; i++)
 			{
 				SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.StatusesAndWallPosts[i];
 				if (spacebookEntry != null && spacebookEntry.TemplateItemID != -1 && !spacebookEntry.isStationUpdate && GameMain.Instance.theStation.TurnsTaken >= spacebookEntry.Turn + thisNPC.NPC_SpacebookFrequency)
@@ -1228,16 +1228,16 @@ public class NPCBehaviour : MonoBehaviour
 								{
 									spacebookEntry.seenBy = true;
 									MessageManager.Instance().DisplayMessage(thisNPC, " is reading your recent status update about work.");
-									int num3 = UnityEngine.Random.Range(0, 2);
-									// Offset 31 plus 0 or 1 selects one of two voice lines in
+									int voiceOffset = UnityEngine.Random.Range(0, 2);
+									// readingRecentPost1 plus 0 or 1 selects one of two voice lines in
 									// VOFiles. That order must be kept.
-									GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)(31 + num3));
+									GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)((int)VOManager.VOFiles.readingRecentPost1 + voiceOffset));
 								}
 								Relationship relationship = GameMain.Instance.relationships.GetRelationship(spacebookEntry.CreatorID, thisNPC_ID);
 								relationship.AdjustStrength(15.0, "Read your status update about work.", spacebookEntry.CreatorID);
-								SBInputTemplateItem item = GameMain.Instance.statusUpdateTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
+								SBInputTemplateItem template = GameMain.Instance.statusUpdateTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
 								thisNPC.mySpacebook.LastStatusRead = spacebookEntry.EntryID;
-								if (item.LikeIsDesirable)
+								if (template.LikeIsDesirable)
 								{
 									spacebookEntry.AddLike(thisNPC_ID);
 								}
@@ -1248,11 +1248,11 @@ public class NPCBehaviour : MonoBehaviour
 								{
 									spacebookEntry.seenBy = true;
 									MessageManager.Instance().DisplayMessage(thisNPC, " is reading your recent status update about work.");
-									int num4 = UnityEngine.Random.Range(0, 2);
-									GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)(31 + num4));
+									int voiceOffset = UnityEngine.Random.Range(0, 2);
+									GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)((int)VOManager.VOFiles.readingRecentPost1 + voiceOffset));
 								}
-								Relationship relationship2 = GameMain.Instance.relationships.GetRelationship(spacebookEntry.CreatorID, thisNPC_ID);
-								relationship2.AdjustStrength(-15.0, "Read your status update about work.", spacebookEntry.CreatorID);
+								Relationship relationship = GameMain.Instance.relationships.GetRelationship(spacebookEntry.CreatorID, thisNPC_ID);
+								relationship.AdjustStrength(-15.0, "Read your status update about work.", spacebookEntry.CreatorID);
 								thisNPC.mySpacebook.LastStatusRead = spacebookEntry.EntryID;
 							}
 						}
@@ -1262,71 +1262,71 @@ public class NPCBehaviour : MonoBehaviour
 							{
 								spacebookEntry.seenBy = true;
 								MessageManager.Instance().DisplayMessage(thisNPC, " is reading your recent status update about them.");
-								int num5 = UnityEngine.Random.Range(0, 2);
-								GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)(31 + num5));
+								int voiceOffset = UnityEngine.Random.Range(0, 2);
+								GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)((int)VOManager.VOFiles.readingRecentPost1 + voiceOffset));
 							}
-							SBInputTemplateItem sBInputTemplateItem = null;
+							SBInputTemplateItem template = null;
 							if (spacebookEntry.StatusOrWallPost == 0)
 							{
-								sBInputTemplateItem = GameMain.Instance.statusUpdateTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
+								template = GameMain.Instance.statusUpdateTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
 							}
 							else if (spacebookEntry.StatusOrWallPost == 1)
 							{
-								sBInputTemplateItem = GameMain.Instance.wallPostTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
+								template = GameMain.Instance.wallPostTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
 							}
-							if (sBInputTemplateItem != null)
+							if (template != null)
 							{
-								thisNPC.DoRewards(sBInputTemplateItem.TargetInfluence, "Looking at your Spacebook profile.");
-								Relationship relationship3 = GameMain.Instance.relationships.GetRelationship(spacebookEntry.CreatorID, thisNPC_ID);
+								thisNPC.DoRewards(template.TargetInfluence, "Looking at your Spacebook profile.");
+								Relationship relationship = GameMain.Instance.relationships.GetRelationship(spacebookEntry.CreatorID, thisNPC_ID);
 								// A flirt aimed at this resident adds its template strength when
 								// they are dating, interested, or the author fits their romantic
 								// preference. Otherwise it subtracts twice that amount. For
 								// example, a template worth 5 gives -10.
 								if (spacebookEntry.TemplateItemCategory == Spacebook.statusCategories.people_flirts || spacebookEntry.TemplateItemCategory == Spacebook.statusCategories.wallpost_flirts)
 								{
-									if (relationship3.isDating || relationship3.GetCharacterRecord(thisNPC_ID).isRomanticallyInterested)
+									if (relationship.isDating || relationship.GetCharacterRecord(thisNPC_ID).isRomanticallyInterested)
 									{
-										foreach (Reward relationshipInfluence in sBInputTemplateItem.RelationshipInfluence)
+										foreach (Reward relationshipInfluence in template.RelationshipInfluence)
 										{
 											if (relationshipInfluence.Type == "Strength")
 											{
-												relationship3.AdjustStrength(relationshipInfluence.Value, "Tagged in a status.", spacebookEntry.CreatorID, true, true);
+												relationship.AdjustStrength(relationshipInfluence.Value, "Tagged in a status.", spacebookEntry.CreatorID, true, true);
 											}
 										}
 									}
 									else if (thisNPC.CheckRomanticPreference(GameMain.Instance.GetCharacter(spacebookEntry.CreatorID)))
 									{
-										foreach (Reward relationshipInfluence2 in sBInputTemplateItem.RelationshipInfluence)
+										foreach (Reward relationshipInfluence in template.RelationshipInfluence)
 										{
-											if (relationshipInfluence2.Type == "Strength")
+											if (relationshipInfluence.Type == "Strength")
 											{
-												relationship3.AdjustStrength(relationshipInfluence2.Value, "Tagged in a status.", spacebookEntry.CreatorID, true, true);
+												relationship.AdjustStrength(relationshipInfluence.Value, "Tagged in a status.", spacebookEntry.CreatorID, true, true);
 											}
 										}
 									}
 									else
 									{
-										foreach (Reward relationshipInfluence3 in sBInputTemplateItem.RelationshipInfluence)
+										foreach (Reward relationshipInfluence in template.RelationshipInfluence)
 										{
-											if (relationshipInfluence3.Type == "Strength")
+											if (relationshipInfluence.Type == "Strength")
 											{
-												relationship3.AdjustStrength(-2 * relationshipInfluence3.Value, "Tagged in a status.", spacebookEntry.CreatorID, true);
+												relationship.AdjustStrength(-2 * relationshipInfluence.Value, "Tagged in a status.", spacebookEntry.CreatorID, true);
 											}
 										}
 									}
 								}
 								else
 								{
-									foreach (Reward relationshipInfluence4 in sBInputTemplateItem.RelationshipInfluence)
+									foreach (Reward relationshipInfluence in template.RelationshipInfluence)
 									{
-										if (relationshipInfluence4.Type == "Strength")
+										if (relationshipInfluence.Type == "Strength")
 										{
-											relationship3.AdjustStrength(relationshipInfluence4.Value, "Tagged in a status.", spacebookEntry.CreatorID);
+											relationship.AdjustStrength(relationshipInfluence.Value, "Tagged in a status.", spacebookEntry.CreatorID);
 										}
 									}
 								}
 								thisNPC.mySpacebook.LastStatusRead = spacebookEntry.EntryID;
-								if (sBInputTemplateItem.LikeIsDesirable)
+								if (template.LikeIsDesirable)
 								{
 									spacebookEntry.AddLike(thisNPC_ID);
 								}
@@ -1343,17 +1343,17 @@ public class NPCBehaviour : MonoBehaviour
 					// pursuing loses 0.5 times that strength when the player flirts with others.
 					if (spacebookEntry.TemplateItemCategory == Spacebook.statusCategories.people_flirts || spacebookEntry.TemplateItemCategory == Spacebook.statusCategories.wallpost_flirts)
 					{
-						if (thisNPC.RelationshipStatus == 2 && spacebookEntry.CreatorID == thisNPC.RelationshipWith && spacebookEntry.TargetNPCIDs.Count > 0 && !spacebookEntry.TargetNPCIDs.Contains(thisNPC_ID))
+						if (thisNPC.RelationshipStatus == (int)RelationshipType.dating && spacebookEntry.CreatorID == thisNPC.RelationshipWith && spacebookEntry.TargetNPCIDs.Count > 0 && !spacebookEntry.TargetNPCIDs.Contains(thisNPC_ID))
 						{
-							Relationship relationship4 = GameMain.Instance.relationships.GetRelationship(spacebookEntry.CreatorID, thisNPC_ID);
-							relationship4.AdjustStrength(relationship4.GetCharacterRecord(thisNPC_ID).RomanticStrength * -1.5, "Saw you flirting with " + GameMain.Instance.GetCharacter(spacebookEntry.TargetNPCIDs[0]).GetFullName(), spacebookEntry.CreatorID);
+							Relationship partnerRelationship = GameMain.Instance.relationships.GetRelationship(spacebookEntry.CreatorID, thisNPC_ID);
+							partnerRelationship.AdjustStrength(partnerRelationship.GetCharacterRecord(thisNPC_ID).RomanticStrength * -1.5, "Saw you flirting with " + GameMain.Instance.GetCharacter(spacebookEntry.TargetNPCIDs[0]).GetFullName(), spacebookEntry.CreatorID);
 						}
 						if (spacebookEntry.CreatorID == 0 && GameMain.Instance.relationships.GetRomanticallyInterestedIDsFor(0).Contains(thisNPC_ID) && spacebookEntry.TargetNPCIDs.Count > 0 && !spacebookEntry.TargetNPCIDs.Contains(thisNPC_ID))
 						{
-							Relationship relationship5 = GameMain.Instance.relationships.GetRelationship(0, thisNPC_ID);
-							if (relationship5 != null)
+							Relationship playerRelationship = GameMain.Instance.relationships.GetRelationship(0, thisNPC_ID);
+							if (playerRelationship != null)
 							{
-								relationship5.AdjustStrength(relationship5.GetCharacterRecord(thisNPC_ID).RomanticStrength * -0.5, "Jealous of flirting with " + GameMain.Instance.GetCharacter(spacebookEntry.TargetNPCIDs[0]).GetFullName(), 0);
+								playerRelationship.AdjustStrength(playerRelationship.GetCharacterRecord(thisNPC_ID).RomanticStrength * -0.5, "Jealous of flirting with " + GameMain.Instance.GetCharacter(spacebookEntry.TargetNPCIDs[0]).GetFullName(), 0);
 							}
 						}
 					}
@@ -1378,7 +1378,7 @@ public class NPCBehaviour : MonoBehaviour
 				SpacebookMessageEntry message = GameMain.Instance.spacebookMessages.GetMessage(thisNPC.mySpacebook.UnreadMessages[i]);
 				if (GameMain.Instance.theStation.TurnsTaken >= message.Turn + thisNPC.NPC_SpacebookFrequency)
 				{
-					int num = 0;
+					int strengthTotal = 0;
 					for (int j = 0; j < message.TemplateLineIDs.Length; j++)
 					{
 						thisNPC.DoRewards(GameMain.Instance.messageTemplates.getItem(message.TemplateLineIDs[j]).TargetInfluence, "Reading your Spacebook message.");
@@ -1386,11 +1386,11 @@ public class NPCBehaviour : MonoBehaviour
 						{
 							if (relationshipInfluence.Type == "Strength")
 							{
-								num += relationshipInfluence.Value;
+								strengthTotal += relationshipInfluence.Value;
 							}
 						}
 					}
-					GameMain.Instance.relationships.GetRelationship(message.SenderID, thisNPC_ID).AdjustStrength(num, "Read your Spacebook message", message.SenderID);
+					GameMain.Instance.relationships.GetRelationship(message.SenderID, thisNPC_ID).AdjustStrength(strengthTotal, "Read your Spacebook message", message.SenderID);
 					thisNPC.mySpacebook.UnreadMessages.Remove(message.EntryID);
 				}
 			}
@@ -1405,36 +1405,36 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	public bool TickEndFriendshipAction()
 	{
-		int num = 0;
-		int num2 = 0;
-		foreach (Relationship item in GameMain.Instance.relationships.getSpacebookFriendshipsFor(thisNPC_ID))
+		int hostileCount = 0;
+		int removedCount = 0;
+		foreach (Relationship friendship in GameMain.Instance.relationships.getSpacebookFriendshipsFor(thisNPC_ID))
 		{
-			if (!(item.Strength <= -50.0))
+			if (!(friendship.Strength <= -50.0))
 			{
 				continue;
 			}
-			num++;
-			int characterID_ = -1;
-			if (item.CharacterID_1 == thisNPC_ID)
+			hostileCount++;
+			int friendID = -1;
+			if (friendship.CharacterID_1 == thisNPC_ID)
 			{
-				characterID_ = item.CharacterID_2;
+				friendID = friendship.CharacterID_2;
 			}
-			else if (item.CharacterID_2 == thisNPC_ID)
+			else if (friendship.CharacterID_2 == thisNPC_ID)
 			{
-				characterID_ = item.CharacterID_1;
+				friendID = friendship.CharacterID_1;
 			}
-			if (GameMain.Instance.relationships.RemoveSpacebookFriendship(thisNPC_ID, characterID_))
+			if (GameMain.Instance.relationships.RemoveSpacebookFriendship(thisNPC_ID, friendID))
 			{
-				num2++;
-				if (characterID_ == 0)
+				removedCount++;
+				if (friendID == 0)
 				{
 					MessageManager.Instance().DisplayMessage(thisNPC, " REMOVED YOU FROM SPACEBOOK.");
-					GameObject gameObject = GameObject.Find(VOManager.VOFiles.removedSpacebook.ToString());
-					AudioSource vo = gameObject.GetComponent<AudioSource>();
+					GameObject voObject = GameObject.Find(VOManager.VOFiles.removedSpacebook.ToString());
+					AudioSource vo = voObject.GetComponent<AudioSource>();
 					GameMain.Instance.guiController.windows.CreateNoticePopup(thisNPC.GetFullName().ToUpper() + " REMOVED YOU FROM SPACEBOOK.", vo);
-					GameObject gameObject2 = GameObject.Find("Triumph2");
-					AudioSource component = gameObject2.GetComponent<AudioSource>();
-					component.Play();
+					GameObject triumphObject = GameObject.Find("Triumph2");
+					AudioSource triumphSound = triumphObject.GetComponent<AudioSource>();
+					triumphSound.Play();
 				}
 			}
 		}
@@ -1452,125 +1452,125 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	public bool TickSendPMAction(bool selectPlayer)
 	{
-		int num = UnityEngine.Random.Range(0, 100);
-		Character character;
+		int roll = UnityEngine.Random.Range(0, 100);
+		Character recipient;
 		if (selectPlayer)
 		{
-			character = GameMain.Instance.thePlayer;
+			recipient = GameMain.Instance.thePlayer;
 		}
 		else
 		{
-			if (num > 80)
+			if (roll > 80)
 			{
 				CharacterSBMsgThread messageThreadWithNPC = GameMain.Instance.thePlayer.getMessageThreadWithNPC(thisNPC_ID);
 				if (messageThreadWithNPC != null)
 				{
-					int num2 = 0;
-					int num3 = 0;
+					int sentCount = 0;
+					int receivedCount = 0;
 					for (int i = 0; i < messageThreadWithNPC.Messages.Count; i++)
 					{
 						SpacebookMessageEntry message = GameMain.Instance.spacebookMessages.GetMessage(messageThreadWithNPC.Messages[i]);
 						if (message.SenderID == thisNPC_ID)
 						{
-							num2++;
+							sentCount++;
 						}
 						else if (message.ReceiverID == thisNPC_ID)
 						{
-							num3++;
+							receivedCount++;
 						}
 						if (message.SenderID == thisNPC_ID && GameMain.Instance.theStation.TurnsTaken < message.Turn + 8)
 						{
-							num = 0;
+							roll = 0;
 						}
 					}
 					// A resident who has sent more than 2 messages, and more than one beyond what
 					// it received, costs the player 10 strength. For example, 4 sent against 2
 					// received.
-					if (num2 > 2 && num2 > num3 + 1)
+					if (sentCount > 2 && sentCount > receivedCount + 1)
 					{
-						num = 0;
+						roll = 0;
 						Relationship relationship = GameMain.Instance.relationships.GetRelationship(0, thisNPC_ID);
 						relationship.AdjustStrength(-10.0, "Wants replies to Spacebook Messages.", thisNPC_ID);
 					}
 				}
 			}
-			num = UnityEngine.Random.Range(0, 100);
+			roll = UnityEngine.Random.Range(0, 100);
 			// A resident who is the player's friend messages the player 19% of the time. Otherwise
 			// it picks someone seen today, or else a random friend.
 			if (GameMain.Instance.thePlayer.IsSpacebookFriendsWith(thisNPC_ID))
 			{
-				if (num > 80)
+				if (roll > 80)
 				{
-					character = GameMain.Instance.thePlayer;
+					recipient = GameMain.Instance.thePlayer;
 				}
 				else if (thisNPC.peopleSeenToday.Count > 0)
 				{
-					character = GameMain.Instance.GetCharacter(thisNPC.GetRandomPersonFromToday().ID);
+					recipient = GameMain.Instance.GetCharacter(thisNPC.GetRandomPersonFromToday().ID);
 				}
 				else
 				{
-					character = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
+					recipient = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
 				}
 			}
-			else if (num > 50 && thisNPC.peopleSeenToday.Count > 0)
+			else if (roll > 50 && thisNPC.peopleSeenToday.Count > 0)
 			{
-				character = GameMain.Instance.GetCharacter(thisNPC.GetRandomPersonFromToday().ID);
+				recipient = GameMain.Instance.GetCharacter(thisNPC.GetRandomPersonFromToday().ID);
 			}
 			else
 			{
-				character = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
+				recipient = GameMain.Instance.relationships.GetRandomSpacebookFriendFor(thisNPC_ID);
 			}
 		}
-		if (character == null)
+		if (recipient == null)
 		{
 			return true;
 		}
-		List<int> list = new List<int>();
-		Relationship relationship2 = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, character.ID);
-		int item = 0;
-		if (relationship2 == null)
+		List<int> lineIDs = new List<int>();
+		Relationship recipientRelationship = GameMain.Instance.relationships.GetRelationship(thisNPC_ID, recipient.ID);
+		int lineID = 0;
+		if (recipientRelationship == null)
 		{
-			Debug.LogWarning("ERROR: Coudln't find relationship between " + thisNPC_ID + " and " + character.ID + " despite just having retrieved them via relationships.");
+			Debug.LogWarning("ERROR: Coudln't find relationship between " + thisNPC_ID + " and " + recipient.ID + " despite just having retrieved them via relationships.");
 			return false;
 		}
-		if (relationship2.Strength >= 33.0)
+		if (recipientRelationship.Strength >= 33.0)
 		{
-			item = 1;
+			lineID = 1;
 		}
-		else if (relationship2.Strength < 33.0 & (relationship2.Strength > -33.0))
+		else if (recipientRelationship.Strength < 33.0 & (recipientRelationship.Strength > -33.0))
 		{
-			item = 2;
+			lineID = 2;
 		}
-		else if (relationship2.Strength <= -33.0)
+		else if (recipientRelationship.Strength <= -33.0)
 		{
-			item = 3;
+			lineID = 3;
 		}
-		list.Add(item);
-		SBMessageTemplateItem item2 = GameMain.Instance.messageTemplates.getItem(item);
+		lineIDs.Add(lineID);
+		SBMessageTemplateItem lineTemplate = GameMain.Instance.messageTemplates.getItem(lineID);
 		// The follow-up line's NextItems slot depends on the band: positive picks 0 or 1, neutral
 		// 0 to 2, and negative 1 or 2. Every template on the chain needs at least three NextItems.
-		if (relationship2.Strength >= 33.0)
+		if (recipientRelationship.Strength >= 33.0)
 		{
-			item = item2.NextItems[UnityEngine.Random.Range(0, 2)];
+			lineID = lineTemplate.NextItems[UnityEngine.Random.Range(0, 2)];
 		}
-		else if (relationship2.Strength < 33.0 & (relationship2.Strength > -33.0))
+		else if (recipientRelationship.Strength < 33.0 & (recipientRelationship.Strength > -33.0))
 		{
-			item = item2.NextItems[UnityEngine.Random.Range(0, 3)];
+			lineID = lineTemplate.NextItems[UnityEngine.Random.Range(0, 3)];
 		}
-		else if (relationship2.Strength <= -33.0)
+		else if (recipientRelationship.Strength <= -33.0)
 		{
-			item = item2.NextItems[UnityEngine.Random.Range(1, 3)];
+			lineID = lineTemplate.NextItems[UnityEngine.Random.Range(1, 3)];
 		}
-		list.Add(item);
+		lineIDs.Add(lineID);
 		for (int j = 2; j < 4; j++)
 		{
-			item2 = GameMain.Instance.messageTemplates.getItem(item);
+			lineTemplate = GameMain.Instance.messageTemplates.getItem(lineID);
 			int index = UnityEngine.Random.Range(0, 3);
-			item = item2.NextItems[index];
-			list.Add(item);
+			lineID = lineTemplate.NextItems[index];
+			lineIDs.Add(lineID);
 		}
-		GameMain.Instance.spacebookMessages.SendMessage(thisNPC_ID, character.ID, list.ToArray());
-		thisNPC.AddCharacterSeenToday(character.ID);
+		GameMain.Instance.spacebookMessages.SendMessage(thisNPC_ID, recipient.ID, lineIDs.ToArray());
+		thisNPC.AddCharacterSeenToday(recipient.ID);
 		return true;
 	}
 
@@ -1582,7 +1582,7 @@ public class NPCBehaviour : MonoBehaviour
 	/// </summary>
 	public bool TickLikeAction()
 	{
-		bool flag = false;
+		bool shouldLike = false;
 		myUnreadStatuses = GameMain.Instance.spacebook.MyStatusesAndWallPosts(thisNPC_ID, myUnreadStatuses, true);
 		if (myUnreadStatuses.Count > 0)
 		{
@@ -1601,22 +1601,22 @@ public class NPCBehaviour : MonoBehaviour
 				// Station updates are always liked.
 				if (spacebookEntry.isStationUpdate)
 				{
-					flag = true;
+					shouldLike = true;
 				}
 				else
 				{
-					SBInputTemplateItem sBInputTemplateItem = null;
+					SBInputTemplateItem template = null;
 					if (spacebookEntry.StatusOrWallPost == 0)
 					{
-						sBInputTemplateItem = GameMain.Instance.statusUpdateTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
+						template = GameMain.Instance.statusUpdateTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
 					}
 					else if (spacebookEntry.StatusOrWallPost == 1)
 					{
-						sBInputTemplateItem = GameMain.Instance.wallPostTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
+						template = GameMain.Instance.wallPostTemplates.getItem(spacebookEntry.TemplateItemID, spacebookEntry.TemplateItemCategory);
 					}
-					if (sBInputTemplateItem != null)
+					if (template != null)
 					{
-						if (sBInputTemplateItem.LikeIsDesirable)
+						if (template.LikeIsDesirable)
 						{
 							if (spacebookEntry.TargetNPCIDs.Count > 0)
 							{
@@ -1627,40 +1627,40 @@ public class NPCBehaviour : MonoBehaviour
 										Relationship relationship = GameMain.Instance.relationships.GetRelationship(targetNPCID, thisNPC_ID);
 										if (relationship.Strength > 0.0)
 										{
-											flag = true;
+											shouldLike = true;
 											continue;
 										}
 										return true;
 									}
-									flag = true;
+									shouldLike = true;
 								}
 							}
 							else
 							{
-								flag = true;
+								shouldLike = true;
 							}
 						}
 						else
 						{
 							if (thisNPC.getAttributeValue(Character.VariableAttribIndex.Happiness) < -50)
 							{
-								flag = true;
+								shouldLike = true;
 							}
 							if (spacebookEntry.TargetNPCIDs.Count > 0)
 							{
-								foreach (int targetNPCID2 in spacebookEntry.TargetNPCIDs)
+								foreach (int targetNPCID in spacebookEntry.TargetNPCIDs)
 								{
-									if (targetNPCID2 != thisNPC_ID)
+									if (targetNPCID != thisNPC_ID)
 									{
-										Relationship relationship2 = GameMain.Instance.relationships.GetRelationship(targetNPCID2, thisNPC_ID);
-										if (relationship2.Strength < 0.0)
+										Relationship relationship = GameMain.Instance.relationships.GetRelationship(targetNPCID, thisNPC_ID);
+										if (relationship.Strength < 0.0)
 										{
-											flag = true;
+											shouldLike = true;
 											continue;
 										}
 										return true;
 									}
-									flag = true;
+									shouldLike = true;
 								}
 							}
 						}
@@ -1671,7 +1671,7 @@ public class NPCBehaviour : MonoBehaviour
 					}
 				}
 			}
-			if (flag)
+			if (shouldLike)
 			{
 				spacebookEntry.AddLike(thisNPC_ID);
 				return true;
@@ -1793,9 +1793,9 @@ public class NPCBehaviour : MonoBehaviour
 
 	private int getPriority_PrioWallPost()
 	{
-		if (GameMain.Instance.thePlayer.SpeciesID == 1)
+		if (GameMain.Instance.thePlayer.SpeciesID == (int)Character.SpeciesType.Tigerfolk)
 		{
-			if ((int)thisNPC.fixedAttribute.Attrib == 0)
+			if (thisNPC.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry)
 			{
 				return UnityEngine.Random.Range(75, 100);
 			}
@@ -1967,7 +1967,7 @@ public class NPCBehaviour : MonoBehaviour
 	{
 		if (thisNPC.IsPlayerSpacebookFriend())
 		{
-			if ((int)thisNPC.fixedAttribute.Attrib == 0)
+			if (thisNPC.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry)
 			{
 				return UnityEngine.Random.Range(80, 100);
 			}
