@@ -13,36 +13,36 @@ public class GUIPersonalLog : GUIWindowsPanels
 		{
 			GameMain.Instance.tutorialController.ShowStep_openedPersonalLog();
 		}
-		GameObject gameObject = (GameObject)Resources.Load("Panels/PersonalLogWindow");
-		gameObject = NGUITools.AddChild(base.mainPanel.gameObject, gameObject);
-		gameObject.name = "PersonalLogWindow";
-		UIPanel panel = gameObject.GetComponent<UIPanel>();
-		UIImageButton[] componentsInChildren = gameObject.GetComponentsInChildren<UIImageButton>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		GameObject logWindow = (GameObject)Resources.Load("Panels/PersonalLogWindow");
+		logWindow = NGUITools.AddChild(base.mainPanel.gameObject, logWindow);
+		logWindow.name = "PersonalLogWindow";
+		UIPanel panel = logWindow.GetComponent<UIPanel>();
+		UIImageButton[] buttons = logWindow.GetComponentsInChildren<UIImageButton>();
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			if (componentsInChildren[i].name == "CloseButton")
+			if (buttons[i].name == "CloseButton")
 			{
-				componentsInChildren[i].gameObject.AddComponent<GUIAttachCloseTarget>().closePanel = gameObject.GetComponent<UIPanel>();
-				UIEventListener.Get(componentsInChildren[i].gameObject).onClick = closeZWindow;
+				buttons[i].gameObject.AddComponent<GUIAttachCloseTarget>().closePanel = logWindow.GetComponent<UIPanel>();
+				UIEventListener.Get(buttons[i].gameObject).onClick = closeZWindow;
 			}
-			else if (componentsInChildren[i].name == "ScrollUp")
+			else if (buttons[i].name == "ScrollUp")
 			{
-				UIEventListener.Get(componentsInChildren[i].gameObject).onClick = ScrollUp;
+				UIEventListener.Get(buttons[i].gameObject).onClick = ScrollUp;
 			}
-			else if (componentsInChildren[i].name == "ScrollDown")
+			else if (buttons[i].name == "ScrollDown")
 			{
-				UIEventListener.Get(componentsInChildren[i].gameObject).onClick = ScrollDown;
+				UIEventListener.Get(buttons[i].gameObject).onClick = ScrollDown;
 			}
 		}
 		// The window is registered with the z-order manager before it is populated.
 		GameMain.Instance.windowZMgr.AddPanel(panel);
-		UIPanel[] componentsInChildren2 = panel.GetComponentsInChildren<UIPanel>();
-		for (int j = 0; j < componentsInChildren2.Length; j++)
+		UIPanel[] panels = panel.GetComponentsInChildren<UIPanel>();
+		for (int j = 0; j < panels.Length; j++)
 		{
-			if (componentsInChildren2[j].name == "WindowContentPanel")
+			if (panels[j].name == "WindowContentPanel")
 			{
-				ContentPanel = componentsInChildren2[j];
-				ContentTable = componentsInChildren2[j].GetComponentInChildren<UITable>();
+				ContentPanel = panels[j];
+				ContentTable = panels[j].GetComponentInChildren<UITable>();
 			}
 		}
 		// The log is only filled when the prefab contains a panel named WindowContentPanel,
@@ -60,145 +60,142 @@ public class GUIPersonalLog : GUIWindowsPanels
 	/// </summary>
 	private void PopulatePersonalLog()
 	{
-		List<Adjustment> list = new List<Adjustment>();
-		List<Adjustment> list2 = new List<Adjustment>();
-		List<Adjustment> list3 = new List<Adjustment>();
-		List<Adjustment> list4 = new List<Adjustment>();
-		List<Adjustment> list5 = new List<Adjustment>();
+		List<Adjustment> todayAdjustments = new List<Adjustment>();
+		List<Adjustment> yesterdayAdjustments = new List<Adjustment>();
+		List<Adjustment> twoDaysAgoAdjustments = new List<Adjustment>();
+		List<Adjustment> threeDaysAgoAdjustments = new List<Adjustment>();
+		List<Adjustment> upToFiveDaysAgoAdjustments = new List<Adjustment>();
 		foreach (Adjustment myAdjustment in GameMain.Instance.thePlayer.myAdjustments)
 		{
 			if (myAdjustment.Timestamp.Date == GameMain.Instance.theStation.stationTime.Date)
 			{
-				list.Add(myAdjustment);
+				todayAdjustments.Add(myAdjustment);
 				continue;
 			}
 			DateTime date = GameMain.Instance.theStation.stationTime.Date;
 			if (myAdjustment.Timestamp.Date == date.AddDays(-1.0))
 			{
-				list2.Add(myAdjustment);
+				yesterdayAdjustments.Add(myAdjustment);
 				continue;
 			}
 			if (myAdjustment.Timestamp.Date == date.AddDays(-2.0))
 			{
-				list3.Add(myAdjustment);
+				twoDaysAgoAdjustments.Add(myAdjustment);
 				continue;
 			}
 			if (myAdjustment.Timestamp.Date == date.AddDays(-3.0))
 			{
-				list4.Add(myAdjustment);
+				threeDaysAgoAdjustments.Add(myAdjustment);
 				continue;
 			}
 			// The bounds cover exactly days four and five, since days one to three were taken
 			// above. With station date 10th, this keeps the 6th and 7th.
 			if (myAdjustment.Timestamp.Date < date.AddDays(-3.0) && myAdjustment.Timestamp.Date >= date.AddDays(-5.0))
 			{
-				list5.Add(myAdjustment);
+				upToFiveDaysAgoAdjustments.Add(myAdjustment);
 			}
 		}
 		// AddRecord is called even for an empty list, so every heading always appears, in this
 		// order, with a blank body when nothing happened that day.
-		AddRecord(list, "TODAY");
-		AddRecord(list2, "YESTERDAY");
-		AddRecord(list3, "TWO DAYS AGO");
-		AddRecord(list4, "THREE DAYS AGO");
-		AddRecord(list5, "UP TO FIVE DAYS AGO");
+		AddRecord(todayAdjustments, "TODAY");
+		AddRecord(yesterdayAdjustments, "YESTERDAY");
+		AddRecord(twoDaysAgoAdjustments, "TWO DAYS AGO");
+		AddRecord(threeDaysAgoAdjustments, "THREE DAYS AGO");
+		AddRecord(upToFiveDaysAgoAdjustments, "UP TO FIVE DAYS AGO");
 	}
 
-	private void AddRecord(List<Adjustment> list, string title)
+	private void AddRecord(List<Adjustment> adjustments, string title)
 	{
-		GameObject original = Resources.Load("Panels/Components/PersonalLogItem") as GameObject;
-		original = NGUITools.AddChild(ContentTable.gameObject, original);
-		UILabel[] componentsInChildren = original.GetComponentsInChildren<UILabel>();
+		GameObject logItem = Resources.Load("Panels/Components/PersonalLogItem") as GameObject;
+		logItem = NGUITools.AddChild(ContentTable.gameObject, logItem);
+		UILabel[] labels = logItem.GetComponentsInChildren<UILabel>();
 		// Places the item at z -5 and keeps its x and y.
-		original.transform.localPosition = new Vector3(original.transform.localPosition.x, original.transform.localPosition.y, -5f);
-		BoxCollider component = original.GetComponent<BoxCollider>();
-		string text = string.Empty;
-		foreach (Adjustment item in list)
+		logItem.transform.localPosition = new Vector3(logItem.transform.localPosition.x, logItem.transform.localPosition.y, -5f);
+		BoxCollider itemCollider = logItem.GetComponent<BoxCollider>();
+		string logText = string.Empty;
+		foreach (Adjustment adjustment in adjustments)
 		{
-			string text2 = string.Empty;
-			if (item.TypeField == "Skill")
+			string categoryText = string.Empty;
+			if (adjustment.TypeField == "Skill")
 			{
-				text2 = "[FF6600]Skill: " + GameMain.Instance.skills.SkillName(item.TypeID);
+				categoryText = "[FF6600]Skill: " + GameMain.Instance.skills.SkillName(adjustment.TypeID);
 			}
-			else if (item.TypeField == "Attribute")
+			else if (adjustment.TypeField == "Attribute")
 			{
-				text2 = "[CC99FF]" + CharacterSupportMethods.GetAttributeName(item.TypeID);
+				categoryText = "[CC99FF]" + CharacterSupportMethods.GetAttributeName(adjustment.TypeID);
 			}
-			else if (item.TypeField == "Relationship")
+			else if (adjustment.TypeField == "Relationship")
 			{
-				text2 = "[FF0066]Relationship with " + GameMain.Instance.npcs.GetNPC(item.TypeID).GetFullName();
+				categoryText = "[FF0066]Relationship with " + GameMain.Instance.npcs.GetNPC(adjustment.TypeID).GetFullName();
 			}
-			else if (item.TypeField == "Romance")
+			else if (adjustment.TypeField == "Romance")
 			{
-				text2 = "[FFF1FB]Romance with " + GameMain.Instance.npcs.GetNPC(item.TypeID).GetFullName();
+				categoryText = "[FFF1FB]Romance with " + GameMain.Instance.npcs.GetNPC(adjustment.TypeID).GetFullName();
 			}
-			else if (item.TypeField == "Job")
+			else if (adjustment.TypeField == "Job")
 			{
-				text2 = "[00FF00]Job XP";
+				categoryText = "[00FF00]Job XP";
 			}
-			else if (item.TypeField == "Interest")
+			else if (adjustment.TypeField == "Interest")
 			{
-				text2 = "[FF6600]Interest: " + GameMain.Instance.interests.getInterest(item.TypeID).Name;
+				categoryText = "[FF6600]Interest: " + GameMain.Instance.interests.getInterest(adjustment.TypeID).Name;
 			}
-			else if (item.TypeField == "Charisma")
+			else if (adjustment.TypeField == "Charisma")
 			{
-				text2 = "[CC99FF]Charisma: ";
+				categoryText = "[CC99FF]Charisma: ";
 			}
-			else if (item.TypeField == "Jealousy")
+			else if (adjustment.TypeField == "Jealousy")
 			{
-				text2 = "[5A6351]" + GameMain.Instance.npcs.GetNPC(item.TypeID).GetFullName() + " is feeling jealous.";
+				categoryText = "[5A6351]" + GameMain.Instance.npcs.GetNPC(adjustment.TypeID).GetFullName() + " is feeling jealous.";
 			}
-			else if (item.TypeField == "RomanticHappening")
+			else if (adjustment.TypeField == "RomanticHappening")
 			{
-				// Only TypeID 1 and -1 get a label. Any other value leaves text2 empty, and the
+				// Only TypeID 1 and -1 get a label. Any other value leaves categoryText empty, and the
 				// line shows just the number and reason.
-				if (item.TypeID == 1)
+				if (adjustment.TypeID == 1)
 				{
-					text2 = "[FFF1FB] NEW RELATIONSHIP: " + item.Reason;
+					categoryText = "[FFF1FB] NEW RELATIONSHIP: " + adjustment.Reason;
 				}
-				else if (item.TypeID == -1)
+				else if (adjustment.TypeID == -1)
 				{
-					text2 = "[5A6351]BREAK UP: " + item.Reason;
+					categoryText = "[5A6351]BREAK UP: " + adjustment.Reason;
 				}
 			}
-			else if (item.TypeField == "KarmaCreds")
+			else if (adjustment.TypeField == "KarmaCreds")
 			{
-				text2 = "KarmaCreds: ";
+				categoryText = "KarmaCreds: ";
 			}
 			// An entry with a Value of exactly zero adds no line, so romantic happenings and
 			// jealousy only show when they carry a nonzero value.
-			if (item.Value > 0.0)
+			if (adjustment.Value > 0.0)
 			{
-				string text3 = text;
 				// Bracketed hex codes are NGUI colour tags. The leading white tag colours the sign
 				// and number, the category text takes its own colour, and white is restored before
 				// the reason.
-				text = text3 + "[FFFFFF]+" + item.Value.ToString("n0") + " " + text2.ToUpper() + "[FFFFFF] (" + item.Reason + ")\n";
+				logText += "[FFFFFF]+" + adjustment.Value.ToString("n0") + " " + categoryText.ToUpper() + "[FFFFFF] (" + adjustment.Reason + ")\n";
 			}
-			else if (item.Value < 0.0)
+			else if (adjustment.Value < 0.0)
 			{
-				string text4 = text;
-				text = text4 + "[FFFFFF]" + item.Value.ToString("n0") + " " + text2.ToUpper() + "[FFFFFF] (" + item.Reason + ")\n";
+				logText += "[FFFFFF]" + adjustment.Value.ToString("n0") + " " + categoryText.ToUpper() + "[FFFFFF] (" + adjustment.Reason + ")\n";
 			}
 		}
-		UILabel[] array = componentsInChildren;
-		foreach (UILabel uILabel in array)
+		foreach (UILabel label in labels)
 		{
-			if (uILabel.name == "DateLabel")
+			if (label.name == "DateLabel")
 			{
-				uILabel.text = title;
+				label.text = title;
 			}
-			else if (uILabel.name == "InfoLabel")
+			else if (label.name == "InfoLabel")
 			{
-				uILabel.text = text;
+				label.text = logText;
 				// Sizes the item's collider to the printed text height plus 100 units of padding.
 				// The centre is moved down by half that height so the collider extends downward
 				// from the item's top. For a printed height of 200 at scale 1, size.y is 300 and
 				// center.y is -150.
-				Vector2 vector = uILabel.mFont.CalculatePrintedSize(uILabel.text, uILabel.supportEncoding, uILabel.symbolStyle);
-				float num = vector.y * uILabel.transform.localScale.y + 100f;
-				component.size = new Vector3(component.size.x, num, 0f);
-				component.center = new Vector3(component.center.x, 0f - num / 2f, 0f);
+				Vector2 printedSize = label.mFont.CalculatePrintedSize(label.text, label.supportEncoding, label.symbolStyle);
+				float colliderHeight = printedSize.y * label.transform.localScale.y + 100f;
+				itemCollider.size = new Vector3(itemCollider.size.x, colliderHeight, 0f);
+				itemCollider.center = new Vector3(itemCollider.center.x, 0f - colliderHeight / 2f, 0f);
 			}
 		}
 	}

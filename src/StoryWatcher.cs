@@ -83,7 +83,7 @@ public class StoryWatcher : MonoBehaviour
     if (!GameMain.Instance.theStation.triggeredMoney && GameMain.Instance.thePlayer.WealthKarmaCreds >= 1000)
       this.TriggerMoney();
     // GetNPC is called on RelationshipWith whenever status is 2, so a partner must exist.
-    if (!GameMain.Instance.theStation.triggeredRelationship && GameMain.Instance.thePlayer.RelationshipStatus == 2 && GameMain.Instance.npcs.GetNPC(GameMain.Instance.thePlayer.RelationshipWith).CareerRank >= 2)
+    if (!GameMain.Instance.theStation.triggeredRelationship && GameMain.Instance.thePlayer.RelationshipStatus == (int) RelationshipType.dating && GameMain.Instance.npcs.GetNPC(GameMain.Instance.thePlayer.RelationshipWith).CareerRank >= 2)
       this.TriggerRelationship();
     if (!GameMain.Instance.theStation.triggeredSchmoozing && GameMain.Instance.thePlayer.CharismaRank >= 3)
       this.TriggerSchmoozing();
@@ -102,28 +102,28 @@ public class StoryWatcher : MonoBehaviour
       if (!GameMain.Instance.theStation.createdCrewToday)
       {
         GameMain.Instance.theStation.createdCrewToday = true;
-        NPC npc = GameMain.Instance.npcUtilities.CreateCrewNPC();
-        SpacebookEntry spacebookEntry1 = GameMain.Instance.spacebook.AddSystemUpdate(Random.Range(3, 6), Spacebook.stationUpdateCategories.admin, npc);
-        GameMain.Instance.theSpacebookGUI.WriteToSpacebook(spacebookEntry1);
-        npc.BuyItem(36, 0);
+        NPC crewMember = GameMain.Instance.npcUtilities.CreateCrewNPC();
+        SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.AddSystemUpdate(Random.Range(3, 6), Spacebook.stationUpdateCategories.admin, crewMember);
+        GameMain.Instance.theSpacebookGUI.WriteToSpacebook(spacebookEntry);
+        crewMember.BuyItem(36, 0);
       }
       else if (!GameMain.Instance.theStation.sentRelationshipStoryMessage)
       {
         GameMain.Instance.theStation.sentRelationshipStoryMessage = true;
-        NPC npc1 = GameMain.Instance.npcUtilities.CreateCrewNPC("Raker");
-        NPC npc2 = GameMain.Instance.npcUtilities.CreateCrewNPC("Droi");
-        Relationship relationship = GameMain.Instance.relationships.AddRelationship(npc1.ID, npc2.ID, true, !GameMain.Instance.relationships.hasRelationship(npc1.ID, npc2.ID));
-        relationship.AdjustStrength(100.0, string.Empty, npc1.ID, false);
+        NPC raker = GameMain.Instance.npcUtilities.CreateCrewNPC("Raker");
+        NPC droi = GameMain.Instance.npcUtilities.CreateCrewNPC("Droi");
+        Relationship relationship = GameMain.Instance.relationships.AddRelationship(raker.ID, droi.ID, true, !GameMain.Instance.relationships.hasRelationship(raker.ID, droi.ID));
+        relationship.AdjustStrength(100.0, string.Empty, raker.ID, false);
         relationship.isDating = true;
         if (GameMain.Instance.theStation.isStoryMode)
         {
-          GameMain.Instance.spacebookMessages.SendMessage(npc1.ID, 0, null, true, 18);
+          GameMain.Instance.spacebookMessages.SendMessage(raker.ID, 0, null, true, 18);
           PlayerStoryHint playerStoryHint = new PlayerStoryHint();
           playerStoryHint.hintID = 7;
-          playerStoryHint.targetID = npc1.ID;
+          playerStoryHint.targetID = raker.ID;
           playerStoryHint.targetType = nameof (NPC);
           GameMain.Instance.theStation.myStoryHints.Add(playerStoryHint);
-          npc1.BuyItem(36, 0);
+          raker.BuyItem(36, 0);
         }
       }
       GameMain.Instance.VOMgr.PlayVO(VOManager.VOFiles.arrivedCrewmember);
@@ -136,15 +136,15 @@ public class StoryWatcher : MonoBehaviour
       GameMain.Instance.theStation.triggeredYellowAlert2 = true;
       if (GameMain.Instance.theStation.isStoryMode)
       {
-        AudioSource component = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
-        component.Play();
+        AudioSource siren = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
+        siren.Play();
         // Story updates are numbered in sequence per thread. The counter and its date advance only
         // when the next update exists.
-        int num = GameMain.Instance.theStation.StoryLastUpdate + 1;
-        StationUpdateItem storyUpdateById = GameMain.Instance.stationUpdates.GetStoryUpdateByID(num, GameMain.Instance.theStation.StoryThread);
+        int nextUpdateId = GameMain.Instance.theStation.StoryLastUpdate + 1;
+        StationUpdateItem storyUpdateById = GameMain.Instance.stationUpdates.GetStoryUpdateByID(nextUpdateId, GameMain.Instance.theStation.StoryThread);
         if (storyUpdateById != null)
         {
-          SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.AddSystemUpdate(num, Spacebook.stationUpdateCategories.story_updates);
+          SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.AddSystemUpdate(nextUpdateId, Spacebook.stationUpdateCategories.story_updates);
           GameMain.Instance.theSpacebookGUI.WriteToSpacebook(spacebookEntry);
           ++GameMain.Instance.theStation.StoryLastUpdate;
           GameMain.Instance.theStation.StoryLastUpdateDate = GameMain.Instance.theStation.stationTime;
@@ -160,17 +160,17 @@ public class StoryWatcher : MonoBehaviour
       GameMain.Instance.theStation.triggeredRedAlert1 = true;
       if (GameMain.Instance.theStation.isStoryMode)
       {
-        int num = GameMain.Instance.theStation.StoryLastUpdate + 1;
-        StationUpdateItem storyUpdateById = GameMain.Instance.stationUpdates.GetStoryUpdateByID(num, GameMain.Instance.theStation.StoryThread);
+        int nextUpdateId = GameMain.Instance.theStation.StoryLastUpdate + 1;
+        StationUpdateItem storyUpdateById = GameMain.Instance.stationUpdates.GetStoryUpdateByID(nextUpdateId, GameMain.Instance.theStation.StoryThread);
         if (storyUpdateById != null)
         {
-          SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.AddSystemUpdate(num, Spacebook.stationUpdateCategories.story_updates);
+          SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.AddSystemUpdate(nextUpdateId, Spacebook.stationUpdateCategories.story_updates);
           GameMain.Instance.theSpacebookGUI.WriteToSpacebook(spacebookEntry);
           ++GameMain.Instance.theStation.StoryLastUpdate;
           GameMain.Instance.theStation.StoryLastUpdateDate = GameMain.Instance.theStation.stationTime;
         }
-        AudioSource component = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
-        component.Play();
+        AudioSource siren = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
+        siren.Play();
         AudioSource audioSource = GameObject.Find(VOManager.VOFiles.yellowAlert.ToString()).GetComponent<AudioSource>();
         UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("RED ALERT", storyUpdateById != null ? storyUpdateById.Text : string.Empty, false, audioSource);
         GameMain.Instance.guiController.SetAlertColour(Color.red);
@@ -183,21 +183,21 @@ public class StoryWatcher : MonoBehaviour
       GameMain.Instance.theStation.triggeredRedAlertFinal = true;
       if (GameMain.Instance.theStation.isStoryMode)
       {
-        int num = GameMain.Instance.theStation.StoryLastUpdate + 1;
-        StationUpdateItem storyUpdateById = GameMain.Instance.stationUpdates.GetStoryUpdateByID(num, GameMain.Instance.theStation.StoryThread);
-        string text = "WARNING. YOUR TIME IS ALMOST UP.";
+        int nextUpdateId = GameMain.Instance.theStation.StoryLastUpdate + 1;
+        StationUpdateItem storyUpdateById = GameMain.Instance.stationUpdates.GetStoryUpdateByID(nextUpdateId, GameMain.Instance.theStation.StoryThread);
+        string alertText = "WARNING. YOUR TIME IS ALMOST UP.";
         if (storyUpdateById != null)
         {
-          SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.AddSystemUpdate(num, Spacebook.stationUpdateCategories.story_updates);
+          SpacebookEntry spacebookEntry = GameMain.Instance.spacebook.AddSystemUpdate(nextUpdateId, Spacebook.stationUpdateCategories.story_updates);
           GameMain.Instance.theSpacebookGUI.WriteToSpacebook(spacebookEntry);
           ++GameMain.Instance.theStation.StoryLastUpdate;
           GameMain.Instance.theStation.StoryLastUpdateDate = GameMain.Instance.theStation.stationTime;
-          text = storyUpdateById.Text;
+          alertText = storyUpdateById.Text;
         }
-        AudioSource component = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
-        component.Play();
+        AudioSource siren = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
+        siren.Play();
         AudioSource audioSource = GameObject.Find(VOManager.VOFiles.yellowAlert.ToString()).GetComponent<AudioSource>();
-        UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("RED ALERT", text, false, audioSource);
+        UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("RED ALERT", alertText, false, audioSource);
         GameMain.Instance.guiController.SetAlertColour(Color.red);
       }
     }
@@ -207,17 +207,17 @@ public class StoryWatcher : MonoBehaviour
       // story mode. Otherwise the whole check ends here without changing anything.
       if (GameMain.Instance.theStation.DaysTillTheEnd > 0 || !GameMain.Instance.theStation.takenFinalAction || !GameMain.Instance.theStation.isStoryMode)
         return;
-      AudioSource component = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
-      component.Play();
+      AudioSource siren = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
+      siren.Play();
       AudioSource audioSource = GameObject.Find(VOManager.VOFiles.yellowAlert.ToString()).GetComponent<AudioSource>();
       UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("RED ALERT", "Due to budgetary restrictions, the station will shortly self-destruct. Thank you for your cooperation.", false, audioSource);
       GameMain.Instance.guiController.SetAlertColour(Color.red);
       GameMain.Instance.VOMgr.PlayVO(VOManager.VOFiles.endMessage);
       // The ending logic starts only when the player accepts this popup.
-      foreach (UIImageButton componentsInChild in panel.GetComponentsInChildren<UIImageButton>())
+      foreach (UIImageButton button in panel.GetComponentsInChildren<UIImageButton>())
       {
-        if (componentsInChild.name == "AcceptButton")
-          UIEventListener.Get(((Component) componentsInChild).gameObject).onClick = new UIEventListener.VoidDelegate(this.CheckEnd);
+        if (button.name == "AcceptButton")
+          UIEventListener.Get(((Component) button).gameObject).onClick = new UIEventListener.VoidDelegate(this.CheckEnd);
       }
     }
   }
@@ -233,19 +233,19 @@ public class StoryWatcher : MonoBehaviour
 
   public void LeaveStationPromptTicket()
   {
-    foreach (Transform componentsInChild in GameMain.Instance.guiController.windows.CreateOverlayPopup("SHUTTLE MANAGEMENT", "Would you like to use your ticket to depart Megalodon-9 today?\n(PLEASE NOTE: if you are also buying a ticket for a friend, you must wait for the scheduled FINAL DEPARTURE.)", true).transform)
+    foreach (Transform child in GameMain.Instance.guiController.windows.CreateOverlayPopup("SHUTTLE MANAGEMENT", "Would you like to use your ticket to depart Megalodon-9 today?\n(PLEASE NOTE: if you are also buying a ticket for a friend, you must wait for the scheduled FINAL DEPARTURE.)", true).transform)
     {
-      if (((Object) ((Component) componentsInChild).gameObject).name == "AcceptButton")
-        UIEventListener.Get(((Component) componentsInChild).gameObject).onClick = new UIEventListener.VoidDelegate(this.DefinitelyLeaveStationTicket);
+      if (((Object) ((Component) child).gameObject).name == "AcceptButton")
+        UIEventListener.Get(((Component) child).gameObject).onClick = new UIEventListener.VoidDelegate(this.DefinitelyLeaveStationTicket);
     }
   }
 
   public void LeaveStationPromptAssistant()
   {
-    foreach (Transform componentsInChild in GameMain.Instance.guiController.windows.CreateOverlayPopup("COMMANDER'S ASSISTANT", "The Commander needs to depart Megalodon-9 soon, and will take you along too. Schedule your joint departure for today and leave now?\n(PLEASE NOTE: if you are also buying a ticket for a friend, you must wait for the scheduled FINAL DEPARTURE.)", true).transform)
+    foreach (Transform child in GameMain.Instance.guiController.windows.CreateOverlayPopup("COMMANDER'S ASSISTANT", "The Commander needs to depart Megalodon-9 soon, and will take you along too. Schedule your joint departure for today and leave now?\n(PLEASE NOTE: if you are also buying a ticket for a friend, you must wait for the scheduled FINAL DEPARTURE.)", true).transform)
     {
-      if (((Object) ((Component) componentsInChild).gameObject).name == "AcceptButton")
-        UIEventListener.Get(((Component) componentsInChild).gameObject).onClick = new UIEventListener.VoidDelegate(this.DefinitelyLeaveStationAssistant);
+      if (((Object) ((Component) child).gameObject).name == "AcceptButton")
+        UIEventListener.Get(((Component) child).gameObject).onClick = new UIEventListener.VoidDelegate(this.DefinitelyLeaveStationAssistant);
     }
   }
 
@@ -299,22 +299,22 @@ public class StoryWatcher : MonoBehaviour
     Debug.Log((object) "Story has been triggered");
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
-    AudioSource component = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
-    component.Play();
+    AudioSource siren = GameObject.Find("ScifiSirenLoop").GetComponent<AudioSource>();
+    siren.Play();
     AudioSource audioSource = GameObject.Find(VOManager.VOFiles.yellowAlert.ToString()).GetComponent<AudioSource>();
     UIPanel panel = GameMain.Instance.guiController.windows.CreateOverlayPopup("YELLOW ALERT", "The station has been placed on yellow alert. There is no cause for alarm. Orders to change the light bulbs have been issued.", false, audioSource);
-    foreach (UIImageButton componentsInChild in panel.GetComponentsInChildren<UIImageButton>(true))
+    foreach (UIImageButton button in panel.GetComponentsInChildren<UIImageButton>(true))
     {
-      if (componentsInChild.name == "AcceptButton")
-        UIEventListener.Get(((Component) componentsInChild).gameObject).onClick = new UIEventListener.VoidDelegate(this.ShowStoryHelpHint);
+      if (button.name == "AcceptButton")
+        UIEventListener.Get(((Component) button).gameObject).onClick = new UIEventListener.VoidDelegate(this.ShowStoryHelpHint);
     }
     GameMain.Instance.guiController.SetAlertColour(Color.yellow);
     // Falls back to the boss of the player's job when the player has no Spacebook friend.
-    NPC character = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
-    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, null, true, 0);
+    NPC sender = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
+    GameMain.Instance.spacebookMessages.SendMessage(sender.ID, 0, null, true, 0);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 0;
-    playerStoryHint.targetID = character.ID;
+    playerStoryHint.targetID = sender.ID;
     playerStoryHint.targetType = nameof (NPC);
     GameMain.Instance.theStation.myStoryHints.Add(playerStoryHint);
     GameMain.Instance.guiController.storyButton.isEnabled = true;
@@ -325,14 +325,14 @@ public class StoryWatcher : MonoBehaviour
 
   private void CloseWindow(GameObject go)
   {
-    UIPanel widgetsBelow = NGUITools.FindInParents<UIPanel>(go);
-    GameMain.Instance.windowZMgr.ClosePanel(widgetsBelow);
+    UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+    GameMain.Instance.windowZMgr.ClosePanel(panel);
   }
 
   private void ShowStoryHelpHint(GameObject go)
   {
-    UIPanel widgetsBelow = NGUITools.FindInParents<UIPanel>(go);
-    GameMain.Instance.windowZMgr.ClosePanel(widgetsBelow);
+    UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
+    GameMain.Instance.windowZMgr.ClosePanel(panel);
     if (GameMain.Instance.playerTutorialProgress.storyActivated)
       return;
     GameMain.Instance.tutorialController.ShowStep_storyActivated();
@@ -343,11 +343,11 @@ public class StoryWatcher : MonoBehaviour
     GameMain.Instance.theStation.triggeredCareers = true;
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
-    NPC character = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
-    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, null, true, 1);
+    NPC sender = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
+    GameMain.Instance.spacebookMessages.SendMessage(sender.ID, 0, null, true, 1);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 1;
-    playerStoryHint.targetID = character.ID;
+    playerStoryHint.targetID = sender.ID;
     playerStoryHint.targetType = nameof (NPC);
     GameMain.Instance.theStation.myStoryHints.Add(playerStoryHint);
   }
@@ -357,17 +357,17 @@ public class StoryWatcher : MonoBehaviour
     GameMain.Instance.theStation.triggeredRelationship = true;
     // These NPCs and the message are created in every mode; only the hint is limited to story
     // mode.
-    NPC specificNpc1 = GameMain.Instance.npcUtilities.CreateSpecificNPC("Ja'relle", 1f, 3, 35);
-    NPC specificNpc2 = GameMain.Instance.npcUtilities.CreateSpecificNPC("Kesley Brusher", 0f, 0, 5);
-    Relationship relationship = GameMain.Instance.relationships.AddRelationship(specificNpc2.ID, specificNpc1.ID, true, true);
-    relationship.AdjustStrength(100.0, string.Empty, specificNpc2.ID, false);
+    NPC jarelle = GameMain.Instance.npcUtilities.CreateSpecificNPC("Ja'relle", 1f, (int) Character.SpeciesType.Mouseman, 35);
+    NPC kesley = GameMain.Instance.npcUtilities.CreateSpecificNPC("Kesley Brusher", 0f, (int) Character.SpeciesType.Human, 5);
+    Relationship relationship = GameMain.Instance.relationships.AddRelationship(kesley.ID, jarelle.ID, true, true);
+    relationship.AdjustStrength(100.0, string.Empty, kesley.ID, false);
     relationship.isDating = true;
-    GameMain.Instance.spacebookMessages.SendMessage(specificNpc2.ID, 0, null, true, 4);
+    GameMain.Instance.spacebookMessages.SendMessage(kesley.ID, 0, null, true, 4);
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 4;
-    playerStoryHint.targetID = specificNpc2.ID;
+    playerStoryHint.targetID = kesley.ID;
     playerStoryHint.targetType = nameof (NPC);
     GameMain.Instance.theStation.myStoryHints.Add(playerStoryHint);
   }
@@ -375,16 +375,16 @@ public class StoryWatcher : MonoBehaviour
   private void TriggerMoney()
   {
     GameMain.Instance.theStation.triggeredMoney = true;
-    NPC specificNpc = GameMain.Instance.npcUtilities.CreateSpecificNPC("T'arg", 0f, 2, 0);
+    NPC targ = GameMain.Instance.npcUtilities.CreateSpecificNPC("T'arg", 0f, (int) Character.SpeciesType.Horsefolk, 0);
     // The special shop opens in every mode, not only story mode.
     GameMain.Instance.theStation.SpecialSHOPEnabled = true;
-    GameMain.Instance.spacebookMessages.SendMessage(specificNpc.ID, 0, null, true, 2);
+    GameMain.Instance.spacebookMessages.SendMessage(targ.ID, 0, null, true, 2);
     Debug.Log((object) "Sent Spacebook message from T'arg and triggered money.");
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 2;
-    playerStoryHint.targetID = specificNpc.ID;
+    playerStoryHint.targetID = targ.ID;
     playerStoryHint.targetType = nameof (NPC);
     GameMain.Instance.theStation.myStoryHints.Add(playerStoryHint);
   }
@@ -394,11 +394,11 @@ public class StoryWatcher : MonoBehaviour
     GameMain.Instance.theStation.triggeredSchmoozing = true;
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
-    NPC character = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
-    GameMain.Instance.spacebookMessages.SendMessage(character.ID, 0, null, true, 3);
+    NPC sender = (NPC) GameMain.Instance.relationships.GetRandomSpacebookFriendFor(0) ?? (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.stationJobRecords.GetBossofJob(GameMain.Instance.thePlayer.myJob.JobID));
+    GameMain.Instance.spacebookMessages.SendMessage(sender.ID, 0, null, true, 3);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 3;
-    playerStoryHint.targetID = character.ID;
+    playerStoryHint.targetID = sender.ID;
     playerStoryHint.targetType = nameof (NPC);
     GameMain.Instance.theStation.myStoryHints.Add(playerStoryHint);
   }
@@ -408,12 +408,12 @@ public class StoryWatcher : MonoBehaviour
     GameMain.Instance.theStation.triggeredBribery = true;
     if (!GameMain.Instance.theStation.isStoryMode)
       return;
-    NPC specificNpc = GameMain.Instance.npcUtilities.CreateSpecificNPC("P'arg", 0f, 7, 0);
+    NPC parg = GameMain.Instance.npcUtilities.CreateSpecificNPC("P'arg", 0f, (int) Character.SpeciesType.Succubus, 0);
     GameMain.Instance.theStation.flagCreateTed = true;
-    GameMain.Instance.spacebookMessages.SendMessage(specificNpc.ID, 0, null, true, 5);
+    GameMain.Instance.spacebookMessages.SendMessage(parg.ID, 0, null, true, 5);
     PlayerStoryHint playerStoryHint = new PlayerStoryHint();
     playerStoryHint.hintID = 5;
-    playerStoryHint.targetID = specificNpc.ID;
+    playerStoryHint.targetID = parg.ID;
     playerStoryHint.targetType = nameof (NPC);
     GameMain.Instance.theStation.myStoryHints.Add(playerStoryHint);
   }
@@ -518,10 +518,10 @@ public class StoryWatcher : MonoBehaviour
   private void WinAchievements()
   {
     this.PlayEndAudioWon();
-    AudioSource component = GameObject.Find("ThemeMain").GetComponent<AudioSource>();
-    component.volume = Utility.musicVolume;
+    AudioSource themeMusic = GameObject.Find("ThemeMain").GetComponent<AudioSource>();
+    themeMusic.volume = Utility.musicVolume;
     GameMain.Instance.mainBackground.Stop();
-    component.Play();
+    themeMusic.Play();
     // The end music plays before the Steam check, so it runs even without Steam.
     if (Steamworks.SteamInterface == null)
       return;
@@ -532,15 +532,15 @@ public class StoryWatcher : MonoBehaviour
     if (GameObject.Find("SteamObject") == null)
       return;
     Steamworks.Instance.completionInfo.Save(Steamworks.Instance.completionInfoPath);
-    int num = 0;
+    int completedCount = 0;
     foreach (InfoItem infoItem in GameObject.Find("SteamObject").GetComponent<Steamworks>().completionInfo.infoItems)
     {
       if (infoItem.completed)
-        ++num;
+        ++completedCount;
     }
-    if (num >= 2)
+    if (completedCount >= 2)
       Steamworks.DoAchievement("ACH_GAME_TWO");
-    if (num != 5)
+    if (completedCount != 5)
       return;
     Steamworks.DoAchievement("ACH_GAME_ALL");
   }
@@ -563,33 +563,33 @@ public class StoryWatcher : MonoBehaviour
   /// </summary>
   private void ShowSelectFriend()
   {
-    GameObject gameObject = NGUITools.AddChild(((Component) GameMain.Instance.guiController.mainPanel).gameObject, (GameObject) Resources.Load("Panels/ExtraTicketWindow"));
-    ((Object) gameObject).name = "ExtraTicketWindow";
-    UIPanel component1 = gameObject.GetComponent<UIPanel>();
-    GameMain.Instance.windowZMgr.AddPanel(component1);
-    UIEventListener.Get(gameObject).onClick = new UIEventListener.VoidDelegate(this.NoFriend);
-    UIGrid grid = gameObject.GetComponentInChildren<UIGrid>();
-    Transform transform = grid.transform;
-    List<Character> spacebookFriendsFor = GameMain.Instance.relationships.GetSpacebookFriendsFor(0);
-    Utility.Shuffle<Character>(spacebookFriendsFor);
-    int num = spacebookFriendsFor.Count;
-    if (num > 6)
-      num = 6;
-    for (int index = 0; index < num; ++index)
+    GameObject ticketWindow = NGUITools.AddChild(((Component) GameMain.Instance.guiController.mainPanel).gameObject, (GameObject) Resources.Load("Panels/ExtraTicketWindow"));
+    ((Object) ticketWindow).name = "ExtraTicketWindow";
+    UIPanel windowPanel = ticketWindow.GetComponent<UIPanel>();
+    GameMain.Instance.windowZMgr.AddPanel(windowPanel);
+    UIEventListener.Get(ticketWindow).onClick = new UIEventListener.VoidDelegate(this.NoFriend);
+    UIGrid grid = ticketWindow.GetComponentInChildren<UIGrid>();
+    Transform gridTransform = grid.transform;
+    List<Character> friends = GameMain.Instance.relationships.GetSpacebookFriendsFor(0);
+    Utility.Shuffle<Character>(friends);
+    int shownCount = friends.Count;
+    if (shownCount > 6)
+      shownCount = 6;
+    for (int index = 0; index < shownCount; ++index)
     {
-      Character character = spacebookFriendsFor[index];
-      if (character != null)
+      Character friend = friends[index];
+      if (friend != null)
       {
-        GameObject gameObject1 = ((Component) transform.GetChild(index)).gameObject;
-        GUIProfilePicture component2 = gameObject1.GetComponent<GUIProfilePicture>();
-        component2.character = character;
-        component2.DrawProfilePicture(GUIProfilePicture.picSizes.Normal, true);
-        gameObject1.GetComponentInChildren<UILabel>().text = character.GetFullName().ToUpper();
-        GameObject gameObject2 = ((Component) ((Component) component2).GetComponentInChildren<GUIProfileManager>()).gameObject;
-        gameObject2.GetComponent<GUIProfileManager>().ID = character.ID;
-        gameObject2.GetComponent<GUIProfileManager>().disableClick = true;
+        GameObject slot = ((Component) gridTransform.GetChild(index)).gameObject;
+        GUIProfilePicture profilePicture = slot.GetComponent<GUIProfilePicture>();
+        profilePicture.character = friend;
+        profilePicture.DrawProfilePicture(GUIProfilePicture.picSizes.Normal, true);
+        slot.GetComponentInChildren<UILabel>().text = friend.GetFullName().ToUpper();
+        GameObject profileObject = ((Component) ((Component) profilePicture).GetComponentInChildren<GUIProfileManager>()).gameObject;
+        profileObject.GetComponent<GUIProfileManager>().ID = friend.ID;
+        profileObject.GetComponent<GUIProfileManager>().disableClick = true;
         // disableClick stops the profile from opening, so a click only selects this friend.
-        UIEventListener.Get(gameObject2).onClick += new UIEventListener.VoidDelegate(this.ChooseFriend);
+        UIEventListener.Get(profileObject).onClick += new UIEventListener.VoidDelegate(this.ChooseFriend);
         grid.Reposition();
       }
     }
@@ -612,28 +612,28 @@ public class StoryWatcher : MonoBehaviour
   /// </summary>
   private void ContinueEnd(NPC selectedNPC)
   {
-    NPC npc1 = (NPC) null;
+    NPC ticketHoldingFriend = (NPC) null;
     // Every living Spacebook friend holding a ticket with relationship strength above 20
     // overwrites the previous match, so the last qualifying friend in list order wins, not the
     // strongest one.
-    foreach (Character spacebookFriendsFor in GameMain.Instance.relationships.GetSpacebookFriendsFor(0))
+    foreach (Character friend in GameMain.Instance.relationships.GetSpacebookFriendsFor(0))
     {
-      if (!spacebookFriendsFor.isDead && spacebookFriendsFor.HasTicket)
+      if (!friend.isDead && friend.HasTicket)
       {
-        Relationship relationship = GameMain.Instance.relationships.GetRelationship(0, spacebookFriendsFor.ID);
+        Relationship relationship = GameMain.Instance.relationships.GetRelationship(0, friend.ID);
         if (relationship != null && relationship.Strength > 20.0)
-          npc1 = (NPC) spacebookFriendsFor;
+          ticketHoldingFriend = (NPC) friend;
       }
     }
-    NPC relationship1 = this.CheckRelationship();
+    NPC partner = this.CheckRelationship();
     if (GameMain.Instance.thePlayer.CareerRank == 7)
     {
       this.VictoryJob(selectedNPC);
       this.WinAchievements();
     }
-    else if (relationship1 != null)
+    else if (partner != null)
     {
-      this.VictoryRelationship(relationship1);
+      this.VictoryRelationship(partner);
       this.WinAchievements();
     }
     else if (GameMain.Instance.thePlayer.CheckAssetOwnership(36))
@@ -641,9 +641,9 @@ public class StoryWatcher : MonoBehaviour
       this.VictoryMoneyOrBribery(selectedNPC);
       this.WinAchievements();
     }
-    else if (npc1 != null)
+    else if (ticketHoldingFriend != null)
     {
-      this.VictorySchmoozing(npc1);
+      this.VictorySchmoozing(ticketHoldingFriend);
       this.WinAchievements();
     }
     else
@@ -656,7 +656,7 @@ public class StoryWatcher : MonoBehaviour
     // All three conditions must hold: status 2 with the partner, the partner holds a ticket, and
     // dating started more than 14 days of station time ago. A 14-day-old romance is not enough; it
     // must be strictly longer.
-    if (GameMain.Instance.thePlayer.RelationshipStatus == 2 && GameMain.Instance.npcs.GetNPC(GameMain.Instance.thePlayer.RelationshipWith).HasTicket && (GameMain.Instance.theStation.stationTime - GameMain.Instance.relationships.GetRelationship(0, GameMain.Instance.thePlayer.RelationshipWith).startedDating).TotalDays > 14.0)
+    if (GameMain.Instance.thePlayer.RelationshipStatus == (int) RelationshipType.dating && GameMain.Instance.npcs.GetNPC(GameMain.Instance.thePlayer.RelationshipWith).HasTicket && (GameMain.Instance.theStation.stationTime - GameMain.Instance.relationships.GetRelationship(0, GameMain.Instance.thePlayer.RelationshipWith).startedDating).TotalDays > 14.0)
       return (NPC) GameMain.Instance.GetCharacter(GameMain.Instance.thePlayer.RelationshipWith);
     return (NPC) null;
   }
