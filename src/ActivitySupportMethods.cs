@@ -52,7 +52,7 @@ public class ActivitySupportMethods : MonoBehaviour
 					// Later visits look him up by name instead.
 					if (GameMain.Instance.theStation.flagCreateTed) {
 						GameMain.Instance.theStation.flagCreateTed = false;
-						ted = GameMain.Instance.npcUtilities.CreateSpecificNPC ("Ted the Reasonable", 0f, 3, 37);
+						ted = GameMain.Instance.npcUtilities.CreateSpecificNPC ("Ted the Reasonable", 0f, (int)Character.SpeciesType.Mouseman, 37);
 						ted.AllowedOmegaBar = true;
 						ted.CurrentLocation = 12;
 						GameMain.Instance.screenActivityGUI.StartCoroutine (ted.LoadProfileTextureIntoMemory (GameMain.Instance.savefullpath));
@@ -285,13 +285,13 @@ public class ActivitySupportMethods : MonoBehaviour
 		if (dietFood > 50) {
 			GameMain.Instance.screenActivityGUI.rewardsPercentage = 1.0f;
 			GameMain.Instance.screenActivityGUI.AddTextItem ("...YOU GOT AWAY WITH IT.");
-			GameMain.Instance.thePlayer.AdjustVariableAttribute (0, 10, "Lied about serving replicated food.");
+			GameMain.Instance.thePlayer.AdjustVariableAttribute (Character.VariableAttribIndex.Happiness, 10, "Lied about serving replicated food.");
 		} else {
 			// Getting caught sets a negative reward multiplier, so the activity's rewards are
 			// reversed rather than just reduced.
 			GameMain.Instance.screenActivityGUI.rewardsPercentage = -1.0f;
 			GameMain.Instance.screenActivityGUI.AddTextItem ("...YOU DIDN'T GET AWAY WITH IT.");
-			GameMain.Instance.thePlayer.AdjustVariableAttribute (0, -10, "Lied about serving replicated food.");
+			GameMain.Instance.thePlayer.AdjustVariableAttribute (Character.VariableAttribIndex.Happiness, -10, "Lied about serving replicated food.");
 		}
 		GameMain.Instance.screenActivityGUI.spend = 0;
 		GameMain.Instance.screenActivityGUI.StartCoroutine (GameMain.Instance.screenActivityGUI.ContinueScreen ()); //skip ahead.
@@ -308,11 +308,11 @@ public class ActivitySupportMethods : MonoBehaviour
 		if (dietFood > 50) {
 			GameMain.Instance.screenActivityGUI.rewardsPercentage = 0.50f;
 			GameMain.Instance.screenActivityGUI.AddTextItem ("...YOUR GUESTS ARE SLIGHTLY DISAPPOINTED.");
-			GameMain.Instance.thePlayer.AdjustVariableAttribute (0, -10, "Disappointed guests");
+			GameMain.Instance.thePlayer.AdjustVariableAttribute (Character.VariableAttribIndex.Happiness, -10, "Disappointed guests");
 		} else {
 			GameMain.Instance.screenActivityGUI.rewardsPercentage = 1.0f;
 			GameMain.Instance.screenActivityGUI.AddTextItem ("... YOUR GUESTS DON'T MIND.");
-			GameMain.Instance.thePlayer.AdjustVariableAttribute (0, 10, "Successful dinner party");
+			GameMain.Instance.thePlayer.AdjustVariableAttribute (Character.VariableAttribIndex.Happiness, 10, "Successful dinner party");
 		}
 		GameMain.Instance.screenActivityGUI.spend = 0;
 		GameMain.Instance.screenActivityGUI.StartCoroutine (GameMain.Instance.screenActivityGUI.ContinueScreen ()); //skip ahead.
@@ -459,9 +459,9 @@ public class ActivitySupportMethods : MonoBehaviour
 		UIButton[] theButtons = activityDecision.GetComponentsInChildren<UIButton> (); //store buttons for functions
 		// The date partner is always the first entry in otherAttendees, so the event must have at
 		// least one other attendee.
-		NPC tempnpc = GameMain.Instance.npcs.GetNPC (evt.otherAttendees[0]);
+		NPC datePartner = GameMain.Instance.npcs.GetNPC (evt.otherAttendees[0]);
 		sharedInterests = false;
-		if (CharacterSupportMethods.MatchInterests (tempnpc.GetTopInterests (), GameMain.Instance.thePlayer.GetTopInterests ())) {
+		if (CharacterSupportMethods.MatchInterests (datePartner.GetTopInterests (), GameMain.Instance.thePlayer.GetTopInterests ())) {
 			// This is stored in a field so that Button 1's label and its handler agree on whether
 			// shared interests exist.
 			sharedInterests = true;
@@ -504,10 +504,10 @@ public class ActivitySupportMethods : MonoBehaviour
 		int ID = go.GetComponent <GUIAttachID> ().ID;
 		if (sharedInterests) {
 			GameMain.Instance.screenActivityGUI.AddTextItem ("YOU START A CONVERSATION ABOUT YOUR SHARED INTERESTS...");
-			int num = UnityEngine.Random.Range (0, 100);
+			int roll = UnityEngine.Random.Range (0, 100);
 			
 			// Even with shared interests, this is about an even roll: 51 in 100 succeed.
-			if (num > 50) {
+			if (roll > 50) {
 				GameMain.Instance.screenActivityGUI.AddTextItem ("...THEY WERE BORED BY YOUR CHOSEN TOPIC OF CONVERSATION.");
 				GameMain.Instance.screenActivityGUI.rewardsPercentage = 0.5f;
 			} else {
@@ -523,9 +523,9 @@ public class ActivitySupportMethods : MonoBehaviour
 			int topInterest = UnityEngine.Random.Range (0, GameMain.Instance.thePlayer.GetTopInterests ().Count);
 			CharacterInterest chosenInterest = GameMain.Instance.thePlayer.GetTopInterests () [topInterest];
 			GameMain.Instance.screenActivityGUI.AddTextItem ("YOU START A CONVERSATION ABOUT: " + GameMain.Instance.interests.getInterest (chosenInterest.InterestID).Name);
-			int num = UnityEngine.Random.Range (0, 100);
+			int roll = UnityEngine.Random.Range (0, 100);
 			
-			if (num < 90) {
+			if (roll < 90) {
 				GameMain.Instance.screenActivityGUI.AddTextItem ("...THEY WERE BORED BY YOUR CHOSEN TOPIC OF CONVERSATION.");
 				GameMain.Instance.screenActivityGUI.rewardsPercentage = 0.5f;
 			} else {
@@ -549,9 +549,9 @@ public class ActivitySupportMethods : MonoBehaviour
 		int topInterest = UnityEngine.Random.Range (0, GameMain.Instance.npcs.GetNPC (ID).GetTopInterests ().Count);
 		CharacterInterest chosenInterest = GameMain.Instance.npcs.GetNPC (ID).GetTopInterests () [topInterest];
 		GameMain.Instance.screenActivityGUI.AddTextItem ("YOU START A CONVERSATION ABOUT: " + GameMain.Instance.interests.getInterest (chosenInterest.InterestID).Name);
-		int num = UnityEngine.Random.Range (0, 100);
+		int roll = UnityEngine.Random.Range (0, 100);
 		
-		if (num > 90) {
+		if (roll > 90) {
 			GameMain.Instance.screenActivityGUI.AddTextItem ("...THEY WERE BORED BY YOUR CHOSEN TOPIC OF CONVERSATION.");
 			GameMain.Instance.screenActivityGUI.rewardsPercentage = 0.5f;
 		} else {
@@ -581,9 +581,9 @@ public class ActivitySupportMethods : MonoBehaviour
 		// is judged only on career rank.
 		if (GameMain.Instance.stationJobRecords.GetWorkersJob (GameMain.Instance.thePlayer.myJob.JobID).Contains(ID) || GameMain.Instance.thePlayer.myJob.BossID () == ID) {
 		
-			int num = UnityEngine.Random.Range (0, 100);
+			int roll = UnityEngine.Random.Range (0, 100);
 			
-			if (num < 50) {
+			if (roll < 50) {
 				GameMain.Instance.screenActivityGUI.AddTextItem ("... YOUR DATE HAS HAD ENOUGH OF TALKING ABOUT WORK, THEY WERE BORED BY YOUR CONVERSATION.");
 				GameMain.Instance.screenActivityGUI.rewardsPercentage = 0.5f;
 			} else {

@@ -88,7 +88,7 @@ public class GUIActivities : MonoBehaviour
         if (!pressedBack)
         {
             sb.pressedBackCount = 0;
-            sb.AddVisitedPage(7, 0);
+            sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.EventsList, 0);
         }
         DisplayTable();
         sb.list.Reposition();
@@ -354,9 +354,9 @@ public class GUIActivities : MonoBehaviour
         return;
 	}
 
-	void DisplayActivityItem(Activity activity, int itemIndex, int totalItems, string str1)
+	void DisplayActivityItem(Activity activity, int itemIndex, int totalItems, string typeDetail)
 	{
-        this.DisplayActivityItem(activity, itemIndex, totalItems, str1, this.rebuildingForID);
+        this.DisplayActivityItem(activity, itemIndex, totalItems, typeDetail, this.rebuildingForID);
         return;
 	}
 
@@ -365,7 +365,7 @@ public class GUIActivities : MonoBehaviour
 	/// select button state, and the paging arrows. When the invite window is open it is rebuilt for
 	/// this activity, or closed if the activity is solo.
 	/// </summary>
-	void DisplayActivityItem(Activity activity, int itemIndex, int totalItems, string str1, bool pressedBack)
+	void DisplayActivityItem(Activity activity, int itemIndex, int totalItems, string typeDetail, bool pressedBack)
 	{
         if (GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.openedEventsMain)
 		{
@@ -396,7 +396,7 @@ public class GUIActivities : MonoBehaviour
             {
                 pageType = 4;
             }
-            sb.AddVisitedPage(8, activity.ID, pageType);
+            sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.EventItem, activity.ID, pageType);
         }
         item.name = "ActivityItem";
         UILabel[] texts = item.GetComponentsInChildren<UILabel>();
@@ -406,7 +406,7 @@ public class GUIActivities : MonoBehaviour
         UIFilledSprite mask = item.GetComponentInChildren<UIFilledSprite>();
         this.activityPanel = item.GetComponent<GUIActivityInput>();
         string endString = GameMain.Instance.thePlayer.DisplayRewardText(activity.Reward);
-        string str = string.Empty;
+        string requirementsText = string.Empty;
         string interString = string.Empty;
         List<int> activityInterests = activity.GetActivityInterests();
         for (int i = 0; i < activityInterests.Count; i++)
@@ -418,16 +418,16 @@ public class GUIActivities : MonoBehaviour
         // is always listed first, so the requirements text is never empty.
         if (GameMain.Instance.thePlayer.TotalRank >= activity.Rank)
         {
-            str += "[173B0B]";
+            requirementsText += "[173B0B]";
         }
         else
         {
-            str += "[3B0B0B]";
+            requirementsText += "[3B0B0B]";
         }
-        str = str + "RANK: " + activity.Rank + "\n[FFFFFF]";
+        requirementsText = requirementsText + "RANK: " + activity.Rank + "\n[FFFFFF]";
         for (int r = 0; r < activity.Requirement.Count; r++)
         {
-            bool flag = false;
+            bool requirementMet = false;
             switch (activity.Requirement[r].Type)
             {
                 case "Skill":
@@ -436,35 +436,35 @@ public class GUIActivities : MonoBehaviour
 						{
 							if (GameMain.Instance.thePlayer.mySkills[i].SkillID == activity.Requirement[r].ID && GameMain.Instance.thePlayer.mySkills[i].SkillLevel >= activity.Requirement[r].Value)
 							{
-								flag = true;
+								requirementMet = true;
 							}
 						}
-						if (flag)
+						if (requirementMet)
 						{
-							str += "[173B0B]";
+							requirementsText += "[173B0B]";
 						}
 						else
 						{
-							str += "[3B0B0B]";
+							requirementsText += "[3B0B0B]";
 						}
-						str = str + "SKILL: " + GameMain.Instance.skills.SkillName(activity.Requirement[r].ID).ToUpper() + " (LEVEL " + activity.Requirement[r].Value + ")\n";
+						requirementsText = requirementsText + "SKILL: " + GameMain.Instance.skills.SkillName(activity.Requirement[r].ID).ToUpper() + " (LEVEL " + activity.Requirement[r].Value + ")\n";
                         break;
                     }
                 case "Attribute":
                     {
                         // Only attribute IDs 0 and 4 are listed. Other attribute requirements add
                         // no line.
-                        if (activity.Requirement[r].ID == 0 || activity.Requirement[r].ID == 4)
+                        if (activity.Requirement[r].ID == (int)Character.VariableAttribIndex.Happiness || activity.Requirement[r].ID == (int)Character.VariableAttribIndex.Health)
                         {
                             if (GameMain.Instance.thePlayer.getAttributeValue(activity.Requirement[r].ID) >= activity.Requirement[r].Value)
                             {
-                                str += "[173B0B]";
+                                requirementsText += "[173B0B]";
                             }
                             else
                             {
-                                str += "[3B0B0B]";
+                                requirementsText += "[3B0B0B]";
                             }
-                            str = str + CharacterSupportMethods.GetAttributeName(activity.Requirement[r].ID).ToUpper() + " (" + activity.Requirement[r].Value + ")\n";
+                            requirementsText = requirementsText + CharacterSupportMethods.GetAttributeName(activity.Requirement[r].ID).ToUpper() + " (" + activity.Requirement[r].Value + ")\n";
                         }
                         break;
                     }
@@ -474,13 +474,13 @@ public class GUIActivities : MonoBehaviour
 						// current job. The required job ID is only used for the name.
 						if (GameMain.Instance.thePlayer.myJob.isMaster)
 						{
-							str += "[173B0B]";
+							requirementsText += "[173B0B]";
 						}
 						else
 						{
-							str += "[3B0B0B]";
+							requirementsText += "[3B0B0B]";
 						}
-						str = str + "JOB: " + GameMain.Instance.jobs.getJob(activity.Requirement[r].ID).Name.ToUpper() + " (MASTER)\n";
+						requirementsText = requirementsText + "JOB: " + GameMain.Instance.jobs.getJob(activity.Requirement[r].ID).Name.ToUpper() + " (MASTER)\n";
                         break;
                     }
                 case "Asset":
@@ -489,18 +489,18 @@ public class GUIActivities : MonoBehaviour
 						{
 							if (GameMain.Instance.thePlayer.myAssets[i].AssetID == activity.Requirement[r].ID)
 							{
-								flag = true;
+								requirementMet = true;
 							}
 						}
-						if (flag)
+						if (requirementMet)
 						{
-							str += "[173B0B]";
+							requirementsText += "[173B0B]";
 						}
 						else
 						{
-							str += "[3B0B0B]";
+							requirementsText += "[3B0B0B]";
 						}
-						str = str + "ITEM: " + GameMain.Instance.shopAssets.getAsset(activity.Requirement[r].ID).Name.ToUpper() + "\n";
+						requirementsText = requirementsText + "ITEM: " + GameMain.Instance.shopAssets.getAsset(activity.Requirement[r].ID).Name.ToUpper() + "\n";
                         break;
                     }
             }
@@ -541,9 +541,9 @@ public class GUIActivities : MonoBehaviour
                 case "INFOLabel":
                     {
                         label.text = string.Empty;
-                        if (str1 != string.Empty)
+                        if (typeDetail != string.Empty)
                         {
-                            label.text = label.text + str1.ToUpper() + "\n";
+                            label.text = label.text + typeDetail.ToUpper() + "\n";
                         }
                         if (activity.MaxAttendees > 1)
                         {
@@ -555,9 +555,9 @@ public class GUIActivities : MonoBehaviour
                             {
                                 label.text += "ATTENDEES: \n[000000]" + activity.MinAttendees + " - " + activity.MaxAttendees;
                             }
-                            int i = activity.MaxAttendees - 1;
-                            label.text = label.text + "\nYOU MAY INVITE " + i;
-                            label.text += (i > 1 ? " PEOPLE." : " PERSON.");
+                            int maxInvites = activity.MaxAttendees - 1;
+                            label.text = label.text + "\nYOU MAY INVITE " + maxInvites;
+                            label.text += (maxInvites > 1 ? " PEOPLE." : " PERSON.");
                         }
                         else
                         {
@@ -580,30 +580,30 @@ public class GUIActivities : MonoBehaviour
                         }
 						else
 						{
-							int x = GameMain.Instance.thePlayer.AdjustedActivityCostKarmaCreds(activity);
-							var f = GameMain.Instance.thePlayer.CheckKarmaCredsPurchase(x, false);
+							int adjustedCost = GameMain.Instance.thePlayer.AdjustedActivityCostKarmaCreds(activity);
+							var canAfford = GameMain.Instance.thePlayer.CheckKarmaCredsPurchase(adjustedCost, false);
 							// The ADJUSTED tag appears only when the adjusted cost is above the
 							// base cost. Green or red shows whether the player can afford it.
-							if (x > activity.CostKarmaCreds)
+							if (adjustedCost > activity.CostKarmaCreds)
 							{
-								if (f)
+								if (canAfford)
 								{
-									label.text = "[006600]" + x + " KARMACREDS" + " [FF0000] [ADJUSTED]";
+									label.text = "[006600]" + adjustedCost + " KARMACREDS" + " [FF0000] [ADJUSTED]";
 								}
 								else
 								{
-									label.text = "[FF0000]" + x + " KARMACREDS" + " [FF0000] [ADJUSTED]";
+									label.text = "[FF0000]" + adjustedCost + " KARMACREDS" + " [FF0000] [ADJUSTED]";
 								}
 							}
 							else
 							{
-								if (f)
+								if (canAfford)
 								{
-									label.text = "[006600]" + x + " KARMACREDS";
+									label.text = "[006600]" + adjustedCost + " KARMACREDS";
 								}
 								else
 								{
-									label.text = "[FF0000]" + x + " KARMACREDS";
+									label.text = "[FF0000]" + adjustedCost + " KARMACREDS";
 								}
 							}
 						}
@@ -628,11 +628,11 @@ public class GUIActivities : MonoBehaviour
                     }
                 case "RequiresText":
                     {
-						if (str == string.Empty)
+						if (requirementsText == string.Empty)
 						{
-							str = "NONE.";
+							requirementsText = "NONE.";
 						}
-						label.text = str;
+						label.text = requirementsText;
 						break;
                     }
                 case "BenefitsText":
@@ -769,16 +769,16 @@ public class GUIActivities : MonoBehaviour
 	/// </summary>
 	public void ShowNext(GameObject go)
 	{
-		int num = go.GetComponent<GUIAttachID>().ID;
-		int num2 = go.GetComponent<GUIAttachID>().otherUsefulNumber;
-		int num3 = num+ 1;
-		int num1 = num2 - 1;
-		if (num3 > num1)
+		int currentIndex = go.GetComponent<GUIAttachID>().ID;
+		int itemCount = go.GetComponent<GUIAttachID>().otherUsefulNumber;
+		int nextIndex = currentIndex+ 1;
+		int lastIndex = itemCount - 1;
+		if (nextIndex > lastIndex)
 			{
-			num3 = 0;
+			nextIndex = 0;
 			}
-		string str = go.GetComponent<GUIAttachID>().usefulString;
-		this.DisplayActivityItemByIndex(num3, str);
+		string type = go.GetComponent<GUIAttachID>().usefulString;
+		this.DisplayActivityItemByIndex(nextIndex, type);
 		return;
 	}
 
@@ -788,16 +788,16 @@ public class GUIActivities : MonoBehaviour
 	/// </summary>
 	public void ShowPrevious(GameObject go)
 	{
-		int num = go.GetComponent<GUIAttachID>().ID;
-		int num1 = go.GetComponent<GUIAttachID>().otherUsefulNumber;
-		int num2 = num - 1;
-		int num3 = num1 - 1;
-		if (num2 < 0)
+		int currentIndex = go.GetComponent<GUIAttachID>().ID;
+		int itemCount = go.GetComponent<GUIAttachID>().otherUsefulNumber;
+		int previousIndex = currentIndex - 1;
+		int lastIndex = itemCount - 1;
+		if (previousIndex < 0)
 		{
-			num2 = num3;
+			previousIndex = lastIndex;
 		}
-		string str = go.GetComponent<GUIAttachID>().usefulString;
-		this.DisplayActivityItemByIndex(num2, str);
+		string type = go.GetComponent<GUIAttachID>().usefulString;
+		this.DisplayActivityItemByIndex(previousIndex, type);
 		return;
 	}
 

@@ -111,8 +111,8 @@ public class GUILikeManager : MonoBehaviour {
 			theUIButton.gameObject.GetComponent<GUIProfileManager>().ID = personToDisplay;
 			
 			// A liker's object is named ID×100. For example, ID 7 gives "700".
-			int num = personToDisplay*100;
-			name.name = num.ToString();
+			int orderKey = personToDisplay*100;
+			name.name = orderKey.ToString();
 			
 			if(personToDisplay == 0)
 			{
@@ -158,9 +158,9 @@ public class GUILikeManager : MonoBehaviour {
 			tempNameScale.x /= scaleRatio;
 			theLabel.transform.localScale = tempNameScale;
 			
-			if(num > highestNum)
+			if(orderKey > highestNum)
 			{
-				highestNum = num;
+				highestNum = orderKey;
 			}
 		}
 		
@@ -176,15 +176,15 @@ public class GUILikeManager : MonoBehaviour {
 				// comes before "700".
 				textReplace.name = (highestNum - 5).ToString();
 				
-				UILabel text = textReplace.GetComponent<UILabel>();
-				text.text = "and";
+				UILabel andLabel = textReplace.GetComponent<UILabel>();
+				andLabel.text = "and";
 			}
 			
 			GameObject replace = Resources.Load ("Spacebook/Like/LikeText") as GameObject;
 			replace = NGUITools.AddChild(theTable.gameObject, replace);
 			// "10000" keeps the closing phrase after every name while liker IDs stay below 100.
 			replace.name = "10000";
-			UILabel text2 = replace.GetComponent<UILabel>();
+			UILabel closingLabel = replace.GetComponent<UILabel>();
 			replace.transform.localScale = new Vector3(19,19,0);
 			
 			if(entry.LikedBy.Count > 1)
@@ -192,19 +192,19 @@ public class GUILikeManager : MonoBehaviour {
 				if(numberRemaining > 0)
 				{
 					// For example, 5 likers gives three names and " and 2 others like this."
-					text2.text = " and " + numberRemaining + " others like this.";
+					closingLabel.text = " and " + numberRemaining + " others like this.";
 				}else if(entry.LikedBy.Contains(0))
 				{
 					// Uses the plural verb because the list contains "You".
-					text2.text = " like this.";
+					closingLabel.text = " like this.";
 				}else{
-					text2.text = " likes this.";
+					closingLabel.text = " likes this.";
 				}
 			}else if(entry.LikedBy.Contains(0))
 			{
-				text2.text = " like this.";
+				closingLabel.text = " like this.";
 			}else{
-				text2.text = " likes this.";
+				closingLabel.text = " likes this.";
 			}
 		}
 		

@@ -44,10 +44,10 @@ public class GUISickbayScreen : MonoBehaviour
 
 	private IEnumerator ShowScreen()
 	{
-		UnityEngine.Transform[] componentsInChildren = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform in componentsInChildren)
+		UnityEngine.Transform[] normalUIChildren = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>();
+		foreach (UnityEngine.Transform child in normalUIChildren)
 		{
-			transform.gameObject.layer = LayerMask.NameToLayer("Default");
+			child.gameObject.layer = LayerMask.NameToLayer("Default");
 		}
 		GameMain.Instance.mainCam.cullingMask = 1;
 		NGUITools.SetActive(sickBayUI.gameObject, true);
@@ -65,10 +65,10 @@ public class GUISickbayScreen : MonoBehaviour
 		LunchText.text = GameMain.Instance.flavour.GetFood().ToUpper();
 		PSAText.text = GameMain.Instance.flavour.GetPSA().ToUpper();
 		DockingText.text = GameMain.Instance.flavour.GetDockingShip().ToUpper();
-		// Example: Health 50 gives num 5 and adjValue -60 - 5 - 50 = -115. The adjustment is
-		// always larger than the current health by 60 plus 10%.
-		int num = Convert.ToInt32(GameMain.Instance.thePlayer.Health * 0.1);
-		int adjValue = -60 - num - GameMain.Instance.thePlayer.Health;
+		// Example: Health 50 gives tenthOfHealth 5 and adjValue -60 - 5 - 50 = -115. The
+		// adjustment is always larger than the current health by 60 plus 10%.
+		int tenthOfHealth = Convert.ToInt32(GameMain.Instance.thePlayer.Health * 0.1);
+		int adjValue = -60 - tenthOfHealth - GameMain.Instance.thePlayer.Health;
 		GameMain.Instance.thePlayer.HasEatenLately = true;
 		GameMain.Instance.thePlayer.DaysSinceLastEaten = 1;
 		text += "[FF0000]SICKBAY OUTCOMES:[FFFFFF]\n";
@@ -111,11 +111,11 @@ public class GUISickbayScreen : MonoBehaviour
 		}
 		// Asks to spend half of the player's KarmaCreds, cast down, so 7 creds asks for 3. The
 		// charge line is shown only when the returned amount is positive.
-		int num2 = GameMain.Instance.thePlayer.SpendKarmaCreds((int)(GameMain.Instance.thePlayer.WealthKarmaCreds * 0.5), "Sickbay");
+		int amountCharged = GameMain.Instance.thePlayer.SpendKarmaCreds((int)(GameMain.Instance.thePlayer.WealthKarmaCreds * 0.5), "Sickbay");
 		text = text + "THE HOLODOCTOR ALSO PRESCRIBES A DELICIOUS, HOT, AND MANDATORY MEAL OF " + GameMain.Instance.flavour.GetFood().ToUpper() + ".\n";
-		if (num2 > 0)
+		if (amountCharged > 0)
 		{
-			text = text + "\n ...THE HOLODOCTOR CHARGES YOU " + num2 + " KARMACREDS FOR THE TROUBLE.";
+			text = text + "\n ...THE HOLODOCTOR CHARGES YOU " + amountCharged + " KARMACREDS FOR THE TROUBLE.";
 		}
 		text = text.ToUpper();
 		UIEventListener.Get(EndButton.gameObject).onClick = CloseScreen;
@@ -168,17 +168,17 @@ public class GUISickbayScreen : MonoBehaviour
 			deltaTime += Time.deltaTime;
 			// The visible length follows the elapsed time. Each colour tag already skipped adds 8,
 			// so tags like "[FF0000]" appear whole instead of as partial markup.
-			int a = (int)Mathf.Floor(deltaTime / Utility.teletypeDelay) + noOfTimesAdded * 8;
-			if (a < teleTypeTextString.Length)
+			int visibleLength = (int)Mathf.Floor(deltaTime / Utility.teletypeDelay) + noOfTimesAdded * 8;
+			if (visibleLength < teleTypeTextString.Length)
 			{
-				if (teleTypeTextString[a] == '[')
+				if (teleTypeTextString[visibleLength] == '[')
 				{
-					a += 8;
+					visibleLength += 8;
 					noOfTimesAdded++;
 				}
 				// Only a '[' at the current index is skipped. A tag that begins inside the newly
 				// shown range can still appear cut off for a frame.
-				GalaxyText.text = teleTypeTextString.Substring(0, a);
+				GalaxyText.text = teleTypeTextString.Substring(0, visibleLength);
 			}
 			else
 			{
@@ -220,25 +220,25 @@ public class GUISickbayScreen : MonoBehaviour
 	/// </summary>
 	private IEnumerator BackToMain()
 	{
-		UnityEngine.Transform[] componentsInChildren = sickBayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform in componentsInChildren)
+		UnityEngine.Transform[] sickBayUIChildren = sickBayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>();
+		foreach (UnityEngine.Transform child in sickBayUIChildren)
 		{
-			transform.gameObject.layer = LayerMask.NameToLayer("Default");
+			child.gameObject.layer = LayerMask.NameToLayer("Default");
 		}
 		sickBay2DCam.cullingMask = 1;
 		NGUITools.SetActive(GameMain.Instance.guiController.normal2DUI.gameObject, true);
-		UnityEngine.Transform[] componentsInChildren2 = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform2 in componentsInChildren2)
+		UnityEngine.Transform[] normalUIChildren = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>();
+		foreach (UnityEngine.Transform child in normalUIChildren)
 		{
-			transform2.gameObject.layer = LayerMask.NameToLayer("GUI");
+			child.gameObject.layer = LayerMask.NameToLayer("GUI");
 		}
 		GameMain.Instance.mainCam.cullingMask = 1 << LayerMask.NameToLayer("GUI");
 		yield return StartCoroutine(ScreenWipe.use.DoRandomShapeWipe(sickBay2DCam, GameMain.Instance.mainCam, 0.5f, GameMain.Instance.meshes));
 		NGUITools.SetActive(sickBay2DCam.gameObject, true);
-		UnityEngine.Transform[] componentsInChildren3 = sickBayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform obj in componentsInChildren3)
+		UnityEngine.Transform[] sickBayUIChildrenAfterWipe = sickBayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>();
+		foreach (UnityEngine.Transform child in sickBayUIChildrenAfterWipe)
 		{
-			obj.gameObject.layer = LayerMask.NameToLayer("DayEnd");
+			child.gameObject.layer = LayerMask.NameToLayer("DayEnd");
 		}
 		NGUITools.SetActive(sickBayUI.gameObject, false);
 		sickBay2DCam.cullingMask = 1 << LayerMask.NameToLayer("DayEnd");

@@ -55,14 +55,14 @@ public class GUIWorkScreen : MonoBehaviour {
     /// list order, so the add order is the order the player reads them.
     /// </summary>
     private void AddTextItem(string texttoadd, Color c) {
-        GameObject gameObject = Resources.Load("Panels/TimePassing/TimePassingTextItem") as GameObject;
-        gameObject = NGUITools.AddChild(this.tablePanel.gameObject, gameObject);
+        GameObject row = Resources.Load("Panels/TimePassing/TimePassingTextItem") as GameObject;
+        row = NGUITools.AddChild(this.tablePanel.gameObject, row);
         // Named by queue position, so the row's name is its index in queuedObjectList at creation.
-        gameObject.name = string.Empty + this.queuedObjectList.Count;
-        gameObject.GetComponentInChildren<UILabel>().color = c;
-        gameObject.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
-        this.queuedObjectList.Add(gameObject);
-        gameObject.SetActive(false);
+        row.name = string.Empty + this.queuedObjectList.Count;
+        row.GetComponentInChildren<UILabel>().color = c;
+        row.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
+        this.queuedObjectList.Add(row);
+        row.SetActive(false);
     }
 
     /// <summary>
@@ -70,14 +70,14 @@ public class GUIWorkScreen : MonoBehaviour {
     /// queue.
     /// </summary>
     private void AddNPCItem(NPC npc, string texttoadd) {
-        GameObject gameObject = Resources.Load("Panels/TimePassing/TimePassingNPCItem") as GameObject;
-        gameObject = NGUITools.AddChild(this.tablePanel.gameObject, gameObject);
-        gameObject.name = string.Empty + this.queuedObjectList.Count;
-        gameObject.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
-        gameObject.GetComponentInChildren<GUIProfilePicture>().character = npc;
-        gameObject.GetComponentInChildren<GUIProfilePicture>().DrawProfilePicture(GUIProfilePicture.picSizes.SmallMed, true);
-        this.queuedObjectList.Add(gameObject);
-        gameObject.SetActive(false);
+        GameObject row = Resources.Load("Panels/TimePassing/TimePassingNPCItem") as GameObject;
+        row = NGUITools.AddChild(this.tablePanel.gameObject, row);
+        row.name = string.Empty + this.queuedObjectList.Count;
+        row.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
+        row.GetComponentInChildren<GUIProfilePicture>().character = npc;
+        row.GetComponentInChildren<GUIProfilePicture>().DrawProfilePicture(GUIProfilePicture.picSizes.SmallMed, true);
+        this.queuedObjectList.Add(row);
+        row.SetActive(false);
     }
 
     private void ScrollUp(GameObject go) {
@@ -94,9 +94,8 @@ public class GUIWorkScreen : MonoBehaviour {
     /// </summary>
     private IEnumerator ShowScreen() {
         Transform[] allGUIChildren = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<Transform>();
-        Transform[] array = allGUIChildren;
-        for (int i = 0; i < array.Length; i++) {
-            Transform child = array[i];
+        for (int i = 0; i < allGUIChildren.Length; i++) {
+            Transform child = allGUIChildren[i];
             child.gameObject.layer = LayerMask.NameToLayer("Default");
         }
         // Mask 1 is the Default layer only, which the loop above has just moved every normal UI
@@ -141,10 +140,9 @@ public class GUIWorkScreen : MonoBehaviour {
         Job job = GameMain.Instance.jobs.getJob(GameMain.Instance.thePlayer.myJob.JobID);
         this.JobTitleText.text = job.Name.ToUpper();
         this.JobDescriptionText.text = job.Description.ToUpper();
-        UILabel leftLabel = this.LeftText;
         // The [rrggbb] tags are NGUI colour codes: the mood word is orange and the text returns to
         // white.
-        leftLabel.text += "YOU ARRIVE AT WORK FEELING: [ff6600]" + CharacterSupportMethods.GetAttributeDescriptionText(Character.VariableAttribIndex.Happiness, GameMain.Instance.thePlayer.Happiness) + "[ffffff].\n";
+        this.LeftText.text += "YOU ARRIVE AT WORK FEELING: [ff6600]" + CharacterSupportMethods.GetAttributeDescriptionText(Character.VariableAttribIndex.Happiness, GameMain.Instance.thePlayer.Happiness) + "[ffffff].\n";
         this.LocationText.text = GameMain.Instance.locations.getLocation(job.LocationID).Name.ToUpper();
 
         UIEventListener.Get(this.EndButton.gameObject).onClick = new UIEventListener.VoidDelegate(this.CloseScreen);
@@ -191,12 +189,10 @@ public class GUIWorkScreen : MonoBehaviour {
         // unhappy master still loses 5.
         if (GameMain.Instance.thePlayer.myJob.isMaster) {
             this.rewardsPercentage = 1.25;
-            UILabel masterLabel = this.LeftText;
             // "n2" formats two decimals with group separators, e.g. 1.25 * 100 shows as "125.00".
-            masterLabel.text += "YOU ARE AT MASTER LEVEL. YOUR EFFICIENCY IS AT " + (this.rewardsPercentage * 100.0).ToString("n2") + "%";
+            this.LeftText.text += "YOU ARE AT MASTER LEVEL. YOUR EFFICIENCY IS AT " + (this.rewardsPercentage * 100.0).ToString("n2") + "%";
         } else {
-            UILabel efficiencyLabel = this.LeftText;
-            efficiencyLabel.text += "YOUR EFFICIENCY IS AT " + (this.rewardsPercentage * 100.0).ToString("n2") + "%";
+            this.LeftText.text += "YOUR EFFICIENCY IS AT " + (this.rewardsPercentage * 100.0).ToString("n2") + "%";
         }
         Job job = GameMain.Instance.jobs.getJob(GameMain.Instance.thePlayer.myJob.JobID);
         this.AddTextItem("WORK OUTCOMES", Color.cyan);
@@ -206,25 +202,25 @@ public class GUIWorkScreen : MonoBehaviour {
         // Range(0, 100) gives 0..99, so <= 25 fires on 26 of 100 values.
         int diceRoll = UnityEngine.Random.Range(0, 100);
         if (diceRoll <= 25) {
-            int diceRoll2 = UnityEngine.Random.Range(0, 100);
-            int diceRoll3;
+            int sideRoll = UnityEngine.Random.Range(0, 100);
+            int outcomeIndex;
             // Within a special event, 50..99 picks positive and 0..49 negative. A side with no
             // outcomes adds nothing and leaves randomHappening at 0.
-            if (diceRoll2 >= 50) {
+            if (sideRoll >= 50) {
                 if (job.OutcomesPositive.Count > 0) {
                     this.AddTextItem("\nSPECIAL OCCURENCE\n", Color.magenta);
-                    diceRoll3 = UnityEngine.Random.Range(0, job.OutcomesPositive.Count);
-                    this.AddTextItem(job.OutcomesPositive[diceRoll3].Description, Color.white);
+                    outcomeIndex = UnityEngine.Random.Range(0, job.OutcomesPositive.Count);
+                    this.AddTextItem(job.OutcomesPositive[outcomeIndex].Description, Color.white);
                     // Event rewards are paid at a flat 1.0 multiplier regardless of mood or master
                     // level.
-                    this.AddTextItem("You gain: " + GameMain.Instance.thePlayer.DoRewards(1.0, job.OutcomesPositive[diceRoll3].OutcomeRewards, "Random job event " + job.Name, false), Color.white);
+                    this.AddTextItem("You gain: " + GameMain.Instance.thePlayer.DoRewards(1.0, job.OutcomesPositive[outcomeIndex].OutcomeRewards, "Random job event " + job.Name, false), Color.white);
                     this.randomHappening = 1;
                 }
             } else if (job.OutcomesNegative.Count > 0) {
                 this.AddTextItem("\nSPECIAL OCCURENCE\n", Color.magenta);
-                diceRoll3 = UnityEngine.Random.Range(0, job.OutcomesNegative.Count);
-                this.AddTextItem(job.OutcomesNegative[diceRoll3].Description, Color.white);
-                this.AddTextItem("You gain: " + GameMain.Instance.thePlayer.DoRewards(1.0, job.OutcomesNegative[diceRoll3].OutcomeRewards, "Random job event " + job.Name, false), Color.white);
+                outcomeIndex = UnityEngine.Random.Range(0, job.OutcomesNegative.Count);
+                this.AddTextItem(job.OutcomesNegative[outcomeIndex].Description, Color.white);
+                this.AddTextItem("You gain: " + GameMain.Instance.thePlayer.DoRewards(1.0, job.OutcomesNegative[outcomeIndex].OutcomeRewards, "Random job event " + job.Name, false), Color.white);
                 this.randomHappening = 2;
             }
         }
@@ -359,14 +355,14 @@ public class GUIWorkScreen : MonoBehaviour {
     private void FixedUpdate() {
         if (this.triggeredTeleType) {
             this.triggeredTeleType = false;
-            GameObject gameObject = this.queuedObjectList[this.currentIndex];
+            GameObject row = this.queuedObjectList[this.currentIndex];
             // The full text is taken from the label and then emptied, so the row can be shown
             // without its text flashing.
-            this.currentLabel = gameObject.GetComponentsInChildren<UILabel>(true)[0];
+            this.currentLabel = row.GetComponentsInChildren<UILabel>(true)[0];
             this.teleTypeTextString = this.currentLabel.text;
             this.currentLabel.text = string.Empty;
-            gameObject.SetActive(true);
-            this.currentCollider = gameObject.GetComponent<BoxCollider>();
+            row.SetActive(true);
+            this.currentCollider = row.GetComponent<BoxCollider>();
             this.tablePanel.Reposition(false);
             this.continueTeleType = true;
             this.currentCharacter = 0;
@@ -496,30 +492,27 @@ public class GUIWorkScreen : MonoBehaviour {
     /// GUI layer, and the work UI is then moved back to TimePassing and hidden.
     /// </summary>
     private IEnumerator BackToMain() {
-        Transform[] allGUIChildren = this.workScreenUI.gameObject.GetComponentsInChildren<Transform>();
-        Transform[] array = allGUIChildren;
-        for (int i = 0; i < array.Length; i++) {
-            Transform child = array[i];
+        Transform[] workUIChildren = this.workScreenUI.gameObject.GetComponentsInChildren<Transform>();
+        for (int i = 0; i < workUIChildren.Length; i++) {
+            Transform child = workUIChildren[i];
             child.gameObject.layer = LayerMask.NameToLayer("Default");
         }
         this.workScreen2DCam.cullingMask = 1;
         NGUITools.SetActive(GameMain.Instance.guiController.normal2DUI.gameObject, true);
-        Transform[] allGUIChildren2 = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<Transform>();
-        array = allGUIChildren2;
-        for (int i2 = 0; i2 < array.Length; i2++) {
-            Transform child2 = array[i2];
-            child2.gameObject.layer = LayerMask.NameToLayer("GUI");
+        Transform[] normalUIChildren = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<Transform>();
+        for (int i = 0; i < normalUIChildren.Length; i++) {
+            Transform child = normalUIChildren[i];
+            child.gameObject.layer = LayerMask.NameToLayer("GUI");
         }
         // Bit-shifts the layer index into a culling mask, so the main camera renders only the GUI
         // layer.
         GameMain.Instance.mainCam.cullingMask = 1 << LayerMask.NameToLayer("GUI");
         yield return StartCoroutine(ScreenWipe.use.DoRandomShapeWipe(this.workScreen2DCam, GameMain.Instance.mainCam, 0.5f, GameMain.Instance.meshes));
         NGUITools.SetActive(this.workScreen2DCam.gameObject, true);
-        Transform[] allGUIChildren3 = this.workScreenUI.gameObject.GetComponentsInChildren<Transform>();
-        array = allGUIChildren3;
-        for (int i3 = 0; i3 < array.Length; i3++) {
-            Transform child3 = array[i3];
-            child3.gameObject.layer = LayerMask.NameToLayer("TimePassing");
+        Transform[] workUIChildrenAfterWipe = this.workScreenUI.gameObject.GetComponentsInChildren<Transform>();
+        for (int i = 0; i < workUIChildrenAfterWipe.Length; i++) {
+            Transform child = workUIChildrenAfterWipe[i];
+            child.gameObject.layer = LayerMask.NameToLayer("TimePassing");
         }
         NGUITools.SetActive(this.workScreenUI.gameObject, false);
         this.workScreen2DCam.cullingMask = 1 << LayerMask.NameToLayer("TimePassing");
