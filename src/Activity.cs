@@ -513,7 +513,7 @@ public class Activity
                                 }
                             }
                         }
-                        else if (pt.RelationshipStatus == 2)
+                        else if (pt.RelationshipStatus == (int)RelationshipType.dating)
                         {
                             if (pt.CheckRomanticPreference(host_character))
                             {
@@ -565,7 +565,7 @@ public class Activity
                                 scr.AddNPCItem((NPC)host_character, host_character.GetFullName().ToUpper() + " BECAME MORE ROMANTICALLY INTERESTED IN YOU!");
                             }
                         }
-                        else if (host_character.RelationshipStatus == 2 && host_character.RelationshipWith > -1 && host_character.RelationshipWith != pt.ID)
+                        else if (host_character.RelationshipStatus == (int)RelationshipType.dating && host_character.RelationshipWith > -1 && host_character.RelationshipWith != pt.ID)
                         {
 
                             // The host is in a relationship with someone else. Very bad consequences if that partner is Vanity.
@@ -796,7 +796,7 @@ public class Activity
             }
         }
 
-        List<int> peopleseen2 = new List<int>();
+        List<int> guestIDs = new List<int>();
         // Takes the host back out so the status post lists guests only. This relies on
         // GetCharacter returning the same instance that was added, since Remove matches by
         // reference unless Character overrides equality.
@@ -804,10 +804,10 @@ public class Activity
 
         for (int i = 0; i < Participants.Count; i++)
         {
-            peopleseen2.Add(Participants[i].ID);
+            guestIDs.Add(Participants[i].ID);
         }
 
-        SpacebookEntry status = GameMain.Instance.spacebook.AddStatusOrWallPost(evt.HostedBy, 0, -1, Spacebook.statusCategories.none, this.Type, this.ID, peopleseen2, evt.ID);
+        SpacebookEntry status = GameMain.Instance.spacebook.AddStatusOrWallPost(evt.HostedBy, 0, -1, Spacebook.statusCategories.none, this.Type, this.ID, guestIDs, evt.ID);
         GameMain.Instance.theSpacebookGUI.WriteToSpacebook(status);
     }
 

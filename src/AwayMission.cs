@@ -29,7 +29,7 @@ public class AwayMission
 		team1npc.Generate(null, false);
 		// Each temporary NPC gets the player's job, so team 1 shares the player's job.
 		team1npc.AddUpdatePersonalJobRecord(GameMain.Instance.thePlayer.myJob.JobID, true);
-		team1npc.SpeciesID = 0;
+		team1npc.SpeciesID = (int)Character.SpeciesType.Human;
 		newNPCID++;
 		PlayerAvatar team1Avatar = this.CreateProfilePicAndAvatar(team1npc);
 		
@@ -40,7 +40,7 @@ public class AwayMission
 		team1npc2.isTmp = true;
 		team1npc2.Generate(null, false);
 		team1npc2.AddUpdatePersonalJobRecord(GameMain.Instance.thePlayer.myJob.JobID, true);
-		team1npc2.SpeciesID = 0;
+		team1npc2.SpeciesID = (int)Character.SpeciesType.Human;
 		newNPCID++;
 		PlayerAvatar team1Avatar2 = this.CreateProfilePicAndAvatar(team1npc2);
 		newNPCs.Add(team1npc2, team1Avatar2);
@@ -50,7 +50,7 @@ public class AwayMission
 		team1npc3.isTmp = true;
 		team1npc3.Generate(null, false);
 		team1npc3.AddUpdatePersonalJobRecord(GameMain.Instance.thePlayer.myJob.JobID, true);
-		team1npc3.SpeciesID = 0;
+		team1npc3.SpeciesID = (int)Character.SpeciesType.Human;
 		newNPCID++;
 		PlayerAvatar team1Avatar3 = this.CreateProfilePicAndAvatar(team1npc3);
 		newNPCs.Add(team1npc3, team1Avatar3);

@@ -151,7 +151,7 @@ public class Character
 	public string feelingString {
 		get{
 			// Species 4 gets its own wording.
-			if(SpeciesID != 4){ return " IS FEELING "; }
+			if(SpeciesID != (int)SpeciesType.Snow){ return " IS FEELING "; }
 			else{ return " IS APPROXIMATING FEELING "; }
 		}
 	}
@@ -209,8 +209,8 @@ public class Character
 				
 					GameMain.Instance.guiController.windows.CreateOverlayPopup("YOUR CHARISMATIC STANDING HAS INCREASED!","NEW CHARISMA RANK: " + CharismaRank + "\nYOUR TOTAL RANK IS NOW " + TotalRank + "\nPLEASE CHECK THE S.H.O.P. AND SPACEBOOK EVENTS FOR NEW ITEMS.",false,src);
 					
-					AudioSource src2 = GameObject.Find("Triumph3").GetComponent<AudioSource>();
-					src2.Play();
+					AudioSource triumphSound = GameObject.Find("Triumph3").GetComponent<AudioSource>();
+					triumphSound.Play();
 					if(GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.levelledCharisma){
 						GameMain.Instance.tutorialController.ShowStep_levelledCharisma();
 					}
@@ -704,7 +704,7 @@ public class Character
 				break;
 		}
 		// HACK - Assuming this only displays happiness and health in the PID
-		if(ID == 0 && (id == 0 || id == 4)){
+		if(ID == 0 && (id == (int)VariableAttribIndex.Happiness || id == (int)VariableAttribIndex.Health)){
 			GameMain.Instance.peripheralInfoPanel.AdjustAttributeDisplay(id, val);
 			AddAdjustment("Attribute", id, val, reason);
 		}
@@ -796,16 +796,16 @@ public class Character
 	}
 	
 	public void AddCharacterSeenToday(int ID){
-		bool flag = false;
+		bool alreadySeen = false;
 		// Meeting oneself is never recorded.
 		if(ID == this.ID){ return; }
 		foreach(CharacterSeenToday person in peopleSeenToday){
 			if(person.ID == ID){ 
-				flag = true;
+				alreadySeen = true;
 				 person.mentionedTimes = person.mentionedTimes + 1;
 			}
 		}
-		if(!flag){
+		if(!alreadySeen){
 			peopleSeenToday.Add(new CharacterSeenToday(ID));
 		}
 	}
@@ -975,16 +975,16 @@ public class Character
 					RewardsMsg = RewardsMsg + "\n" + RewardSkill(percentage, reward, reason);
 					break;
 				case "Attribute":
-					bool flag = false;
+					bool receivesReward = false;
 					// The player receives only Happiness (0) and Health (4) attribute rewards;
 					// NPCs receive every attribute.
 					if (0 != ID){
-						flag = true;
-					} else if(reward.ID == 0 || reward.ID == 4){
-						flag = true;
+						receivesReward = true;
+					} else if(reward.ID == (int)VariableAttribIndex.Happiness || reward.ID == (int)VariableAttribIndex.Health){
+						receivesReward = true;
 					}
 					
-					if (flag){
+					if (receivesReward){
 						RewardsMsg = RewardsMsg + "\n" + RewardAttribute(percentage, reward, reason, scale);
 					}
 					break;
@@ -1379,7 +1379,7 @@ public class Character
 		}
 		
 		// Evaluate whether DirectSuperior has an affinity for us based on fixed attributes
-		Relationship r1 = GameMain.Instance.relationships.GetRelationship(ID,DirectSuperiorID);
+		Relationship bossRelationship = GameMain.Instance.relationships.GetRelationship(ID,DirectSuperiorID);
 		NPC tmpNPC = GameMain.Instance.npcs.GetNPC(DirectSuperiorID);
 		if(tmpNPC != null){
 			if(tmpNPC.fixedAttribute.Attrib == Character.FixedAttribIndex.Bigotry) {
@@ -1395,7 +1395,7 @@ public class Character
 			Debug.LogWarning("ERROR: Boss of job "+JobID+" who is supposedly ID "+DirectSuperiorID+" is returning null.");
 		}
 		
-		if(r1 != null && r1.isDating){
+		if(bossRelationship != null && bossRelationship.isDating){
 			if(DoRequirements(GameMain.Instance.jobs.getJob(JobID).Requirement,false)){
 				// Jealousy penalty
 				List <int> tmpPromotees = new List<int>(GameMain.Instance.stationJobRecords.GetWorkersJob(myJob.JobID));
@@ -1413,30 +1413,30 @@ public class Character
 				influence = true;
 			} else {
 					// Check for dumping by NPCLover based on value judgements
-					TimeSpan ts = GameMain.Instance.theStation.stationTime - r1.startedDating;
+					TimeSpan ts = GameMain.Instance.theStation.stationTime - bossRelationship.startedDating;
 					// Range(0,10) gives 0 to 9, so values 6 to 9 pass: a 40% chance, and only
 					// within two days of starting to date.
 					if(ts.TotalDays < 2 && UnityEngine.Random.Range(0,10) > 5){
 						// Subtracting three times the current strength leaves the relationship at
 						// minus twice its old value; for example 20 becomes -40.
-						r1.AdjustStrength(-(r1.Strength*3),"Rejected Job Promotion",0,true);
+						bossRelationship.AdjustStrength(-(bossRelationship.Strength*3),"Rejected Job Promotion",0,true);
 						GameMain.Instance.spacebookMessages.SendMessage(DirectSuperiorID,0,null,true,14);
 						result = 5; // NPCLover has left us
 						influence = true;
 					}
 			}
 		} 
-		if(!influence && r1 != null){
-			if(r1.Strength <= -30){
+		if(!influence && bossRelationship != null){
+			if(bossRelationship.Strength <= -30){
 				CharacterJob tmpjob = AddUpdatePersonalJobRecord(JobID, false);
 				
 				// Penalties grow with each rejection. On the second rejection TimesRejected is 2,
 				// so strength falls by 20 and happiness by 30.
-				r1.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",DirectSuperiorID,true);
+				bossRelationship.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",DirectSuperiorID,true);
 				AdjustVariableAttribute(VariableAttribIndex.Happiness,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
 				result = 0;
 				awarded = false;
-			} else if(r1.Strength >= Station.HiringMgrStrengthThreshold){
+			} else if(bossRelationship.Strength >= Station.HiringMgrStrengthThreshold){
 				// Check skills and value judgements
 				bool meetsRequirements = DoRequirements(GameMain.Instance.jobs.getJob(JobID).Requirement,true);
 				// Only the player is held to the requirements in this branch; an NPC applicant
@@ -1465,13 +1465,13 @@ public class Character
 				} else {
 					CharacterJob tmpjob = AddUpdatePersonalJobRecord(JobID, false);
 					
-					r1.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",ID,true);
+					bossRelationship.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",ID,true);
 					AdjustVariableAttribute(VariableAttribIndex.Happiness,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
 					awarded = false;
 					result = 6;	// Rejection for player:
 								// "Not ready for the position yet"
 				}
-			} else if(r1.Strength > -30 && r1.Strength < Station.HiringMgrStrengthThreshold){
+			} else if(bossRelationship.Strength > -30 && bossRelationship.Strength < Station.HiringMgrStrengthThreshold){
 				// Check skills and value judgements
 				if(DoRequirements(GameMain.Instance.jobs.getJob(JobID).Requirement,false)){
 					// Jealousy penalty
@@ -1489,7 +1489,7 @@ public class Character
 				} else {
 					CharacterJob tmpjob = AddUpdatePersonalJobRecord(JobID, false);
 					
-					r1.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",ID,true);
+					bossRelationship.AdjustStrength(-10 * (tmpjob.TimesRejected),"Job Promotion Application.",ID,true);
 					AdjustVariableAttribute(VariableAttribIndex.Happiness,-15 * (tmpjob.TimesRejected),"Rejected Job Promotion");
 					awarded = false;
 					result = 2; 

@@ -71,7 +71,7 @@ public class CursorManager : MonoBehaviour
         {
             // A player of species 3 gets the alien hover cursor. Without GameMain, the plain hover
             // cursor is used.
-            if (GameMain.Instance.thePlayer.SpeciesID == 3)
+            if (GameMain.Instance.thePlayer.SpeciesID == (int)Character.SpeciesType.Mouseman)
             {
                 Instance.SetCurrentCursor(CursorName.Hover_Alien);
             }

@@ -45,7 +45,7 @@ public class DrawRelationshipTree : MonoBehaviour
 			if(buttons[i].name == "CloseButton")	{
 				UIEventListener.Get(buttons[i].gameObject).onClick = GameMain.Instance.guiController.launchRelationshipWindow;
 			} else if(buttons[i].name == "ViewPlayer") {
-				showPlayerBtn = buttons[i] as UIButton;
+				showPlayerBtn = buttons[i];
 				showPlayerBtn.isEnabled = false;
 				UIEventListener.Get(showPlayerBtn.gameObject).onClick = ToggleBranch;
 			}
@@ -233,7 +233,7 @@ public class DrawRelationshipTree : MonoBehaviour
 
 		if(rel.isSpacebookFriends) {
 			GameObject prefab= Resources.Load("Panels/RelationshipMapSBIcon") as GameObject;
-			GameObject sbIcon = (GameObject)NGUITools.AddChild(line,prefab);
+			GameObject sbIcon = NGUITools.AddChild(line,prefab);
 			sbIcon.transform.localScale = new Vector3(33,33,0);
 			Bounds b = box.bounds;
 			// The icon is placed at the collider's centre, which is the midpoint of the line.

@@ -76,10 +76,10 @@ public class EventsContainer
 		XmlSerializer serializer = new XmlSerializer(typeof(EventsContainer));
 		using(System.IO.StreamReader stream = new System.IO.StreamReader(path))
 		{
-			string val = stream.ReadToEnd();
+			string xml = stream.ReadToEnd();
 			stream.Close();
-			val = Utility.DecryptXML(val);
-			return serializer.Deserialize(new System.IO.StringReader(val)) as EventsContainer;
+			xml = Utility.DecryptXML(xml);
+			return serializer.Deserialize(new System.IO.StringReader(xml)) as EventsContainer;
 		}
 	}
 	
@@ -96,9 +96,9 @@ public class EventsContainer
 			using(System.IO.FileStream stream = new System.IO.FileStream(path, System.IO.FileMode.Create))
 			{
 				serializer.Serialize(writer, this);
-				string val = writer.ToString();
-				val = Utility.EncryptXML(val);
-				stream.Write(System.Text.Encoding.UTF8.GetBytes(val), 0, System.Text.Encoding.UTF8.GetByteCount(val));
+				string xml = writer.ToString();
+				xml = Utility.EncryptXML(xml);
+				stream.Write(System.Text.Encoding.UTF8.GetBytes(xml), 0, System.Text.Encoding.UTF8.GetByteCount(xml));
 				stream.Close();
 			}
 			writer.Close();

@@ -101,7 +101,7 @@ public class GUIAwayMissionScreen : MonoBehaviour
 	public void SetupScreenAndAwayMission(bool killPlayer)
 	{
 		// Setup changes because PO's avatar needs a bigger width than others.
-		if(GameMain.Instance.thePlayer.SpeciesID == 3)// Portly
+		if(GameMain.Instance.thePlayer.SpeciesID == (int)Character.SpeciesType.Mouseman)// Portly
 		{
 			playerAvatar.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
 		}
@@ -634,8 +634,8 @@ public class GUIAwayMissionScreen : MonoBehaviour
 														keepFriend.myJob.JobID,
 														false);
 														
-				string url2 = GameMain.Instance.savefullpath + "/ProfilePics/" + actualRecord.ID + ".png";
-				File.Copy(url, url2, true);
+				string newUrl = GameMain.Instance.savefullpath + "/ProfilePics/" + actualRecord.ID + ".png";
+				File.Copy(url, newUrl, true);
 				StartCoroutine(actualRecord.LoadProfileTextureIntoMemory(GameMain.Instance.savefullpath));
 			}
 			else

@@ -51,7 +51,7 @@ public class GUICheckIns : MonoBehaviour
 		sb.showCheckIns = true;
 
 		//navigation
-		GameObject nav = (GameObject)Resources.Load("Spacebook/CheckinPage") as GameObject;
+		GameObject nav = (GameObject)Resources.Load("Spacebook/CheckinPage");
 		GameObject checkinsList = NGUITools.AddChild(sb.list.gameObject, nav);
 		checkinsList.name = "top";
 		// X is set to zero so the header lines up with the list column; the prefab's Y is kept.
@@ -75,7 +75,7 @@ public class GUICheckIns : MonoBehaviour
 	{
 		Activity act = loc.GetRandomActivityHere();
 		
-		GameObject prefab = (GameObject)Resources.Load("Spacebook/CheckinItem") as GameObject;
+		GameObject prefab = (GameObject)Resources.Load("Spacebook/CheckinItem");
 		prefab = NGUITools.AddChild(sb.list.gameObject, prefab);
 		// The item name sets the list order: a location with ID 3 is named "97", so higher IDs get
 		// lower numbers.

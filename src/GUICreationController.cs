@@ -352,7 +352,7 @@ public class GUICreationController : MonoBehaviour
 			float x,y;
 			// Species 3 gets its capture box placed 70 pixels lower than the others. The 128x128
 			// box is centred horizontally on the profile camera's screen position.
-			if (selectedSpecies.SpeciesID == 3){
+			if (selectedSpecies.SpeciesID == (int)Character.SpeciesType.Mouseman){
 				x = headPos.x - 64;
 				y = headPos.y - 134;
 			}
@@ -663,7 +663,7 @@ public class GUICreationController : MonoBehaviour
 
 	void ShowStationConfig(GameObject g)
 	{
-		if (selectedSpecies.SpeciesID == 1) {
+		if (selectedSpecies.SpeciesID == (int)Character.SpeciesType.Tigerfolk) {
 			warningLabel.text = "TRIGGER WARNING: WHEN PLAYING ANY ASRION CHARACTER, YOU MAY RECEIVE UNSOLICITED ADVANCES FROM 'BIGOTED' MALE CREW MEMBERS. TO AVOID THIS, REDUCE THE 'BIGOTRY SLIDER' TO ZERO.";
 		} 
 		else 

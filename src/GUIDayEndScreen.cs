@@ -72,10 +72,9 @@ public class GUIDayEndScreen : MonoBehaviour
 	/// </summary>
 	private IEnumerator ShowScreen()
 	{
-		UnityEngine.Transform[] componentsInChildren = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform in componentsInChildren)
+		foreach (UnityEngine.Transform child in GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>())
 		{
-			transform.gameObject.layer = LayerMask.NameToLayer("Default");
+			child.gameObject.layer = LayerMask.NameToLayer("Default");
 		}
 		GameMain.Instance.mainCam.cullingMask = 1;
 		NGUITools.SetActive(EndDayUI.gameObject, true);
@@ -85,18 +84,18 @@ public class GUIDayEndScreen : MonoBehaviour
 
 	private void AddTextItem(string texttoadd)
 	{
-		GameObject original = Resources.Load("Panels/TimePassing/TimePassingTextItem") as GameObject;
-		original = NGUITools.AddChild(panelTable.gameObject, original);
-		original.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
+		GameObject textItem = Resources.Load("Panels/TimePassing/TimePassingTextItem") as GameObject;
+		textItem = NGUITools.AddChild(panelTable.gameObject, textItem);
+		textItem.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
 	}
 
 	private void AddNPCItem(NPC npc, string texttoadd)
 	{
-		GameObject original = Resources.Load("Panels/TimePassing/TimePassingNPCItem") as GameObject;
-		original = NGUITools.AddChild(panelTable.gameObject, original);
-		original.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
-		original.GetComponentInChildren<GUIProfilePicture>().character = npc;
-		original.GetComponentInChildren<GUIProfilePicture>().DrawProfilePicture(GUIProfilePicture.picSizes.SmallMed, true);
+		GameObject npcItem = Resources.Load("Panels/TimePassing/TimePassingNPCItem") as GameObject;
+		npcItem = NGUITools.AddChild(panelTable.gameObject, npcItem);
+		npcItem.GetComponentInChildren<UILabel>().text = texttoadd.ToUpper();
+		npcItem.GetComponentInChildren<GUIProfilePicture>().character = npc;
+		npcItem.GetComponentInChildren<GUIProfilePicture>().DrawProfilePicture(GUIProfilePicture.picSizes.SmallMed, true);
 	}
 
 	/// <summary>
@@ -261,9 +260,9 @@ public class GUIDayEndScreen : MonoBehaviour
 					seenFriendToday = true;
 				}
 			}
-			foreach (int i2 in GameMain.Instance.thePlayer.LikesGivenToday)
+			foreach (int likedID in GameMain.Instance.thePlayer.LikesGivenToday)
 			{
-				if (i2 == npc.ID)
+				if (likedID == npc.ID)
 				{
 					seenFriendToday = true;
 				}
@@ -333,25 +332,22 @@ public class GUIDayEndScreen : MonoBehaviour
 	/// </summary>
 	private IEnumerator BackToMain()
 	{
-		UnityEngine.Transform[] componentsInChildren = EndDayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform in componentsInChildren)
+		foreach (UnityEngine.Transform child in EndDayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>())
 		{
-			transform.gameObject.layer = LayerMask.NameToLayer("Default");
+			child.gameObject.layer = LayerMask.NameToLayer("Default");
 		}
 		endDay2DCam.cullingMask = 1;
 		NGUITools.SetActive(GameMain.Instance.guiController.normal2DUI.gameObject, true);
-		UnityEngine.Transform[] componentsInChildren2 = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform2 in componentsInChildren2)
+		foreach (UnityEngine.Transform child in GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>())
 		{
-			transform2.gameObject.layer = LayerMask.NameToLayer("GUI");
+			child.gameObject.layer = LayerMask.NameToLayer("GUI");
 		}
 		GameMain.Instance.mainCam.cullingMask = 1 << LayerMask.NameToLayer("GUI");
 		yield return StartCoroutine(ScreenWipe.use.DoRandomShapeWipe(endDay2DCam, GameMain.Instance.mainCam, 0.8f, GameMain.Instance.meshes));
 		NGUITools.SetActive(endDay2DCam.gameObject, true);
-		UnityEngine.Transform[] componentsInChildren3 = EndDayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform obj in componentsInChildren3)
+		foreach (UnityEngine.Transform child in EndDayUI.gameObject.GetComponentsInChildren<UnityEngine.Transform>())
 		{
-			obj.gameObject.layer = LayerMask.NameToLayer("DayEnd");
+			child.gameObject.layer = LayerMask.NameToLayer("DayEnd");
 		}
 		NGUITools.SetActive(EndDayUI.gameObject, false);
 		endDay2DCam.cullingMask = 1 << LayerMask.NameToLayer("DayEnd");

@@ -46,7 +46,7 @@ public class GUIEventPage : MonoBehaviour
 		Activity act = evt.getActivity();
 		Location loc = GameMain.Instance.locations.getLocation(evt.LocationID);
 
-		GameObject prefab = (GameObject)Resources.Load("Spacebook/EventPages/EventPage") as GameObject;
+		GameObject prefab = (GameObject)Resources.Load("Spacebook/EventPages/EventPage");
 		GameObject newGUI = NGUITools.AddChild(sb.list.gameObject, prefab);
 		newGUI.name = "EventPage";
 		
@@ -85,7 +85,7 @@ public class GUIEventPage : MonoBehaviour
 		//attendees
 		int hostID = evt.HostedBy;
 		Character host = GameMain.Instance.GetCharacter(hostID);
-		GameObject attendeeItem = (GameObject)Resources.Load("Spacebook/EventPages/EventAttendeeItem") as GameObject;
+		GameObject attendeeItem = (GameObject)Resources.Load("Spacebook/EventPages/EventAttendeeItem");
 		
 		// The host item goes under the HostSpace object found in the scene, apart from the guest
 		// items that go into the scrolling list.
@@ -135,7 +135,7 @@ public class GUIEventPage : MonoBehaviour
 				att = GameMain.Instance.npcs.GetNPC(evt.otherAttendees[i]);
 			}
 			
-			GameObject prefabAtt = (GameObject)Resources.Load("Spacebook/EventPages/EventAttendeeItem") as GameObject;
+			GameObject prefabAtt = (GameObject)Resources.Load("Spacebook/EventPages/EventAttendeeItem");
 			GameObject attGO = NGUITools.AddChild(sb.list.gameObject, prefabAtt);
 			// Guest items are named by their index so the list sorts them in attendee order.
 			attGO.name = i.ToString();

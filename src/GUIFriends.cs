@@ -41,7 +41,7 @@ public class GUIFriends : MonoBehaviour
 			sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.FriendsPage, 0);
 		}
 		
-		GameObject prefab = (GameObject)Resources.Load("Spacebook/FriendsPage") as GameObject;
+		GameObject prefab = (GameObject)Resources.Load("Spacebook/FriendsPage");
 		GameObject newGUI = NGUITools.AddChild(sb.list.gameObject, prefab);
 		newGUI.name = "top";
 		newGUI.transform.localPosition = new Vector3(0, newGUI.transform.localPosition.y, 0);
@@ -72,7 +72,7 @@ public class GUIFriends : MonoBehaviour
 	
 	private void AddFriendItem(NPC npc)
 	{
-		GameObject prefab = (GameObject)Resources.Load("Spacebook/FriendsPageListing") as GameObject;
+		GameObject prefab = (GameObject)Resources.Load("Spacebook/FriendsPageListing");
 		GameObject newGUI = NGUITools.AddChild(sb.list.gameObject, prefab);
 		newGUI.name = npc.ID.ToString();
 		//is used to show character info when clicked
@@ -163,7 +163,7 @@ public class GUIFriends : MonoBehaviour
 			
 				NPC aNPC = GameMain.Instance.npcs.GetNPC(go.GetComponent<GUIAttachID>().ID);
 				
-				GameObject prefab = (GameObject)Resources.Load("Spacebook/FriendsOfWindow") as GameObject;
+				GameObject prefab = (GameObject)Resources.Load("Spacebook/FriendsOfWindow");
 				prefab = NGUITools.AddChild(GameMain.Instance.guiController.mainPanel.gameObject, prefab);
 				// The fixed name is what the toggle check looks for on the next click.
 				prefab.name = "FriendsOfWindow";
@@ -188,7 +188,7 @@ public class GUIFriends : MonoBehaviour
 						List<Character> mutualFriends = GameMain.Instance.relationships.GetMutualSpacebookFriendsFor(aNPC.ID,0);
 						for(int j = 0; j < mutualFriends.Count; j++)
 						{
-							GameObject profilePrefab = (GameObject)Resources.Load("Panels/Components/SpacebookUserPrefab") as GameObject;
+							GameObject profilePrefab = (GameObject)Resources.Load("Panels/Components/SpacebookUserPrefab");
 							profilePrefab = NGUITools.AddChild(grids[i].gameObject, profilePrefab);
 							GUIProfilePicture matt = profilePrefab.GetComponent<GUIProfilePicture>();
 							matt.character = mutualFriends[j];
@@ -203,7 +203,7 @@ public class GUIFriends : MonoBehaviour
 						List<Character> allFriends = GameMain.Instance.relationships.GetSpacebookFriendsBesidesMutualFor(aNPC.ID, 0);
 						for(int j = 0; j < allFriends.Count; j++)
 						{
-							GameObject profilePrefab = (GameObject)Resources.Load("Panels/Components/SpacebookUserPrefab") as GameObject;
+							GameObject profilePrefab = (GameObject)Resources.Load("Panels/Components/SpacebookUserPrefab");
 							profilePrefab = NGUITools.AddChild(grids[i].gameObject, profilePrefab);
 							GUIProfilePicture matt = profilePrefab.GetComponent<GUIProfilePicture>();
 							matt.character = allFriends[j];

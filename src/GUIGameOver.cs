@@ -27,10 +27,9 @@ public class GUIGameOver : MonoBehaviour
 	/// </summary>
 	private IEnumerator ShowScreenDiedAway()
 	{
-		UnityEngine.Transform[] componentsInChildren = GameMain.Instance.screenAwayMissionGUI.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform in componentsInChildren)
+		foreach (UnityEngine.Transform child in GameMain.Instance.screenAwayMissionGUI.GetComponentsInChildren<UnityEngine.Transform>())
 		{
-			transform.gameObject.layer = LayerMask.NameToLayer("Default");
+			child.gameObject.layer = LayerMask.NameToLayer("Default");
 		}
 		GameMain.Instance.screenAwayMissionGUI.awayMissionScreen2DCam.cullingMask = 1;
 		NGUITools.SetActive(gameOverUI.gameObject, true);
@@ -43,10 +42,9 @@ public class GUIGameOver : MonoBehaviour
 	private IEnumerator ShowScreen()
 	{
 		GameMain.Instance.guiController.windows.CloseEverything();
-		UnityEngine.Transform[] componentsInChildren = GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>();
-		foreach (UnityEngine.Transform transform in componentsInChildren)
+		foreach (UnityEngine.Transform child in GameMain.Instance.guiController.normal2DUI.GetComponentsInChildren<UnityEngine.Transform>())
 		{
-			transform.gameObject.layer = LayerMask.NameToLayer("Default");
+			child.gameObject.layer = LayerMask.NameToLayer("Default");
 		}
 		GameMain.Instance.mainCam.cullingMask = 1;
 		NGUITools.SetActive(gameOverUI.gameObject, true);
@@ -68,23 +66,23 @@ public class GUIGameOver : MonoBehaviour
 	{
 		GameOverText.text = string.Empty;
 		StartCoroutine(ShowScreenDiedAway());
-		string str = endString;
+		string endText = endString;
 		UIEventListener.Get(QuitButton.gameObject).onClick = GameMain.Instance.guiController.QuitToMenu;
 		// Quit stays disabled until TeletypeText has printed the whole string.
 		QuitButton.isEnabled = false;
-		str = str.ToUpper();
-		StartCoroutine(TeletypeText(str));
+		endText = endText.ToUpper();
+		StartCoroutine(TeletypeText(endText));
 	}
 
 	public void StartScreen()
 	{
 		GameOverText.text = string.Empty;
 		StartCoroutine(ShowScreen());
-		string str = endString;
+		string endText = endString;
 		UIEventListener.Get(QuitButton.gameObject).onClick = GameMain.Instance.guiController.QuitToMenu;
 		QuitButton.isEnabled = false;
-		str = str.ToUpper();
-		StartCoroutine(TeletypeText(str));
+		endText = endText.ToUpper();
+		StartCoroutine(TeletypeText(endText));
 	}
 
 	/// <summary>

@@ -386,14 +386,14 @@ public class GUIInventory : GUIWindowsPanels
             // Setup the buttons...
             for (int i = 0; i < overlay.transform.childCount; i++)
             {
-                Transform t1 = overlay.transform.GetChild(i);
+                Transform child = overlay.transform.GetChild(i);
 
                 // Only direct children of the overlay are searched for AcceptButton; a nested
                 // button would not be wired.
-                if (t1.gameObject.name == "AcceptButton")
+                if (child.gameObject.name == "AcceptButton")
                 {
-                    t1.gameObject.AddComponent<GUIAttachID>().ID = id;
-                    UIEventListener.Get(t1.gameObject).onClick = DefinitelyDeleteItem;
+                    child.gameObject.AddComponent<GUIAttachID>().ID = id;
+                    UIEventListener.Get(child.gameObject).onClick = DefinitelyDeleteItem;
                 }
             }
         }
@@ -425,12 +425,12 @@ public class GUIInventory : GUIWindowsPanels
                 // Setup the buttons...
                 for (int i = 0; i < overlay.transform.childCount; i++)
                 {
-                    Transform t1 = overlay.transform.GetChild(i);
+                    Transform child = overlay.transform.GetChild(i);
 
-                    if (t1.gameObject.name == "AcceptButton")
+                    if (child.gameObject.name == "AcceptButton")
                     {
-                        t1.gameObject.AddComponent<GUIAttachID>().ID = id;
-                        UIEventListener.Get(t1.gameObject).onClick = DefinitelyRepairItem;
+                        child.gameObject.AddComponent<GUIAttachID>().ID = id;
+                        UIEventListener.Get(child.gameObject).onClick = DefinitelyRepairItem;
 
                     }
                 }
@@ -458,11 +458,11 @@ public class GUIInventory : GUIWindowsPanels
             // Setup the buttons...
             for (int i = 0; i < overlay.transform.childCount; i++)
             {
-                Transform t1 = overlay.transform.GetChild(i);
+                Transform child = overlay.transform.GetChild(i);
 
-                if (t1.gameObject.name == "AcceptButton")
+                if (child.gameObject.name == "AcceptButton")
                 {
-                    UIEventListener.Get(t1.gameObject).onClick = DefinitelyRepairAll;
+                    UIEventListener.Get(child.gameObject).onClick = DefinitelyRepairAll;
 
                 }
             }

@@ -83,7 +83,7 @@ public class GUIMessagesAndNotifications : MonoBehaviour
         if (!pressedBack)
         {
             sb.pressedBackCount = 0;
-            sb.AddVisitedPage(2,0);
+            sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.Notifications,0);
         }
 
         // The contextual tutorial step is shown only while tutorials are enabled and this step has
@@ -398,7 +398,7 @@ public class GUIMessagesAndNotifications : MonoBehaviour
         if (!pressedBack)
         {
             sb.pressedBackCount = 0;
-            sb.AddVisitedPage(3, ID);
+            sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.MessageView, ID);
         }
 
         CharacterSBMsgThread thread = GameMain.Instance.thePlayer.getMessageThread(ID);
@@ -433,7 +433,7 @@ public class GUIMessagesAndNotifications : MonoBehaviour
 
                             case "PreviewText":
                                 l.text = msg.getText();
-                                backgroundHeight = (float)l.relativeSize.y;
+                                backgroundHeight = l.relativeSize.y;
                                 break;
 
                             case "InfoText":
@@ -525,7 +525,7 @@ public class GUIMessagesAndNotifications : MonoBehaviour
 
                             case "PreviewText":
                                 l.text = msg.getText();
-                                backgroundHeight = (float)l.relativeSize.y;
+                                backgroundHeight = l.relativeSize.y;
                                 break;
 
                             case "InfoText":
@@ -659,7 +659,7 @@ public class GUIMessagesAndNotifications : MonoBehaviour
             if (!pressedBack)
             {
                 sb.pressedBackCount = 0;
-				sb.AddVisitedPage(4, 0);			
+				sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.MessageCompose, 0);			
             }
 
             if (GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.openedMessageCompose)

@@ -230,15 +230,15 @@ public class GUIPeripheralInfoPanel : MonoBehaviour
         // The previous icon is destroyed on every refresh so only one relationship picture exists;
         // a new one is built only for status 2.
         Destroy(relationshipIcon);
-        if (GameMain.Instance.thePlayer.RelationshipStatus == 0)
+        if (GameMain.Instance.thePlayer.RelationshipStatus == (int)RelationshipType.seeking)
         {
             relationshipStatus.text = "YOU ARE NOT IN A RELATIONSHIP.";
         }
-        else if (GameMain.Instance.thePlayer.RelationshipStatus == 1)
+        else if (GameMain.Instance.thePlayer.RelationshipStatus == (int)RelationshipType.notSeeking)
         {
             relationshipStatus.text = "RELATIONSHIP MAP";
         }
-        else if (GameMain.Instance.thePlayer.RelationshipStatus == 2)
+        else if (GameMain.Instance.thePlayer.RelationshipStatus == (int)RelationshipType.dating)
         {
             int relWith = GameMain.Instance.thePlayer.RelationshipWith;
             Character committedTo = GameMain.Instance.GetCharacter(relWith);

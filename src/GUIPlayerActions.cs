@@ -203,7 +203,7 @@ public class GUIPlayerActions : GUIWindowsPanels {
         SocialEvent se = GameMain.Instance.events.getEvent(eventID);
         // Accepting spends the activity's action points; if CheckPlayerAction refuses, the window
         // stays open and nothing is processed.
-        if (GameMain.Instance.CheckPlayerAction((int)se.getActivity().ActionPoints, true))
+        if (GameMain.Instance.CheckPlayerAction(se.getActivity().ActionPoints, true))
         {
             showingInvitationWindow = false;
             activeInvites = false;
@@ -240,7 +240,7 @@ public class GUIPlayerActions : GUIWindowsPanels {
         // The voice clip is looked up by the name of a VOFiles member picked at random from two
         // consecutive values starting at 48, so the enum order must keep those two work-alarm
         // clips together.
-        AudioSource windowVO =  GameObject.Find(((VOManager.VOFiles)(48+VO)).ToString()).GetComponent<AudioSource>();
+        AudioSource windowVO =  GameObject.Find(((VOManager.VOFiles)((int)VOManager.VOFiles.timeForWork1+VO)).ToString()).GetComponent<AudioSource>();
         UIPanel newWindow = CreateQueuedOverlayPopup("WorkPopup", "AUTOMATED WORK ALARM", ("GOOD MORNING, VALUED EMPLOYEE [INSERT NAME].\n It is time for your shift as a \n[00CD00][" + myjob.Name + "]").ToUpper(), false, windowVO);
         for (int i = 0; i< newWindow.transform.childCount;i++)
         {
@@ -259,7 +259,7 @@ public class GUIPlayerActions : GUIWindowsPanels {
         int VO = Random.Range(0,2);
         // Same lookup as the work alarm, but from the two VOFiles values starting at 2;
         // Random.Range with int bounds excludes the upper bound, so VO is 0 or 1.
-        AudioSource windowVO =  GameObject.Find(((VOManager.VOFiles)(2+VO)).ToString()).GetComponent<AudioSource>();
+        AudioSource windowVO =  GameObject.Find(((VOManager.VOFiles)((int)VOManager.VOFiles.awayMission1+VO)).ToString()).GetComponent<AudioSource>();
         UIPanel newWindow = CreateQueuedOverlayPopup("WorkPopup", "SPECIAL AWAY MISSION", "AS YOU HAVE BEEN FEELING SO REGULARLY UNWELL LATELY, THE HOLODOCTOR RECOMMENDS SOME OFF-STATION TIME.", false, windowVO);
         for (int i = 0; i< newWindow.transform.childCount;i++)
         {
@@ -282,7 +282,7 @@ public class GUIPlayerActions : GUIWindowsPanels {
         windowAlarm.Play();
         int VO = Random.Range(0, 2);
         // Uses the same two clips as the death mission, chosen from VOFiles values 2 and 3.
-        AudioSource windowVO = GameObject.Find(((VOManager.VOFiles)(2 + VO)).ToString()).GetComponent<AudioSource>();
+        AudioSource windowVO = GameObject.Find(((VOManager.VOFiles)((int)VOManager.VOFiles.awayMission1 + VO)).ToString()).GetComponent<AudioSource>();
         UIPanel newWindow = CreateQueuedOverlayPopup("WorkPopup", "AWAY MISSION", "YOU HAVE BEEN RANDOMLY SELECTED TO JOIN ONE OF TWO TEAMS ON AN AWAY MISSION. THIS IS COMPULSORY.", false, windowVO);
         for (int i = 0; i < newWindow.transform.childCount; i++)
         {
@@ -560,11 +560,11 @@ public class GUIPlayerActions : GUIWindowsPanels {
             { success = true; }
             // ApplyForPromotion returns an outcome code from 0 to 6; a value outside that range
             // plays no cue and shows no notice, but success from the rank check still stands.
-            int success1 = GameMain.Instance.thePlayer.ApplyForPromotion(id);
+            int outcome = GameMain.Instance.thePlayer.ApplyForPromotion(id);
             NPC manager = GameMain.Instance.npcs.GetNPC(GameMain.Instance.stationJobRecords.GetBossofJob(id));
             AudioSource windowCue = null;
 
-            switch (success1)
+            switch (outcome)
             {
                 case 0:
                     windowCue = GameObject.Find("Spacebook").GetComponent<AudioSource>();

@@ -86,7 +86,7 @@ public class GUIProfile : MonoBehaviour
             sb.pressedBackCount = 0;
             // Add this profile to the list of pages visited 
             // so we can come back here.
-            sb.AddVisitedPage(1, ID);
+            sb.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.Profile, ID);
         }
 
         profileShowingID = ID;
@@ -906,7 +906,7 @@ public class GUIProfile : MonoBehaviour
             // The upper bound of the integer Random.Range is exclusive, so vo is 0 or 1. That
             // selects voice file 20 or 21.
             int vo = Random.Range(0, 2);
-            GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)(20 + vo));
+            GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)((int)VOManager.VOFiles.friendRequestSent1 + vo));
 
             GameMain.Instance.DoPlayerAction();
         }
@@ -938,7 +938,7 @@ public class GUIProfile : MonoBehaviour
             {
                 // pick is 0 or 1, which selects voice file 39 or 40.
                 int pick = Random.Range(0, 2);
-                GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)(39 + pick));
+                GameMain.Instance.VOMgr.PlayVO((VOManager.VOFiles)((int)VOManager.VOFiles.relationshipRequestSent1 + pick));
 
                 GameMain.Instance.DoPlayerAction();
 

@@ -63,11 +63,11 @@ public class GUIProfilePicture : MonoBehaviour
 				// either way is green, more than one below is dark grey. E.g. player rank 5: 7 is
 				// red, 4..6 green, 3 dark grey.
 				if (character.CareerRank > GameMain.Instance.thePlayer.TotalRank + 1)
-					uiSprites[i].color = new Color(1.0f, 0.0f, 0.0f, (float)0.8f);
+					uiSprites[i].color = new Color(1.0f, 0.0f, 0.0f, 0.8f);
 				else if (character.CareerRank <= GameMain.Instance.thePlayer.TotalRank + 1 && character.CareerRank >=  GameMain.Instance.thePlayer.TotalRank - 1)
-					uiSprites[i].color = new Color(0.0f, 1.0f, 0.0f, (float)0.8f);
+					uiSprites[i].color = new Color(0.0f, 1.0f, 0.0f, 0.8f);
 				else if (character.CareerRank < GameMain.Instance.thePlayer.TotalRank - 1)
-					uiSprites[i].color = new Color(0.1f, 0.1f, 0.1f, (float)0.8f);
+					uiSprites[i].color = new Color(0.1f, 0.1f, 0.1f, 0.8f);
 			}
 			else if (uiSprites[i].name == "BG" && character.ID != GameMain.Instance.thePlayer.ID && character.myJob != null)
 			{

@@ -96,7 +96,7 @@ public class GUISavePictureWindow : GUIWindowsPanels {
 		float x,y;
 		// Species 3 uses the rectangle centred on the head; every other species shifts it up by 78
 		// pixels.
-		if(GameMain.Instance.thePlayer.SpeciesID == 3) {
+		if(GameMain.Instance.thePlayer.SpeciesID == (int)Character.SpeciesType.Mouseman) {
 			x = headPos.x - 128;
 			y = headPos.y - 128;
 		} else {

@@ -316,7 +316,7 @@ public class GUISpacebook : MonoBehaviour
         {
             // Opening the feed directly resets the back walk and records Home as the current page.
             this.pressedBackCount = 0;
-            this.AddVisitedPage(0, 0);
+            this.AddVisitedPage((int)GUISpacebook.SpacebookPageIndexes.Home, 0);
         }
         this.ShowSpacebookFeedItems();
     }
@@ -347,10 +347,10 @@ public class GUISpacebook : MonoBehaviour
     protected void ShowSpacebookFeedItems()
     {
         this.showFeed = true;
-        GameObject gameObject = Resources.Load("Spacebook/StatusUpdateBtn") as GameObject;
-        gameObject = NGUITools.AddChild(this.list.gameObject, gameObject);
-        gameObject.name = "StatusUpdateBtn";
-        UIButton statusButton = gameObject.GetComponentInChildren<UIButton>();
+        GameObject statusUpdateBtn = Resources.Load("Spacebook/StatusUpdateBtn") as GameObject;
+        statusUpdateBtn = NGUITools.AddChild(this.list.gameObject, statusUpdateBtn);
+        statusUpdateBtn.name = "StatusUpdateBtn";
+        UIButton statusButton = statusUpdateBtn.GetComponentInChildren<UIButton>();
         if (statusButton)
         {
             UIEventListener.Get(statusButton.gameObject).onClick = new UIEventListener.VoidDelegate(this.toggleStatusUpdate);
@@ -364,15 +364,15 @@ public class GUISpacebook : MonoBehaviour
             navigation.name = "-1";
             UIButton[] navigationButtons = navigation.GetComponentsInChildren<UIButton>();
             UILabel[] navigationLabels = navigation.GetComponentsInChildren<UILabel>();
-            foreach (UIButton uIButton in navigationButtons)
+            foreach (UIButton button in navigationButtons)
             {
-                if (uIButton.name == "NextButton")
+                if (button.name == "NextButton")
                 {
-                    UIEventListener.Get(uIButton.gameObject).onClick = new UIEventListener.VoidDelegate(this.ShowSpacebookFeedGoBack);
+                    UIEventListener.Get(button.gameObject).onClick = new UIEventListener.VoidDelegate(this.ShowSpacebookFeedGoBack);
                 }
-                else if (uIButton.name == "PrevButton")
+                else if (button.name == "PrevButton")
                 {
-                    UIEventListener.Get(uIButton.gameObject).onClick = new UIEventListener.VoidDelegate(this.ShowSpacebookFeedGoForward);
+                    UIEventListener.Get(button.gameObject).onClick = new UIEventListener.VoidDelegate(this.ShowSpacebookFeedGoForward);
                 }
             }
             for (int j = 0; j < navigationLabels.Length; j++)
@@ -543,24 +543,24 @@ public class GUISpacebook : MonoBehaviour
         UIButton[] buttons = itemObject.GetComponentsInChildren<UIButton>(true);
         this.targetIndices.Clear();
         float textHeight = 1f;
-        foreach (UILabel uILabel in labels)
+        foreach (UILabel label in labels)
         {
-            switch (uILabel.gameObject.name)
+            switch (label.gameObject.name)
             {
                 case "PostText":
                     try
                     {
-                        uILabel.text = this.ProcessTargetTexts(entry, this.targetIndices);
+                        label.text = this.ProcessTargetTexts(entry, this.targetIndices);
                         // Creators of species 7 have their post text shown in upper case; name
                         // lookups below use the same upper-cased forms so IndexOf still finds
                         // them.
-                        if (entry.getCreator().SpeciesID == 7)
+                        if (entry.getCreator().SpeciesID == (int)Character.SpeciesType.Succubus)
                         {
-                            uILabel.text = uILabel.text.ToUpper();
+                            label.text = label.text.ToUpper();
                         }
                         // The label's relative height is read after the text is set and drives how
                         // far StatusBottom and the collider are extended below.
-                        textHeight = uILabel.relativeSize.y;
+                        textHeight = label.relativeSize.y;
                         if (entry.TargetType == "Checkin" || entry.TargetType == "Item" || entry.TargetType == "Job")
                         {
                             Vector2 offset;
@@ -581,35 +581,35 @@ public class GUISpacebook : MonoBehaviour
                                 targetName = GameMain.Instance.jobs.getJob(entry.NonNPCTargetID).Name;
                                 entryText = "\n";
                             }
-                            if (entry.getCreator().SpeciesID == 7)
+                            if (entry.getCreator().SpeciesID == (int)Character.SpeciesType.Succubus)
                             {
                                 targetName = targetName.ToUpper();
                                 entryText = entryText.ToUpper();
-                                offset = uILabel.mFont.CalculatePrintedSize(targetName.ToUpper(), uILabel.supportEncoding, uILabel.symbolStyle);
+                                offset = label.mFont.CalculatePrintedSize(targetName.ToUpper(), label.supportEncoding, label.symbolStyle);
                             }
                             else
                             {
-                                offset = uILabel.mFont.CalculatePrintedSize(targetName, uILabel.supportEncoding, uILabel.symbolStyle);
+                                offset = label.mFont.CalculatePrintedSize(targetName, label.supportEncoding, label.symbolStyle);
                             }
                             // The link button is sized to the printed size of the target name in
                             // label scale.
-                            Vector3 targetScale = new Vector3(offset.x * uILabel.transform.localScale.x, offset.y * uILabel.transform.localScale.y, 0f);
-                            if (entry.getCreator().SpeciesID == 7)
+                            Vector3 targetScale = new Vector3(offset.x * label.transform.localScale.x, offset.y * label.transform.localScale.y, 0f);
+                            if (entry.getCreator().SpeciesID == (int)Character.SpeciesType.Succubus)
                             {
-                                offset = uILabel.mFont.CalculatePrintedSize(entryText.ToUpper(), uILabel.supportEncoding, uILabel.symbolStyle);
+                                offset = label.mFont.CalculatePrintedSize(entryText.ToUpper(), label.supportEncoding, label.symbolStyle);
                             }
                             else
                             {
-                                offset = uILabel.mFont.CalculatePrintedSize(entryText, uILabel.supportEncoding, uILabel.symbolStyle);
+                                offset = label.mFont.CalculatePrintedSize(entryText, label.supportEncoding, label.symbolStyle);
                             }
-                            offset.x = offset.x * uILabel.transform.localScale.x;
+                            offset.x = offset.x * label.transform.localScale.x;
                             // Y is negated because printed text grows downward in the label's
                             // local space.
-                            offset.y = offset.y * -uILabel.transform.localScale.y;
+                            offset.y = offset.y * -label.transform.localScale.y;
                             // 74 is the horizontal offset of the post text from the item's left
                             // edge, added to every button position here.
                             offset.x = offset.x + 74f;
-                            offset.y = offset.y + uILabel.transform.localPosition.y;
+                            offset.y = offset.y + label.transform.localPosition.y;
                             // Button positions are centres, so half the button size is added to
                             // the top-left position.
                             offset.x = offset.x + targetScale.x * 0.5f;
@@ -642,7 +642,7 @@ public class GUISpacebook : MonoBehaviour
                                 string firstName;
                                 string lastName;
                                 string targetString = string.Empty;
-                                if (entry.getCreator().SpeciesID != 7)
+                                if (entry.getCreator().SpeciesID != (int)Character.SpeciesType.Succubus)
                                 {
                                     firstName = GameMain.Instance.GetCharacter(entry.TargetNPCIDs[j]).FirstName;
                                     lastName = GameMain.Instance.GetCharacter(entry.TargetNPCIDs[j]).LastName;
@@ -652,8 +652,8 @@ public class GUISpacebook : MonoBehaviour
                                     firstName = GameMain.Instance.GetCharacter(entry.TargetNPCIDs[j]).FirstName.ToUpper();
                                     lastName = GameMain.Instance.GetCharacter(entry.TargetNPCIDs[j]).LastName.ToUpper();
                                 }
-                                firstNamePosition = uILabel.mFont.CalculatePrintedSize(firstName, uILabel.supportEncoding, uILabel.symbolStyle);
-                                Vector3 firstNameScale = new Vector3(firstNamePosition.x * uILabel.transform.localScale.x, firstNamePosition.y * uILabel.transform.localScale.y, 0f);
+                                firstNamePosition = label.mFont.CalculatePrintedSize(firstName, label.supportEncoding, label.symbolStyle);
+                                Vector3 firstNameScale = new Vector3(firstNamePosition.x * label.transform.localScale.x, firstNamePosition.y * label.transform.localScale.y, 0f);
                                 // searchIndex carries on from the previous name so a later name is
                                 // found after an earlier one; a value outside the text restarts
                                 // the search at 0.
@@ -661,14 +661,14 @@ public class GUISpacebook : MonoBehaviour
                                 {
                                     searchIndex = 0;
                                 }
-                                else if (searchIndex > uILabel.text.Length)
+                                else if (searchIndex > label.text.Length)
                                 {
                                     searchIndex = 0;
                                 }
                                 // IndexOf returns -1 when the name is not in processedText; the
                                 // line scan below then does not run and the button lands at the
                                 // line origin.
-                                searchIndex = uILabel.processedText.IndexOf(firstName, searchIndex);
+                                searchIndex = label.processedText.IndexOf(firstName, searchIndex);
                                 int lineStart = 0;
                                 int lineCount = 0;
                                 // Scans back from the match to count newlines before it and find
@@ -676,7 +676,7 @@ public class GUISpacebook : MonoBehaviour
                                 // offset.
                                 for (int k = searchIndex; k >= 0; k--)
                                 {
-                                    if (uILabel.processedText[k] == '\n')
+                                    if (label.processedText[k] == '\n')
                                     {
                                         lineCount = lineCount + 1;
                                         if (k >= lineStart)
@@ -687,51 +687,51 @@ public class GUISpacebook : MonoBehaviour
                                 }
                                 if (searchIndex - lineStart > 0)
                                 {
-                                    targetString = uILabel.processedText.Substring(lineStart, searchIndex - lineStart);
+                                    targetString = label.processedText.Substring(lineStart, searchIndex - lineStart);
                                 }
                                 // When the name starts its line no preceding text is measured and
                                 // x becomes 0, keeping only the line height for y.
                                 if (targetString.Length <= 0)
                                 {
-                                    firstNamePosition = uILabel.mFont.CalculatePrintedSize(" ", uILabel.supportEncoding, uILabel.symbolStyle);
+                                    firstNamePosition = label.mFont.CalculatePrintedSize(" ", label.supportEncoding, label.symbolStyle);
                                     firstNamePosition.x = 0f;
                                 }
                                 else
                                 {
-                                    firstNamePosition = uILabel.mFont.CalculatePrintedSize(targetString, uILabel.supportEncoding, uILabel.symbolStyle);
+                                    firstNamePosition = label.mFont.CalculatePrintedSize(targetString, label.supportEncoding, label.symbolStyle);
                                 }
-                                firstNamePosition.x = firstNamePosition.x * uILabel.transform.localScale.x;
-                                firstNamePosition.y = firstNamePosition.y * -uILabel.transform.localScale.y;
+                                firstNamePosition.x = firstNamePosition.x * label.transform.localScale.x;
+                                firstNamePosition.y = firstNamePosition.y * -label.transform.localScale.y;
                                 firstNamePosition.x = firstNamePosition.x + 74f;
                                 // Each earlier line moves the button down by one line: font size
                                 // plus vertical spacing.
-                                firstNamePosition.y = firstNamePosition.y - (float)(uILabel.mFont.size + uILabel.mFont.verticalSpacing) * lineCount;
-                                firstNamePosition.y = firstNamePosition.y + uILabel.transform.localPosition.y;
+                                firstNamePosition.y = firstNamePosition.y - (float)(label.mFont.size + label.mFont.verticalSpacing) * lineCount;
+                                firstNamePosition.y = firstNamePosition.y + label.transform.localPosition.y;
                                 firstNamePosition.x = firstNamePosition.x + firstNameScale.x * 0.5f;
                                 firstNamePosition.y = firstNamePosition.y + firstNameScale.y * 0.5f;
                                 searchIndex = searchIndex + firstName.Length;
-                                Vector2 lastNamePosition = uILabel.mFont.CalculatePrintedSize(lastName, uILabel.supportEncoding, uILabel.symbolStyle);
+                                Vector2 lastNamePosition = label.mFont.CalculatePrintedSize(lastName, label.supportEncoding, label.symbolStyle);
                                 // A zero size would give the button a zero scale, so a tiny size
                                 // is used instead.
                                 if (lastNamePosition.x == 0f || lastNamePosition.y == 0f)
                                 {
                                     lastNamePosition = new Vector2(0.001f, 0.001f);
                                 }
-                                Vector3 lastNameScale = new Vector3(lastNamePosition.x * uILabel.transform.localScale.x, lastNamePosition.y * uILabel.transform.localScale.y, 0f);
+                                Vector3 lastNameScale = new Vector3(lastNamePosition.x * label.transform.localScale.x, lastNamePosition.y * label.transform.localScale.y, 0f);
                                 if (searchIndex < 0)
                                 {
                                     searchIndex = 0;
                                 }
-                                if (searchIndex > uILabel.text.Length)
+                                if (searchIndex > label.text.Length)
                                 {
                                     searchIndex = 0;
                                 }
-                                searchIndex = uILabel.processedText.IndexOf(lastName, searchIndex);
+                                searchIndex = label.processedText.IndexOf(lastName, searchIndex);
                                 lineStart = 0;
                                 lineCount = 0;
                                 for (int l = searchIndex; l >= 0; l--)
                                 {
-                                    if (uILabel.processedText[l] == '\n')
+                                    if (label.processedText[l] == '\n')
                                     {
                                         lineCount = lineCount + 1;
                                         if (l >= lineStart)
@@ -745,22 +745,22 @@ public class GUISpacebook : MonoBehaviour
                                 // zero-x case.
                                 if (searchIndex - lineStart >= 0)
                                 {
-                                    targetString = uILabel.processedText.Substring(lineStart, searchIndex - lineStart);
+                                    targetString = label.processedText.Substring(lineStart, searchIndex - lineStart);
                                 }
                                 if (targetString.Length <= 0)
                                 {
-                                    lastNamePosition = uILabel.mFont.CalculatePrintedSize(" ", uILabel.supportEncoding, uILabel.symbolStyle);
+                                    lastNamePosition = label.mFont.CalculatePrintedSize(" ", label.supportEncoding, label.symbolStyle);
                                     lastNamePosition.x = 0f;
                                 }
                                 else
                                 {
-                                    lastNamePosition = uILabel.mFont.CalculatePrintedSize(targetString, uILabel.supportEncoding, uILabel.symbolStyle);
+                                    lastNamePosition = label.mFont.CalculatePrintedSize(targetString, label.supportEncoding, label.symbolStyle);
                                 }
-                                lastNamePosition.x = lastNamePosition.x * uILabel.transform.localScale.x;
-                                lastNamePosition.y = lastNamePosition.y * -uILabel.transform.localScale.y;
+                                lastNamePosition.x = lastNamePosition.x * label.transform.localScale.x;
+                                lastNamePosition.y = lastNamePosition.y * -label.transform.localScale.y;
                                 lastNamePosition.x = lastNamePosition.x + 74f;
-                                lastNamePosition.y = lastNamePosition.y - (float)(uILabel.mFont.size + uILabel.mFont.verticalSpacing) * lineCount;
-                                lastNamePosition.y = lastNamePosition.y + uILabel.transform.localPosition.y;
+                                lastNamePosition.y = lastNamePosition.y - (float)(label.mFont.size + label.mFont.verticalSpacing) * lineCount;
+                                lastNamePosition.y = lastNamePosition.y + label.transform.localPosition.y;
                                 lastNamePosition.x = lastNamePosition.x + lastNameScale.x * 0.5f;
                                 lastNamePosition.y = lastNamePosition.y + lastNameScale.y * 0.5f;
                                 searchIndex = searchIndex + lastName.Length;
@@ -787,22 +787,22 @@ public class GUISpacebook : MonoBehaviour
                             int eventIndex = 0;
                             int lineStart = 0;
                             string probablyLocationName = string.Empty;
-                            Vector2 eventPosition = uILabel.mFont.CalculatePrintedSize(eventLinkText, uILabel.supportEncoding, uILabel.symbolStyle);
-                            Vector3 eventScale = new Vector3(eventPosition.x * uILabel.transform.localScale.x, eventPosition.y * uILabel.transform.localScale.y, 0f);
+                            Vector2 eventPosition = label.mFont.CalculatePrintedSize(eventLinkText, label.supportEncoding, label.symbolStyle);
+                            Vector3 eventScale = new Vector3(eventPosition.x * label.transform.localScale.x, eventPosition.y * label.transform.localScale.y, 0f);
                             if (eventIndex < 0)
                             {
                                 eventIndex = 0;
                             }
-                            else if (eventIndex > uILabel.text.Length)
+                            else if (eventIndex > label.text.Length)
                             {
                                 eventIndex = 0;
                             }
-                            eventIndex = uILabel.processedText.IndexOf(eventLinkText, eventIndex);
+                            eventIndex = label.processedText.IndexOf(eventLinkText, eventIndex);
                             lineStart = 0;
                             int lineCount = 0;
                             for (int m = eventIndex; m >= 0; m--)
                             {
-                                if (uILabel.processedText[m] == '\n')
+                                if (label.processedText[m] == '\n')
                                 {
                                     lineCount = lineCount + 1;
                                     if (m >= lineStart)
@@ -813,24 +813,24 @@ public class GUISpacebook : MonoBehaviour
                             }
                             // Requires a non-empty text and a match at or after the line start
                             // before taking the substring.
-                            if (uILabel.processedText.Length > 0 && eventIndex - lineStart > -1)
+                            if (label.processedText.Length > 0 && eventIndex - lineStart > -1)
                             {
-                                probablyLocationName = uILabel.processedText.Substring(lineStart, eventIndex - lineStart);
+                                probablyLocationName = label.processedText.Substring(lineStart, eventIndex - lineStart);
                             }
                             if (probablyLocationName.Length <= 0)
                             {
-                                eventPosition = uILabel.mFont.CalculatePrintedSize(" ", uILabel.supportEncoding, uILabel.symbolStyle);
+                                eventPosition = label.mFont.CalculatePrintedSize(" ", label.supportEncoding, label.symbolStyle);
                                 eventPosition.x = 0f;
                             }
                             else
                             {
-                                eventPosition = uILabel.mFont.CalculatePrintedSize(probablyLocationName, uILabel.supportEncoding, uILabel.symbolStyle);
+                                eventPosition = label.mFont.CalculatePrintedSize(probablyLocationName, label.supportEncoding, label.symbolStyle);
                             }
-                            eventPosition.x = eventPosition.x * uILabel.transform.localScale.x;
-                            eventPosition.y = eventPosition.y * -uILabel.transform.localScale.y;
+                            eventPosition.x = eventPosition.x * label.transform.localScale.x;
+                            eventPosition.y = eventPosition.y * -label.transform.localScale.y;
                             eventPosition.x = eventPosition.x + 74f;
-                            eventPosition.y = eventPosition.y - (float)(uILabel.mFont.size + uILabel.mFont.verticalSpacing) * lineCount;
-                            eventPosition.y = eventPosition.y + uILabel.transform.localPosition.y;
+                            eventPosition.y = eventPosition.y - (float)(label.mFont.size + label.mFont.verticalSpacing) * lineCount;
+                            eventPosition.y = eventPosition.y + label.transform.localPosition.y;
                             eventPosition.x = eventPosition.x + eventScale.x * 0.5f;
                             eventPosition.y = eventPosition.y + eventScale.y * 0.5f;
                             eventIndex = eventIndex + eventLinkText.Length;
@@ -849,19 +849,19 @@ public class GUISpacebook : MonoBehaviour
                     }
                     break;
                 case "InfoText":
-                    uILabel.text = entry.getTimestamp().ToUpper();
+                    label.text = entry.getTimestamp().ToUpper();
                     break;
                 case "CreatorNameText":
-                    uILabel.text = entry.getCreatorName().ToUpper();
+                    label.text = entry.getCreatorName().ToUpper();
                     break;
             }
         }
-        foreach (UIButton uIButton in buttons)
+        foreach (UIButton button in buttons)
         {
-            switch (uIButton.gameObject.name)
+            switch (button.gameObject.name)
             {
                 case "CreatorName":
-                    uIButton.gameObject.GetComponent<GUIProfileManager>().ID = entry.CreatorID;
+                    button.gameObject.GetComponent<GUIProfileManager>().ID = entry.CreatorID;
                     break;
             }
         }
@@ -961,22 +961,22 @@ public class GUISpacebook : MonoBehaviour
         this.targetIndices.Clear();
         // Starts at 0 so StatusBottom is only moved when the text is taller than one unit.
         float textHeight = 0f;
-        foreach (UILabel uILabel in labels)
+        foreach (UILabel label in labels)
         {
-            switch (uILabel.gameObject.name)
+            switch (label.gameObject.name)
             {
                 case "PostText":
                     // Story updates are drawn in red, all other station update categories in
                     // black.
                     if (entry.StationUpdateCategory != Spacebook.stationUpdateCategories.story_updates)
                     {
-                        uILabel.color = Color.black;
+                        label.color = Color.black;
                     }
                     else
                     {
-                        uILabel.color = Color.red;
+                        label.color = Color.red;
                     }
-                    uILabel.text = this.ProcessTargetTexts(entry, this.targetIndices);
+                    label.text = this.ProcessTargetTexts(entry, this.targetIndices);
                     if (entry.TargetNPCIDs.Count > 0)
                     {
                         int searchIndex = 0;
@@ -989,22 +989,22 @@ public class GUISpacebook : MonoBehaviour
                             string targetString = string.Empty;
                             firstName = GameMain.Instance.GetCharacter(entry.TargetNPCIDs[j]).FirstName;
                             lastName = GameMain.Instance.GetCharacter(entry.TargetNPCIDs[j]).LastName;
-                            firstNamePosition = uILabel.mFont.CalculatePrintedSize(firstName, uILabel.supportEncoding, uILabel.symbolStyle);
-                            Vector3 firstNameScale = new Vector3(firstNamePosition.x * uILabel.transform.localScale.x, firstNamePosition.y * uILabel.transform.localScale.y, 0f);
+                            firstNamePosition = label.mFont.CalculatePrintedSize(firstName, label.supportEncoding, label.symbolStyle);
+                            Vector3 firstNameScale = new Vector3(firstNamePosition.x * label.transform.localScale.x, firstNamePosition.y * label.transform.localScale.y, 0f);
                             if (searchIndex < 0)
                             {
                                 searchIndex = 0;
                             }
-                            else if (searchIndex > uILabel.text.Length)
+                            else if (searchIndex > label.text.Length)
                             {
                                 searchIndex = 0;
                             }
-                            searchIndex = uILabel.processedText.IndexOf(firstName, searchIndex);
+                            searchIndex = label.processedText.IndexOf(firstName, searchIndex);
                             int lineStart = 0;
                             int lineCount = 0;
                             for (int k = searchIndex; k >= 0; k--)
                             {
-                                if (uILabel.processedText[k] == '\n')
+                                if (label.processedText[k] == '\n')
                                 {
                                     lineCount = lineCount + 1;
                                     if (k >= lineStart)
@@ -1015,45 +1015,45 @@ public class GUISpacebook : MonoBehaviour
                             }
                             if (searchIndex - lineStart > 0)
                             {
-                                targetString = uILabel.processedText.Substring(lineStart, searchIndex - lineStart);
+                                targetString = label.processedText.Substring(lineStart, searchIndex - lineStart);
                             }
                             if (targetString.Length <= 0)
                             {
-                                firstNamePosition = uILabel.mFont.CalculatePrintedSize(" ", uILabel.supportEncoding, uILabel.symbolStyle);
+                                firstNamePosition = label.mFont.CalculatePrintedSize(" ", label.supportEncoding, label.symbolStyle);
                                 firstNamePosition.x = 0f;
                             }
                             else
                             {
-                                firstNamePosition = uILabel.mFont.CalculatePrintedSize(targetString, uILabel.supportEncoding, uILabel.symbolStyle);
+                                firstNamePosition = label.mFont.CalculatePrintedSize(targetString, label.supportEncoding, label.symbolStyle);
                             }
-                            firstNamePosition.x = firstNamePosition.x * uILabel.transform.localScale.x;
-                            firstNamePosition.y = firstNamePosition.y * -uILabel.transform.localScale.y;
+                            firstNamePosition.x = firstNamePosition.x * label.transform.localScale.x;
+                            firstNamePosition.y = firstNamePosition.y * -label.transform.localScale.y;
                             firstNamePosition.x = firstNamePosition.x + 74f;
-                            firstNamePosition.y = firstNamePosition.y - (float)(uILabel.mFont.size + uILabel.mFont.verticalSpacing) * lineCount;
-                            firstNamePosition.y = firstNamePosition.y + uILabel.transform.localPosition.y;
+                            firstNamePosition.y = firstNamePosition.y - (float)(label.mFont.size + label.mFont.verticalSpacing) * lineCount;
+                            firstNamePosition.y = firstNamePosition.y + label.transform.localPosition.y;
                             firstNamePosition.x = firstNamePosition.x + firstNameScale.x * 0.5f;
                             firstNamePosition.y = firstNamePosition.y + firstNameScale.y * 0.5f;
                             searchIndex = searchIndex + firstName.Length;
-                            lastNamePosition = uILabel.mFont.CalculatePrintedSize(lastName, uILabel.supportEncoding, uILabel.symbolStyle);
+                            lastNamePosition = label.mFont.CalculatePrintedSize(lastName, label.supportEncoding, label.symbolStyle);
                             if (lastNamePosition.x == 0f || lastNamePosition.y == 0f)
                             {
                                 lastNamePosition = new Vector2(0.001f, 0.001f);
                             }
-                            Vector3 lastNameScale = new Vector3(lastNamePosition.x * uILabel.transform.localScale.x, lastNamePosition.y * uILabel.transform.localScale.y, 0f);
+                            Vector3 lastNameScale = new Vector3(lastNamePosition.x * label.transform.localScale.x, lastNamePosition.y * label.transform.localScale.y, 0f);
                             if (searchIndex < 0)
                             {
                                 searchIndex = 0;
                             }
-                            else if (searchIndex > uILabel.text.Length)
+                            else if (searchIndex > label.text.Length)
                             {
                                 searchIndex = 0;
                             }
-                            searchIndex = uILabel.processedText.IndexOf(lastName, searchIndex);
+                            searchIndex = label.processedText.IndexOf(lastName, searchIndex);
                             lineStart = 0;
                             lineCount = 0;
                             for (int l = searchIndex; l >= 0; l--)
                             {
-                                if (uILabel.processedText[l] == '\n')
+                                if (label.processedText[l] == '\n')
                                 {
                                     lineCount = lineCount + 1;
                                     if (l >= lineStart)
@@ -1064,22 +1064,22 @@ public class GUISpacebook : MonoBehaviour
                             }
                             if (searchIndex - lineStart >= 0)
                             {
-                                targetString = uILabel.processedText.Substring(lineStart, searchIndex - lineStart);
+                                targetString = label.processedText.Substring(lineStart, searchIndex - lineStart);
                             }
                             if (targetString.Length <= 0)
                             {
-                                lastNamePosition = uILabel.mFont.CalculatePrintedSize(" ", uILabel.supportEncoding, uILabel.symbolStyle);
+                                lastNamePosition = label.mFont.CalculatePrintedSize(" ", label.supportEncoding, label.symbolStyle);
                                 lastNamePosition.x = 0f;
                             }
                             else
                             {
-                                lastNamePosition = uILabel.mFont.CalculatePrintedSize(targetString, uILabel.supportEncoding, uILabel.symbolStyle);
+                                lastNamePosition = label.mFont.CalculatePrintedSize(targetString, label.supportEncoding, label.symbolStyle);
                             }
-                            lastNamePosition.x = lastNamePosition.x * uILabel.transform.localScale.x;
-                            lastNamePosition.y = lastNamePosition.y * -uILabel.transform.localScale.y;
+                            lastNamePosition.x = lastNamePosition.x * label.transform.localScale.x;
+                            lastNamePosition.y = lastNamePosition.y * -label.transform.localScale.y;
                             lastNamePosition.x = lastNamePosition.x + 74f;
-                            lastNamePosition.y = lastNamePosition.y - (float)(uILabel.mFont.size + uILabel.mFont.verticalSpacing) * lineCount;
-                            lastNamePosition.y = lastNamePosition.y + uILabel.transform.localPosition.y;
+                            lastNamePosition.y = lastNamePosition.y - (float)(label.mFont.size + label.mFont.verticalSpacing) * lineCount;
+                            lastNamePosition.y = lastNamePosition.y + label.transform.localPosition.y;
                             lastNamePosition.x = lastNamePosition.x + lastNameScale.x * 0.5f;
                             lastNamePosition.y = lastNamePosition.y + lastNameScale.y * 0.5f;
                             searchIndex = searchIndex + lastName.Length;
@@ -1098,10 +1098,10 @@ public class GUISpacebook : MonoBehaviour
                             lastNameButton.transform.localPosition = lastNamePosition;
                         }
                     }
-                    textHeight = uILabel.relativeSize.y;
+                    textHeight = label.relativeSize.y;
                     break;
                 case "InfoText":
-                    uILabel.text = entry.getTimestamp().ToUpper();
+                    label.text = entry.getTimestamp().ToUpper();
                     break;
             }
         }
@@ -1135,40 +1135,40 @@ public class GUISpacebook : MonoBehaviour
         UISprite[] sprites = itemObject.GetComponentsInChildren<UISprite>();
         this.targetIndices.Clear();
         float textHeight = 1f;
-        foreach (UILabel uILabel in labels)
+        foreach (UILabel label in labels)
         {
-            switch (uILabel.gameObject.name)
+            switch (label.gameObject.name)
             {
                 case "PostText":
-                    uILabel.text = this.ProcessTargetTexts(entry, this.targetIndices);
-                    textHeight = uILabel.relativeSize.y;
-                    if (entry.getCreator().SpeciesID == 7)
+                    label.text = this.ProcessTargetTexts(entry, this.targetIndices);
+                    textHeight = label.relativeSize.y;
+                    if (entry.getCreator().SpeciesID == (int)Character.SpeciesType.Succubus)
                     {
-                        uILabel.text = uILabel.text.ToUpper();
+                        label.text = label.text.ToUpper();
                     }
                     break;
                 case "InfoText":
-                    uILabel.text = entry.getTimestamp().ToUpper();
+                    label.text = entry.getTimestamp().ToUpper();
                     break;
                 case "CreatorNameText":
-                    uILabel.text = entry.getCreatorName().ToUpper();
+                    label.text = entry.getCreatorName().ToUpper();
                     break;
                 case "TargetNameText":
-                    uILabel.text = entry.getTargetNPCName().ToUpper();
+                    label.text = entry.getTargetNPCName().ToUpper();
                     break;
             }
         }
-        foreach (UIButton uIButton in buttons)
+        foreach (UIButton button in buttons)
         {
-            switch (uIButton.gameObject.name)
+            switch (button.gameObject.name)
             {
                 case "CreatorName":
-                    uIButton.gameObject.GetComponent<GUIProfileManager>().ID = entry.CreatorID;
+                    button.gameObject.GetComponent<GUIProfileManager>().ID = entry.CreatorID;
                     break;
                 case "TargetName":
                     // The exchanged item links its second name to the first target NPC, so
                     // TargetNPCIDs must not be empty.
-                    uIButton.gameObject.GetComponent<GUIProfileManager>().ID = entry.TargetNPCIDs[0];
+                    button.gameObject.GetComponent<GUIProfileManager>().ID = entry.TargetNPCIDs[0];
                     break;
             }
         }
@@ -1241,27 +1241,27 @@ public class GUISpacebook : MonoBehaviour
         UIButton[] buttons = itemObject.GetComponentsInChildren<UIButton>(true);
         UISprite[] sprites = itemObject.GetComponentsInChildren<UISprite>();
         float textHeight = 1f;
-        foreach (UILabel uILabel in labels)
+        foreach (UILabel label in labels)
         {
-            switch (uILabel.gameObject.name)
+            switch (label.gameObject.name)
             {
                 case "NameText":
                     // The preview names only the first target through getTargetNPCName, and
                     // NameTextButton links to TargetNPCIDs[0], so the list must not be empty.
-                    uILabel.text = string.Concat(entry.getCreatorName(), " wrote on ", entry.getTargetNPCName(), "'s timeline.");
-                    textHeight = uILabel.relativeSize.y;
+                    label.text = string.Concat(entry.getCreatorName(), " wrote on ", entry.getTargetNPCName(), "'s timeline.");
+                    textHeight = label.relativeSize.y;
                     break;
                 case "InfoText":
-                    uILabel.text = entry.getTimestamp();
+                    label.text = entry.getTimestamp();
                     break;
             }
         }
-        foreach (UIButton uIButton in buttons)
+        foreach (UIButton button in buttons)
         {
-            switch (uIButton.gameObject.name)
+            switch (button.gameObject.name)
             {
                 case "NameTextButton":
-                    uIButton.gameObject.GetComponent<GUIProfileManager>().ID = entry.TargetNPCIDs[0];
+                    button.gameObject.GetComponent<GUIProfileManager>().ID = entry.TargetNPCIDs[0];
                     break;
             }
         }

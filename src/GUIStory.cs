@@ -182,8 +182,8 @@ public class GUIStory : GUIWindowsPanels {
 		
 		GameObject storyItem = Resources.Load ("Panels/Components/StoryWindowItem") as GameObject;
 		storyItem = NGUITools.AddChild(contentTable.gameObject, storyItem);
-		UILabel text = storyItem.GetComponentInChildren<UILabel>();
-		text.text = ProcessTargetTexts(GameMain.Instance.storyHints.getItem(h.hintID).Text, h);
+		UILabel label = storyItem.GetComponentInChildren<UILabel>();
+		label.text = ProcessTargetTexts(GameMain.Instance.storyHints.getItem(h.hintID).Text, h);
 		contentTable.Reposition();
 	}
 	

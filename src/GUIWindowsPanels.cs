@@ -180,7 +180,7 @@ public class GUIWindowsPanels : MonoBehaviour
 	}
 	
 	// Sets up the OverlayPopup dialog windows
-	private UIPanel PopUpTemplate(string windowName, string titleText, string contentText, GameObject obj, bool hasReject, string tag)
+	private UIPanel PopUpTemplate(string windowName, string titleText, string contentText, GameObject parent, bool hasReject, string tag)
 	{
 		GameObject popupWindow;
 		// hasReject picks the prefab. The reject button exists only in PopupWindow.
@@ -189,7 +189,7 @@ public class GUIWindowsPanels : MonoBehaviour
 		}else{
 			popupWindow = (GameObject)Resources.Load("Panels/PopupWindowNoReject");
 		}
-		popupWindow = NGUITools.AddChild(obj, popupWindow);
+		popupWindow = NGUITools.AddChild(parent, popupWindow);
 		popupWindow.name = windowName;
 		if (tag != null){
 			popupWindow.tag = tag;	
@@ -208,8 +208,8 @@ public class GUIWindowsPanels : MonoBehaviour
 		// The true argument includes inactive children, so buttons hidden in the prefab are wired
 		// as well.
 		UIImageButton[] buttons = popupWindow.GetComponentsInChildren<UIImageButton>(true);
-		UIButton[] butts1 = popupWindow.GetComponentsInChildren<UIButton>(true);
-		foreach(UIButton button in butts1)
+		UIButton[] uiButtons = popupWindow.GetComponentsInChildren<UIButton>(true);
+		foreach(UIButton button in uiButtons)
 		{
 			if (button.name == "CloseButton")
 			{

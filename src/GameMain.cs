@@ -121,8 +121,8 @@ public class GameMain : MonoBehaviour
         // duplicate it.
         if (!(bool)GameObject.Find("Audios"))
         {
-            GameObject obj2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Audios"), Vector3.zero, Quaternion.identity);
-            obj2.name = "Audios";
+            GameObject audios = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Audios"), Vector3.zero, Quaternion.identity);
+            audios.name = "Audios";
         }
     }
 
@@ -169,9 +169,9 @@ public class GameMain : MonoBehaviour
             // set to 1, which is the default layer's bit, so the wipe captures only that screen.
             oldscreen.layer = LayerMask.NameToLayer("Default");
             
-            foreach (Transform item in oldscreen.gameObject.GetComponentsInChildren<Transform>())
+            foreach (Transform child in oldscreen.gameObject.GetComponentsInChildren<Transform>())
             {
-                item.gameObject.layer = LayerMask.NameToLayer("Default");
+                child.gameObject.layer = LayerMask.NameToLayer("Default");
             }
             Camera oldcam = oldscreen.GetComponentInChildren<Camera>();
             oldcam.cullingMask = 1;
@@ -220,9 +220,9 @@ public class GameMain : MonoBehaviour
         // Same layer trick for the loading panel before it is wiped away.
         loadingPanel.gameObject.layer = LayerMask.NameToLayer("Default");
         loadingCam.cullingMask = 1;
-        foreach (Transform item in loadingPanel.gameObject.GetComponentsInChildren<Transform>())
+        foreach (Transform child in loadingPanel.gameObject.GetComponentsInChildren<Transform>())
         {
-            item.gameObject.layer = LayerMask.NameToLayer("Default");
+            child.gameObject.layer = LayerMask.NameToLayer("Default");
         }
         // A save that already ended shows the game-over screen instead of the station; play cannot
         // continue from it.
@@ -265,9 +265,9 @@ public class GameMain : MonoBehaviour
     private IEnumerator InitialiseAudio()
     {
         //Fade from main theme to background music.
-        AudioSource clip1 = GameObject.Find("ThemeMain").GetComponent<AudioSource>();
+        AudioSource mainTheme = GameObject.Find("ThemeMain").GetComponent<AudioSource>();
         mainBackground = storyWatcher.StoryMusic();
-        yield return StartCoroutine(ChangeMusic(clip1, mainBackground));
+        yield return StartCoroutine(ChangeMusic(mainTheme, mainBackground));
         // Stops every coroutine on this component, not just this one, so anything else started
         // here and still running at that moment is cut off.
         base.StopAllCoroutines();
@@ -510,36 +510,36 @@ public class GameMain : MonoBehaviour
     public GameObject LoadAvatar(GameObject avObj)
     {
         GameObject listAvatar = null;
-        UnityEngine.Object original;
+        UnityEngine.Object avatarPrefab;
         switch (thePlayer.SpeciesID)
         {
             case 0:
-                original = Resources.Load("Avatars/HumanAvatar") as UnityEngine.GameObject;
-                listAvatar = NGUITools.AddChild(avObj, (GameObject)original);
+                avatarPrefab = Resources.Load("Avatars/HumanAvatar") as UnityEngine.GameObject;
+                listAvatar = NGUITools.AddChild(avObj, (GameObject)avatarPrefab);
                 listAvatar.name = "Avatar";
                 listAvatar.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
                 HumanAvatarBehaviour HumanAV = listAvatar.GetComponent<HumanAvatarBehaviour>();
                 HumanAV.LoadAvatar();
                 break;
             case 1:
-                original = Resources.Load("Avatars/RigellianAvatar") as UnityEngine.GameObject;
-                listAvatar = NGUITools.AddChild(avObj, (GameObject)original);
+                avatarPrefab = Resources.Load("Avatars/RigellianAvatar") as UnityEngine.GameObject;
+                listAvatar = NGUITools.AddChild(avObj, (GameObject)avatarPrefab);
                 listAvatar.name = "Avatar";
                 listAvatar.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
                 RigellianAvatarBehaviour RigellianAV = listAvatar.GetComponent<RigellianAvatarBehaviour>();
                 RigellianAV.LoadAvatar();
                 break;
             case 2:
-                original = Resources.Load("Avatars/GeldarAvatar") as UnityEngine.GameObject;
-                listAvatar = NGUITools.AddChild(avObj, (GameObject)original);
+                avatarPrefab = Resources.Load("Avatars/GeldarAvatar") as UnityEngine.GameObject;
+                listAvatar = NGUITools.AddChild(avObj, (GameObject)avatarPrefab);
                 listAvatar.name = "Avatar";
                 listAvatar.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
                 GeldarAvatarBehaviour GeldarAV = listAvatar.GetComponent<GeldarAvatarBehaviour>();
                 GeldarAV.LoadAvatar();
                 break;
             case 3:
-                original = Resources.Load("Avatars/XxthxxAvatar") as UnityEngine.GameObject;
-                listAvatar = NGUITools.AddChild(avObj, (GameObject)original);
+                avatarPrefab = Resources.Load("Avatars/XxthxxAvatar") as UnityEngine.GameObject;
+                listAvatar = NGUITools.AddChild(avObj, (GameObject)avatarPrefab);
                 listAvatar.name = "Avatar";
                 // The Xxthxx avatar uses a slightly larger scale than the others.
                 listAvatar.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
@@ -547,8 +547,8 @@ public class GameMain : MonoBehaviour
                 XxthxxAV.LoadAvatar();
                 break;
             case 4:
-                original = Resources.Load("Avatars/EmoidAvatar") as UnityEngine.GameObject;
-                listAvatar = NGUITools.AddChild(avObj, (GameObject)original);
+                avatarPrefab = Resources.Load("Avatars/EmoidAvatar") as UnityEngine.GameObject;
+                listAvatar = NGUITools.AddChild(avObj, (GameObject)avatarPrefab);
                 listAvatar.name = "Avatar";
                 listAvatar.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
                 EmoidAvatarBehaviour EmoidAV = listAvatar.GetComponent<EmoidAvatarBehaviour>();
@@ -568,10 +568,10 @@ public class GameMain : MonoBehaviour
 
     private void InitialiseAI()
     {
-        GameObject obj2 = GameObject.Find("NPCParent");
+        GameObject npcParent = GameObject.Find("NPCParent");
         for (int i = 0; i < npcs.NPCs.Count; i++)
         {
-            npcs.NPCs[i].BringMeToLife(obj2);
+            npcs.NPCs[i].BringMeToLife(npcParent);
         }
         //Adds the station's AI controller
         stationAgent = (StationBehaviour)base.gameObject.AddComponent("StationBehaviour");
@@ -989,13 +989,13 @@ public class GameMain : MonoBehaviour
 
         // Uses the date before the day advances below, so the five-day window counts back from the
         // day just ended.
-        DateTime d2 = theStation.stationTime.Date;
+        DateTime adjustmentCutoff = theStation.stationTime.Date;
 
-        d2 = d2.AddDays(-5.0);
+        adjustmentCutoff = adjustmentCutoff.AddDays(-5.0);
 
         for (int i = 0; i < thePlayer.myAdjustments.Count; i++)
         {
-            if (DateTime.Compare(thePlayer.myAdjustments[i].Timestamp, d2) <= 0)
+            if (DateTime.Compare(thePlayer.myAdjustments[i].Timestamp, adjustmentCutoff) <= 0)
             {
 
                 // Removing by value while walking by index; the i-- keeps the loop from skipping
@@ -1022,15 +1022,15 @@ public class GameMain : MonoBehaviour
         NGUITools.SetActive(guiController.sleepButton.gameObject, false);
         NGUITools.SetActive(guiController.actionsRemaining, true);
 
-        DateTime d = theStation.stationTime.Date;
+        DateTime postCutoff = theStation.stationTime.Date;
 
-        d = d.AddDays(-14.0);
+        postCutoff = postCutoff.AddDays(-14.0);
 
         for (int i = 0; i < spacebook.StatusesAndWallPosts.Count; i++)
         {
             // Posts strictly older than fourteen days are candidates; a post from exactly fourteen
             // days back survives one more day.
-            if (DateTime.Compare(spacebook.StatusesAndWallPosts[i].Timestamp, d) < 0)
+            if (DateTime.Compare(spacebook.StatusesAndWallPosts[i].Timestamp, postCutoff) < 0)
             {
 
                 // Old posts are kept only when they target the player (ID 0) and were not created
@@ -1181,9 +1181,9 @@ public class GameMain : MonoBehaviour
 
                 Character other = this.GetCharacter(relationshipToKill.GetOtherCharacterRecord(npc.ID).MyID);
                 npc.RelationshipWith = -1;
-                npc.RelationshipStatus = 0;
+                npc.RelationshipStatus = (int)RelationshipType.seeking;
                 other.RelationshipWith = -1;
-                other.RelationshipStatus = 0;
+                other.RelationshipStatus = (int)RelationshipType.seeking;
 
                 relationshipToKill.isDating = false;
 

@@ -82,7 +82,7 @@ public class MessageManager : MonoBehaviour
 		if (character != null){
 			GameObject picture = (GameObject)Resources.Load("Panels/Components/SpacebookUserPrefab");
 			picture = NGUITools.AddChild(messageItem, picture);
-			GUIProfilePicture picScript = picture.GetComponent<GUIProfilePicture>() as GUIProfilePicture;
+			GUIProfilePicture picScript = picture.GetComponent<GUIProfilePicture>();
 			picScript.character = character;
 			picScript.DrawProfilePicture(GUIProfilePicture.picSizes.Small, true);
 			UILabel label = picScript.ShowName(24);

@@ -300,12 +300,12 @@ public class NPC : Character
 			{
 				// 0 to 7 covers exactly the species IDs produced above; the loop excludes the
 				// NPC's own species.
-				int val = UnityEngine.Random.Range(0, 8); //better make sure there's no cross into invalid speciesID
-				while (val == this.SpeciesID) //will loop till finds a species that is not the character's own
+				int otherSpeciesID = UnityEngine.Random.Range(0, 8); //better make sure there's no cross into invalid speciesID
+				while (otherSpeciesID == this.SpeciesID) //will loop till finds a species that is not the character's own
 				{
-					val = UnityEngine.Random.Range(0, 8);
+					otherSpeciesID = UnityEngine.Random.Range(0, 8);
 				}
-				fixedAttribute.spareID = val;
+				fixedAttribute.spareID = otherSpeciesID;
 			} 
 		}
 

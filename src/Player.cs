@@ -284,7 +284,7 @@ public class Player : Character
 	{
 		string infoString = string.Empty;
 		
-		if((RelationshipStatus == 2) && (RelationshipWith != -1))
+		if((RelationshipStatus == (int)RelationshipType.dating) && (RelationshipWith != -1))
 		{
 			Relationship relationship = GameMain.Instance.relationships.GetRelationship(0, RelationshipWith);
 			
@@ -349,7 +349,7 @@ public class Player : Character
 	
 	public void CheckRomanticPartnerEvents()
 	{
-		if((RelationshipStatus == 2) && (RelationshipWith != -1))
+		if((RelationshipStatus == (int)RelationshipType.dating) && (RelationshipWith != -1))
 		{
 			Relationship relationship = GameMain.Instance.relationships.GetRelationship(0, RelationshipWith);
 			
@@ -623,7 +623,7 @@ public class Player : Character
 					
 					// Only attributes 0 and 4 are listed. Other IDs add no line, and unknown
 					// reward types are skipped.
-					if(reward.ID == 0 || reward.ID == 4)
+					if(reward.ID == (int)VariableAttribIndex.Happiness || reward.ID == (int)VariableAttribIndex.Health)
 					{
 						info = info + CharacterSupportMethods.GetAttributeName( reward.ID).ToUpper() + ": ";
 						if(reward.Value > 0)
@@ -988,7 +988,7 @@ public class Player : Character
 					
 					// If the player's current partner HasTicket, no dating target is chosen and
 					// the function rolls again.
-					if(this.RelationshipStatus == 2)
+					if(this.RelationshipStatus == (int)RelationshipType.dating)
 					{
 						NPC rel = GameMain.Instance.npcs.GetNPC(this.RelationshipWith);
 						if(rel.HasTicket)

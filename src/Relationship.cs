@@ -427,14 +427,12 @@ public class Relationship
 		if (initiator == GameMain.Instance.thePlayer)
 		{
 			Character.VariableAttribIndex strongestAttribute = target.GetStrongestAttribute();
-			string prefix = text;
-			text = prefix + "[FFFFFF]\n" + target.FirstName + target.feelingString + CharacterSupportMethods.GetAttributeDescriptionText(strongestAttribute, target.getAttributeValue(strongestAttribute)) + ".";
+			text += "[FFFFFF]\n" + target.FirstName + target.feelingString + CharacterSupportMethods.GetAttributeDescriptionText(strongestAttribute, target.getAttributeValue(strongestAttribute)) + ".";
 		}
 		else if (target == GameMain.Instance.thePlayer)
 		{
-			Character.VariableAttribIndex strongestAttribute2 = initiator.GetStrongestAttribute();
-			string prefix = text;
-			text = prefix + "[FFFFFF]\n" + initiator.FirstName + target.feelingString + CharacterSupportMethods.GetAttributeDescriptionText(strongestAttribute2, initiator.getAttributeValue(strongestAttribute2)) + ".";
+			Character.VariableAttribIndex strongestAttribute = initiator.GetStrongestAttribute();
+			text += "[FFFFFF]\n" + initiator.FirstName + target.feelingString + CharacterSupportMethods.GetAttributeDescriptionText(strongestAttribute, initiator.getAttributeValue(strongestAttribute)) + ".";
 		}
 		if (ch1 == GameMain.Instance.thePlayer || ch2 == GameMain.Instance.thePlayer)
 		{
@@ -454,35 +452,35 @@ public class Relationship
 	/// </summary>
 	public bool IncreaseJealousy(int v, int initiator)
 	{
-		Character character = null;
+		Character otherCharacter = null;
 		if (initiator == CharacterID_1)
 		{
-			character = GameMain.Instance.GetCharacter(CharacterID_2);
+			otherCharacter = GameMain.Instance.GetCharacter(CharacterID_2);
 		}
 		else if (initiator == CharacterID_2)
 		{
-			character = GameMain.Instance.GetCharacter(CharacterID_1);
+			otherCharacter = GameMain.Instance.GetCharacter(CharacterID_1);
 		}
 		Jealousy += v;
 		if (Jealousy >= 15)
 		{
 			// Initiator 0 makes CharacterID_2 count as the initiator of this drop.
 			AdjustStrength(-(Jealousy / 5), "Feeling jealous & neglected", 0, true);
-			character.AddAdjustment("Jealousy", initiator, 0.0, "Feeling jealous & neglected");
-			if (character.ID == 0 && GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.npcsJealous)
+			otherCharacter.AddAdjustment("Jealousy", initiator, 0.0, "Feeling jealous & neglected");
+			if (otherCharacter.ID == 0 && GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.npcsJealous)
 			{
 				GameMain.Instance.tutorialController.ShowStep_npcsJealous();
 			}
 			return true;
 		}
 		// Below the threshold, only the player (ID 0) gets the warning note.
-		if (character.ID == 0)
+		if (otherCharacter.ID == 0)
 		{
 			if (GameMain.Instance.playerTutorialProgress.displayContextualTutorial && !GameMain.Instance.playerTutorialProgress.npcsJealousWarning)
 			{
 				GameMain.Instance.tutorialController.ShowStep_npcsJealousWarning();
 			}
-			character.AddAdjustment("Jealousy", initiator, 0.0, "Feeling a little jealous.");
+			otherCharacter.AddAdjustment("Jealousy", initiator, 0.0, "Feeling a little jealous.");
 		}
 		return false;
 	}

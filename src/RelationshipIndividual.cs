@@ -86,10 +86,10 @@ public class RelationshipIndividual
 	public void FallInLove()
 	{
 		isRomanticallyInterested = true;
-		Character character = GameMain.Instance.GetCharacter(MyID);
+		Character myCharacter = GameMain.Instance.GetCharacter(MyID);
 		// Only characters with confidence 40 or more send a relationship request when they fall in
 		// love.
-		int attributeValue = character.getAttributeValue(Character.VariableAttribIndex.Confidence);
+		int attributeValue = myCharacter.getAttributeValue(Character.VariableAttribIndex.Confidence);
 		if (attributeValue >= 40)
 		{
 			GameMain.Instance.spacebook.SendRelationshipRequest(MyID, PartnerID);
@@ -104,16 +104,16 @@ public class RelationshipIndividual
 		AddRomanticStrength(30.0, "In a relationship!");
 		AddStrength(10.0, "In a relationship!");
 		List<Relationship> spacebookFriendshipsFor = GameMain.Instance.relationships.getSpacebookFriendshipsFor(MyID);
-		Character character = GameMain.Instance.GetCharacter(MyID);
+		Character myCharacter = GameMain.Instance.GetCharacter(MyID);
 		// Dating one's boss costs 10 friendship with every other non-player coworker.
-		if (character.myJob.BossID() == PartnerID)
+		if (myCharacter.myJob.BossID() == PartnerID)
 		{
-			List<int> workersJob = GameMain.Instance.stationJobRecords.GetWorkersJob(character.myJob.JobID);
-			foreach (int item in workersJob)
+			List<int> coworkerIDs = GameMain.Instance.stationJobRecords.GetWorkersJob(myCharacter.myJob.JobID);
+			foreach (int coworkerID in coworkerIDs)
 			{
-				if (item != MyID && item != 0)
+				if (coworkerID != MyID && coworkerID != 0)
 				{
-					GameMain.Instance.relationships.GetRelationship(MyID, item).AdjustStrength(-10.0, "DOESN'T LIKE YOU DATING THE BOSS.", 0, true);
+					GameMain.Instance.relationships.GetRelationship(MyID, coworkerID).AdjustStrength(-10.0, "DOESN'T LIKE YOU DATING THE BOSS.", 0, true);
 				}
 			}
 		}

@@ -55,8 +55,7 @@ public class RelationshipsContainer {
     /// path and returns this container.
     /// </summary>
     public RelationshipsContainer Initialize(string path, NPCContainer npcs, StationJobRecords stationJobRecord, JobsContainer jobs) {
-        List<Relationship> list = new List<Relationship>();
-        Relationships = list;
+        Relationships = new List<Relationship>();
         int startingNPCFriends=0;
         // The player (ID 0) starts as spacebook friends with at most three of the initial
         // coworkers. The count is checked after adding, so the third friend is added before the
@@ -754,15 +753,15 @@ public class RelationshipsContainer {
             receiverCharacter.pendingRelationshipReqs.Remove(requester);
             requesterCharacter.pendingRelationshipReqs.Remove(receiver);
 
-            SentFriendRelationshipRequest r1 = requesterCharacter.GetSentRelationshipRequest(receiver);
-            SentFriendRelationshipRequest r2 = receiverCharacter.GetSentRelationshipRequest(requester);
+            SentFriendRelationshipRequest requesterSent = requesterCharacter.GetSentRelationshipRequest(receiver);
+            SentFriendRelationshipRequest receiverSent = receiverCharacter.GetSentRelationshipRequest(requester);
 
-            if (r1 != null) {
-                requesterCharacter.sentRelationshipReqs.Remove(r1);
+            if (requesterSent != null) {
+                requesterCharacter.sentRelationshipReqs.Remove(requesterSent);
             }
 
-            if (r2 != null) {
-                receiverCharacter.sentRelationshipReqs.Remove(r2);
+            if (receiverSent != null) {
+                receiverCharacter.sentRelationshipReqs.Remove(receiverSent);
             }
 
             if (requester == 0) {

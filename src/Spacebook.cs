@@ -534,10 +534,10 @@ public class Spacebook
                 // Picks one of two consecutive VO entries starting at enum value 17; the
                 // GameObject must exist under that enum name or Find returns null and this throws.
                 int randomFriendReqPopup = UnityEngine.Random.Range(0, 2);
-                AudioSource theSound = GameObject.Find(((VOManager.VOFiles)17 + randomFriendReqPopup).ToString()).GetComponent<AudioSource>();
+                AudioSource theSound = GameObject.Find((VOManager.VOFiles.friendRequestReceived1 + randomFriendReqPopup).ToString()).GetComponent<AudioSource>();
                 GameMain.Instance.guiController.windows.CreateNoticePopup("NEW FRIEND REQUEST FROM " + init.GetFullName().ToUpper() + "!", theSound);
-                AudioSource theSound2 = GameObject.Find("Triumph5").GetComponent<AudioSource>();
-                theSound2.Play();
+                AudioSource triumphSound = GameObject.Find("Triumph5").GetComponent<AudioSource>();
+                triumphSound.Play();
                 GameMain.Instance.theSpacebookGUI.UpdateNotifications();
                 return true;
             }
@@ -631,7 +631,7 @@ public class Spacebook
 
                     // RelationshipStatus 2 for the player means they already have a partner:
                     // penalties are applied, then the old relationship is broken up.
-                    if (init.RelationshipStatus == 2 && init.ID == 0)
+                    if (init.RelationshipStatus == (int)RelationshipType.dating && init.ID == 0)
                     {
                         Character lastPartner = GameMain.Instance.GetCharacter(init.RelationshipWith);
 
@@ -685,12 +685,12 @@ public class Spacebook
                         GameMain.Instance.theStation.Turn_RelationshipRequestReceived = GameMain.Instance.theStation.TurnsTaken;
 
                         int randomRelReqPopup = UnityEngine.Random.Range(0, 2);
-                        AudioSource theSound = GameObject.Find(((VOManager.VOFiles)36 + randomRelReqPopup).ToString()).GetComponent<AudioSource>();
+                        AudioSource theSound = GameObject.Find((VOManager.VOFiles.relationshipRequestReceived1 + randomRelReqPopup).ToString()).GetComponent<AudioSource>();
                         // The sender's name comes from the NPC list, so initID must be an NPC ID
                         // there.
                         GameMain.Instance.guiController.windows.CreateNoticePopup("NEW RELATIONSHIP REQUEST FROM " + GameMain.Instance.npcs.GetNPC(initID).GetFullName().ToUpper() + "!", theSound);
-                        AudioSource theSound2 = GameObject.Find("Spacebook").GetComponent<AudioSource>();
-                        theSound2.Play();
+                        AudioSource spacebookSound = GameObject.Find("Spacebook").GetComponent<AudioSource>();
+                        spacebookSound.Play();
                     }
                     // Every new request gives the target +20 on attribute 0, whether or not the
                     // target is the player.

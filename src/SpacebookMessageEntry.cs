@@ -47,7 +47,7 @@ public class SpacebookMessageEntry
         }
 
         // Messages from senders of species 7 are always shown in upper case.
-        if (GameMain.Instance.GetCharacter(SenderID).SpeciesID == 7)
+        if (GameMain.Instance.GetCharacter(SenderID).SpeciesID == (int)Character.SpeciesType.Succubus)
         {
             rtnString = rtnString.ToUpper();
         }
@@ -95,7 +95,7 @@ public class SpacebookMessageEntry
             rtnString += "... [CLICK TO READ FULL MESSAGE]";
         }
 
-        if (GameMain.Instance.GetCharacter(SenderID).SpeciesID == 7)
+        if (GameMain.Instance.GetCharacter(SenderID).SpeciesID == (int)Character.SpeciesType.Succubus)
         {
             rtnString = rtnString.ToUpper();
         }
@@ -300,8 +300,8 @@ public class SpacebookMessages
             GameMain.Instance.guiController.windows.CreateNoticePopup("NEW MESSAGE FROM " + GameMain.Instance.npcs.GetNPC(SenderID).GetFullName().ToUpper() + "!", source);
 
             // Enhancement: Sound for a message.
-            AudioSource source2 = GameObject.Find("Triumph3").GetComponent<AudioSource>();
-            source2.Play();
+            AudioSource triumphSound = GameObject.Find("Triumph3").GetComponent<AudioSource>();
+            triumphSound.Play();
 
             // Records when the player last got a message, in turns.
             GameMain.Instance.theStation.Turn_LastMessageReceived = GameMain.Instance.theStation.TurnsTaken;

@@ -95,7 +95,7 @@ public class StationJobRecords  {
                     if (nameseedsFemale != null && nameseedsFemale.Count > 0)
                     {
                         int randomNumber = UnityEngine.Random.Range(0, nameseedsFemale.Count);
-                        string FName = (string)nameseedsFemale[randomNumber];
+                        string FName = nameseedsFemale[randomNumber];
                         if (nonbinary == false)
                         {
                             thisNPC.Generate(FName, 1, toppingsAmount, true);
@@ -131,7 +131,7 @@ public class StationJobRecords  {
                     if (nameseedsMale != null && nameseedsMale.Count > 0)
                     {
                         int randomNumber = UnityEngine.Random.Range(0, nameseedsMale.Count);
-                        string FName = (string)nameseedsMale[randomNumber];
+                        string FName = nameseedsMale[randomNumber];
                         if (!nonbinary)
                         {
                             thisNPC.Generate(FName, 0, toppingsAmount, true);
@@ -213,7 +213,7 @@ public class StationJobRecords  {
                         if (nameseedsFemale != null && nameseedsFemale.Count > 0)
                         {
                             int randomNumber = UnityEngine.Random.Range(0, nameseedsFemale.Count);
-                            string FName = (string)nameseedsFemale[randomNumber];
+                            string FName = nameseedsFemale[randomNumber];
                             if (!nonbinary)
                             {
                                 thisNPC.Generate(FName, 1, true);
@@ -244,7 +244,7 @@ public class StationJobRecords  {
                         if (nameseedsMale != null && nameseedsMale.Count > 0)
                         {
                             int randomNumber = UnityEngine.Random.Range(0, nameseedsMale.Count);
-                            string FName = (string)nameseedsMale[randomNumber];
+                            string FName = nameseedsMale[randomNumber];
                             if (!nonbinary)
                             {
                                 thisNPC.Generate(FName, 0, true);

@@ -117,8 +117,8 @@ public class TutorialController : MonoBehaviour
         int species = GameMain.Instance.thePlayer.SpeciesID;
 
         // Species IDs 1 and 2 both map to species 0 for the partner.
-        if (GameMain.Instance.thePlayer.SpeciesID == 1 || GameMain.Instance.thePlayer.SpeciesID == 2)
-            species = 0; //Human.
+        if (GameMain.Instance.thePlayer.SpeciesID == (int)Character.SpeciesType.Tigerfolk || GameMain.Instance.thePlayer.SpeciesID == (int)Character.SpeciesType.Horsefolk)
+            species = (int)Character.SpeciesType.Human; //Human.
 
         NPC npc = GameMain.Instance.npcUtilities.CreateSpecificNPC(null, interestRating, species, 1);
         // The partner is fixed at age 25, InterestedIn 0 and the Fickleness attribute.

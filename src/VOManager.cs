@@ -70,10 +70,10 @@ public class VOManager : MonoBehaviour
     {
         // Only objects tagged VoiceOver that exist when Start runs are collected; StopAllVO cannot
         // stop sources added later.
-        GameObject[] objArray = GameObject.FindGameObjectsWithTag("VoiceOver");
-        foreach (GameObject obj in objArray)
+        GameObject[] voiceOverObjects = GameObject.FindGameObjectsWithTag("VoiceOver");
+        foreach (GameObject voiceOverObject in voiceOverObjects)
         {
-            VOList.Add(obj.GetComponent<AudioSource>());
+            VOList.Add(voiceOverObject.GetComponent<AudioSource>());
         }
     }
 
