@@ -194,7 +194,12 @@ namespace UnityEngine
 				Awake(cc);
 			}
 			foreach (Transform child in go.transform.children.ToList())
-				((GameObject)Clone(child.gameObject)).transform.parent = clone.transform;
+			{
+				// Only the copied root is named "(Clone)"; its children keep their names.
+				GameObject childClone = (GameObject)Clone(child.gameObject);
+				childClone.name = child.name;
+				childClone.transform.parent = clone.transform;
+			}
 			return clone;
 		}
 	}
