@@ -676,18 +676,18 @@ public class ActivitySupportMethods : MonoBehaviour
 	void PlayAGameChooseButton3 (GameObject go)
 	{
 		UnityEngine.Object.Destroy (GameObject.Find ("ActivityDecisionPoint"));
-		int skillLevel = GameMain.Instance.thePlayer.GetSkillLevel (11);
-		GameMain.Instance.screenActivityGUI.AddTextItem ("YOU DECIDE TO PLAY SNEAKILY.");
-		GameMain.Instance.screenActivityGUI.AddTextItem ("YOUR 'FOOLING YOUR BOSS' SKILL LEVEL IS " + skillLevel);
-		int sneaky = UnityEngine.Random.Range (0, 50);
+		int skillLevel = GameMain.Instance.thePlayer.GetSkillLevel (10);
+		GameMain.Instance.screenActivityGUI.AddTextItem ("YOU DECIDE TO LET THEM WIN.");
+		GameMain.Instance.screenActivityGUI.AddTextItem ("YOUR 'PANDERING TO AUTHORITY' SKILL LEVEL IS " + skillLevel);
+		int pander = UnityEngine.Random.Range (0, 50);
 		skillLevel *= 10;
-		sneaky = sneaky - skillLevel;
+		pander = pander - skillLevel;
 		
-		if (sneaky > 25) {
-			GameMain.Instance.screenActivityGUI.AddTextItem ("YOU TRY TO PLAY SNEAKILY, BUT YOUR STRATEGY ENDS UP LOOKING VERY OBVIOUS. YOU LOSE.");
+		if (pander > 25) {
+			GameMain.Instance.screenActivityGUI.AddTextItem ("YOU TRY TO LET THEM WIN, BUT YOUR BLUNDERS LOOK SO DELIBERATE THAT NOBODY ENJOYS THE GAME.");
 			GameMain.Instance.screenActivityGUI.rewardsPercentage = 0.10f;
 		} else {
-			GameMain.Instance.screenActivityGUI.AddTextItem ("...YOUR SNEAKINESS PAYS OFF. YOU WIN!");
+			GameMain.Instance.screenActivityGUI.AddTextItem ("...YOUR PANDERING PAYS OFF. THEY WIN, AND THEY LIKE YOU FOR IT!");
 			GameMain.Instance.screenActivityGUI.rewardsPercentage = 1.50f;
 		}
 		GameMain.Instance.screenActivityGUI.StartCoroutine (GameMain.Instance.screenActivityGUI.ContinueScreen ());

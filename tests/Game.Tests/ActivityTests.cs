@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class ActivityTests
@@ -106,6 +107,25 @@ public class ActivityTests
 
 		Assert.Equal(10, InterestValue(fresh, interest) - freshBefore);
 		Assert.Equal(4, InterestValue(regular, interest) - regularBefore);
+	}
+
+	[Fact]
+	public void LettingThemWinInAGameRollsPanderingToAuthority()
+	{
+		GameMain main = Play.Load();
+		// The choice window's third button and a text item, as their prefabs are laid out.
+		new GameObject("Button3").AddComponent<UIButton>().transform.parent = ((GameObject)Resources.Load("Panels/Choices/ActivityDecisionPoint")).transform;
+		new GameObject("Label").AddComponent<UILabel>().transform.parent = ((GameObject)Resources.Load("Panels/TimePassing/TimePassingTextItem")).transform;
+		main.thePlayer.mySkills.RemoveAll(s => s.SkillID == 10 || s.SkillID == 11);
+		main.thePlayer.mySkills.Add(new CharacterSkill { SkillID = 10, SkillLevel = 3 });
+
+		new ActivitySupportMethods().PlayAGame(null);
+		GameObject letThemWin = GameObject.Find("ActivityDecisionPoint").GetComponentsInChildren<UIButton>().Single(b => b.name == "Button3").gameObject;
+		Play.InFrame(() => UIEventListener.Get(letThemWin).onClick(letThemWin));
+
+		string[] texts = main.screenActivityGUI.tablePanel.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+		Assert.Equal(new[] { "YOU DECIDE TO LET THEM WIN.", "YOUR 'PANDERING TO AUTHORITY' SKILL LEVEL IS 3" }, texts.Take(2));
+		Assert.Equal(1.5, main.screenActivityGUI.rewardsPercentage);
 	}
 
 	static double InterestValue(Character character, int interestID)
