@@ -464,12 +464,14 @@ public class Character
 		
 		byte[] imageData = new byte[fs.Length];
 		fs.Read(imageData,0,(int) fs.Length);
+		fs.Close();
 		Material template = (Material) Resources.Load("ProfilePictures/ProfilePic");
 		Material mat = new Material(template);
 		// LoadImage resizes the texture to match the file, so 128x128 is only a starting size.
 		mCharacterPic = new Texture2D(128,128);
 		mCharacterPic.filterMode = FilterMode.Bilinear;
 		mCharacterPic.LoadImage(imageData);
+		mat.mainTexture = mCharacterPic;
 		mCharacterPicMat = mat;
 		// Everything runs before this single yield, so the picture is ready after the first step
 		// of the coroutine.

@@ -18,7 +18,9 @@ public class ProfilePictureTests
 		main.StartCoroutine(npc.LoadProfileTextureIntoMemory(main.savefullpath));
 		Assert.Equal(128, npc.characterPic.width);
 		Assert.Equal(128, npc.characterPic.height);
-		Assert.NotNull(npc.characterPicMat);
+		Assert.Same(npc.characterPic, npc.characterPicMat.mainTexture);
+		// The picture file is closed once it is read, so it can be opened for sole use.
+		new FileStream(Play.SaveFile("ProfilePics/99.png"), FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
 	}
 
 	[Fact]
