@@ -119,9 +119,7 @@ public class GUIInventory : GUIWindowsPanels
     /// <param name="assetID"></param>
     public void UpdateListing(int assetID)
     {
-        // Listings are found by GameObject name equal to the asset ID, yet PopulateInventoryPanel
-        // never sets that name, so this match relies on the prefab or NGUITools naming; a listing
-        // that doesn't match is left unchanged.
+        // Listings are found by GameObject name, which PopulateInventoryPanel sets to the asset ID.
         Asset shopAsset = GameMain.Instance.shopAssets.getAsset(assetID);
         CharacterAsset playerAsset = GameMain.Instance.thePlayer.GetMyAsset(assetID);
         // find the listing:
@@ -192,6 +190,7 @@ public class GUIInventory : GUIWindowsPanels
             {
                 GameObject inventoryItem = (GameObject)Resources.Load("Panels/Components/InventoryItem");
                 inventoryItem = NGUITools.AddChild(ContentTable.gameObject, inventoryItem);
+                inventoryItem.name = pAsset.AssetID.ToString();
                 inventoryItem.transform.localPosition = new Vector3(0.0f, 0.0f, -10.0f);
                 // The hover tooltip reads this ID back to look up the shop asset.
                 inventoryItem.AddComponent<GUIAttachID>().ID = pAsset.AssetID;

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class ShopTests
@@ -135,5 +136,36 @@ public class ShopTests
 		Assert.Equal(skill + 30, SkillXP(npc, 2));
 		Assert.False(npc.CheckAssetOwnership(ShuttleTicket));
 		Assert.True(main.thePlayer.CheckAssetOwnership(ShuttleTicket));
+	}
+
+	[Fact]
+	public void RepairingAnItemRefreshesTheDaysLeftOnItsListing()
+	{
+		GameMain main = Play.Load();
+		const int YogaMat = 4;
+		// The inventory window and a listing, as their prefabs are laid out.
+		GameObject window = (GameObject)Resources.Load("Panels/InventoryWindow");
+		window.AddComponent<UIPanelX>();
+		GameObject content = new GameObject("WindowContentPanel");
+		content.AddComponent<UIPanel>();
+		content.transform.parent = window.transform;
+		new GameObject("Table").AddComponent<UITable>().transform.parent = content.transform;
+		GameObject effects = new GameObject("Effects");
+		effects.AddComponent<UILabel>();
+		effects.transform.parent = ((GameObject)Resources.Load("Panels/Components/InventoryItem")).transform;
+		main.thePlayer.WealthKarmaCreds = 500;
+		Assert.True(main.thePlayer.BuyItem(YogaMat));
+		CharacterAsset mat = main.thePlayer.GetMyAsset(YogaMat);
+		mat.dateBought = main.theStation.stationTime.AddDays(-3);
+		Scene.Add<GUIController>(main.windowXMgr.gameObject);
+		GUIInventory inventory = Scene.Add<GUIInventory>(new GameObject("GUI"));
+
+		inventory.ShowInventoryPanel();
+		UILabel listing = GameObject.Find("Inventory Panel").GetComponentsInChildren<GUIAttachID>().Single(a => a.ID == YogaMat).GetComponentInChildren<UILabel>();
+		Assert.EndsWith("(2 DAYS LEFT)", listing.text);
+		mat.dateBought = main.theStation.stationTime;
+		inventory.UpdateListing(YogaMat);
+
+		Assert.EndsWith("(5 DAYS LEFT)", listing.text);
 	}
 }
